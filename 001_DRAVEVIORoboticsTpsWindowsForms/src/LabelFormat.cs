@@ -1,0 +1,13 @@
+namespace DRAVEVIO.Robotics.Tps.Windows.Forms
+{
+    #region Enumerations
+
+    public enum LabelFormat
+    {
+        Default,
+        DateTime,
+        Custom
+    }
+
+    #endregion Enumerations
+}

@@ -1,0 +1,25 @@
+namespace DRAVEVIO.Robotics.Tps.Windows.Forms
+{
+    #region Enumerations
+
+    /// <summary>
+    /// Marker shapes for plotted points. Custom is assumed to be supplied elsewhere.
+    /// </summary>
+    public enum Symbol
+    {
+        /// <summary>
+        /// A circle symbol.
+        /// </summary>
+        Circle,
+        /// <summary>
+        /// A square symbol.
+        /// </summary>
+        Square,
+        Diamond,
+        Triangle,
+        InvertedTriangle,
+        Custom
+    }
+
+    #endregion Enumerations
+}
