@@ -11,6 +11,32 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
         }
         private TpsControl _TpsControl;
         public int _thread;
+        public EventHandler _delegat;
+        public object _sender;
+        public EventArgs _arg;
+        public static long Count = 0;
+        public static long Completed = 0;
+
+        /// <summary>
+        /// The wrapper that TpsControl's Invoke and BeginInvoke build around a call; its
+        /// InternalMethod runs _delegat with _sender and _arg.
+        /// </summary>
+        public InvokerClass(EventHandler delegat, object sender, EventArgs arg)
+        {
+            _delegat = delegat;
+            _sender = sender;
+            _arg = arg;
+            InvokerClass.Count++;
+        }
+
+        /// <summary>
+        /// For example, a Count of 10 and a Completed of 7 gives 3 calls created but not yet
+        /// finished.
+        /// </summary>
+        public static long PendingCount
+        {
+            get { return InvokerClass.Count - InvokerClass.Completed; }
+        }
 
         public void InternalMethod(object sender, EventArgs e)
         {

@@ -5,6 +5,10 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
     public enum LabelFormat
     {
         Default,
+        /// <summary>
+        /// The numeric labels, which are the default.
+        /// </summary>
+        Numeric = Default,
         DateTime,
         Custom
     }

@@ -13,6 +13,10 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
         DoubleLine,
         OnlyTopLine,
         None,
+        /// <summary>
+        /// A sunken border in dark and light gray.
+        /// </summary>
+        BlackAndWhite,
     }
 
     #endregion Enumerations

@@ -18,7 +18,11 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
         Diamond,
         Triangle,
         InvertedTriangle,
-        Custom
+        Custom,
+        /// <summary>
+        /// No symbol at the points.
+        /// </summary>
+        None
     }
 
     #endregion Enumerations

@@ -551,7 +551,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			// Count and Completed are static and shared by all controls. Completed is incremented
 			// in finally on every path, so the difference between them is the number of Invoke
 			// calls still running.
-			Count++;
+			InvokerClass.Count++;
 			try
 			{
 				if (!IsDisposed)
@@ -579,7 +579,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 							// control may be disposed while this thread waits.
 							_lock.WaitOne();
 							if (!IsDisposed)
-								return base.Invoke(new EventHandler(this.InvokerMethodInternal), new object[]{invoker});
+								return base.Invoke(new EventHandler(this.InternalMethod), new object[]{invoker});
 						}
 						finally
 						{
@@ -588,7 +588,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 					}
 					else
 					{
-						this.InvokerMethodInternal(invoker,System.EventArgs.Empty );
+						this.InternalMethod(invoker,System.EventArgs.Empty );
 						// On the control's own thread the method runs directly and the control
 						// itself is returned. Across threads, the base.Invoke result is returned.
 						// If the control is disposed, the result is null.
@@ -606,7 +606,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			}
 			finally
 			{
-				Completed++;
+				InvokerClass.Completed++;
 			}
 
 			return null;
@@ -730,33 +730,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 
 		private delegate void InvalidateDelegate(System.Drawing.Rectangle bound);
 		
-		private class InvokerClass
-		{
-			public EventHandler _delegat;
-			public object _sender;
-			public EventArgs _arg;
-         public static long Count = 0;
-         public static long Completed = 0;
-
-			public InvokerClass(EventHandler delegat, object sender, EventArgs arg)
-			{
-				_delegat = delegat;
-				_sender = sender;
-				_arg = arg;
-            InvokerClass.Count++;
-			}
-
-         /// <summary>
-         /// For example, a Count of 10 and a Completed of 7 gives 3 calls created but not yet
-         /// finished.
-         /// </summary>
-         public static long PendingCount
-         {
-            get { return InvokerClass.Count - InvokerClass.Completed; }
-         }
-		}
-		
-		internal void InvokerMethodInternal(object sender, EventArgs args)
+		internal void InternalMethod(object sender, EventArgs args)
 		{
 			try
 			{
@@ -768,7 +742,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			}
 			catch(Exception ex)
 			{
-				ExceptionHandler.GenerateException(this, "InvokerMethodInternal", ex);
+				ExceptionHandler.GenerateException(this, "InternalMethod", ex);
 			}
 			finally
 			{

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.ComponentModel;
 using System.Reflection;
+using DRAVEVIO.Robotics.Tps.Resources;
 
 namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 {

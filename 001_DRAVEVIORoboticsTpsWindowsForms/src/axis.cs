@@ -17,6 +17,18 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 		/// Constructor for Axis class.  This class is never instantiated directly
 		/// but always through a derived class.
 		/// </summary>
+		/// <summary>
+		/// The axis that XAxis and YAxis start from: 0 to 100 with 4 major ticks and 1 minor
+		/// tick, numeric labels without decimals, black ticks and labels in TpsFont.Font8,
+		/// dates today 00:00 to 01:00 shown as HH:mm:ss, no label, visible.
+		/// </summary>
+		internal Axis()
+			: this(0, 100, DateTime.Today, DateTime.Today.AddHours(1), 1, 4,
+			Color.Black, Color.Black, Color.Black, TpsFont.Font8, 0, LabelFormat.Default,
+			"HH:mm:ss", string.Empty, Color.Black, TpsFont.Font8, AxisType.Normal, true)
+		{
+		}
+
 		internal Axis(double minValue, double maxValue, DateTime minDateValue, 
 					DateTime maxDateValue,
 			int  minTickCount, int majTickCount,
