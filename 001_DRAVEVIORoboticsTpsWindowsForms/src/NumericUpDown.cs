@@ -16,7 +16,9 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 	public class NumericUpDown : NumEditor
 	{
 		private Spin				_spin = null;
-		private SolidBrush			_brush = null;
+		// Made here, before the base constructors run: Mono paints a control on Update even
+		// before it is shown, and TextBox's constructor calls Update.
+		private SolidBrush			_brush = new SolidBrush(Color.White);
 
 		public NumericUpDown() : base()
 		{
@@ -32,7 +34,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			this.Size				= new System.Drawing.Size(160, 40);
 			ResizeSpin();
 
-			_brush					= new SolidBrush(this.BackColor);
+			_brush.Color			= this.BackColor;
 			
 			Invalidate();
 		}

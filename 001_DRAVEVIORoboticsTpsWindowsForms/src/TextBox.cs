@@ -1173,14 +1173,17 @@ _gxOffScreen.DrawImage(this._imgWaterMarkScrollDown, this._destRectScrollDown, 0
         int bitmapWidth = (int)(sizeOfMeasuredText.Width + this._sizeOfOneChar.Width) + 2;
         //Create bitmap DC with same height as text
         IntPtr hbmp = IntPtr.Zero; 
+        IntPtr hdc = gx.GetHdc();
         // Windows CE exports these GDI calls from coredll.dll, and the desktop exports them from
         // gdi32.dll. The same platform test has to pick the matching DeleteObject below.
         if (System.Environment.OSVersion.Platform == PlatformID.WinCE) {
-          hbmp = CreateCompatibleBitmapCE(gx.GetHdc(), bitmapWidth, (int)sizeOfMeasuredText.Height);
+          hbmp = CreateCompatibleBitmapCE(hdc, bitmapWidth, (int)sizeOfMeasuredText.Height);
         }
         else{
-          hbmp = CreateCompatibleBitmap(gx.GetHdc(), bitmapWidth, (int)sizeOfMeasuredText.Height);
+          hbmp = CreateCompatibleBitmap(hdc, bitmapWidth, (int)sizeOfMeasuredText.Height);
         }
+        // The device context is given back before gx is used or disposed again.
+        gx.ReleaseHdc(hdc);
         // The GDI handle is deleted only after the managed Bitmap and its Graphics have been built
         // from it.
         Bitmap bmp = Bitmap.FromHbitmap(hbmp);
