@@ -244,6 +244,8 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
             {
                 // Any exception during drawing is shown inside the control as a white area with a
                 // red cross and the exception text, instead of leaving the paint handler.
+                // A failure inside DrawPlots leaves its plot-area clip set, so it is reset first.
+                gBuffered.ResetClip();
                 _brush.Color = Color.White;
                 gBuffered.FillRectangle(_brush, this.ClientRectangle);
 
@@ -918,6 +920,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
         public void Clear()
         {
             _plotDatas = null;
+            _noOfPoints = null;
             m_xVals = null;
             m_yValues = null;
             this.Refresh();
@@ -1975,18 +1978,20 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 // The polygon starts at the bottom-right corner, then the bottom-left corner (1 px
                 // in), then one vertex per point. Closing back to the first vertex fills down to
                 // the bottom edge, not down to zero.
-                Point[] pt = new Point[m_numberOfPoints + 2];
-                pt[0] = new Point(plotRectangle.Right, plotRectangle.Bottom);
-                pt[1] = new Point(plotRectangle.Left + 1, plotRectangle.Bottom);
-
-                int ptCount = 0;
                 // Series are filled from last to first, so series 0 ends up on top.
                 for (int plot = m_plotCount - 1; plot >= 0; plot--)
                 {
+                    // Series i uses x row i, or the last row, as in DrawLinePlots.
+                    int ptCount = Math.Min(plot, m_xVals.GetLength(0) - 1);
                     if (_noOfPoints != null)
                     {
                         noOfPts = _noOfPoints[plot];
                     }
+
+                    // One vertex per point of this series only, so padding is not filled.
+                    Point[] pt = new Point[noOfPts + 2];
+                    pt[0] = new Point(plotRectangle.Right, plotRectangle.Bottom);
+                    pt[1] = new Point(plotRectangle.Left + 1, plotRectangle.Bottom);
 
                     if (m_Plots[plot].Visible && m_Plots[plot].PlotType == PlotType.Area)
                     {
@@ -2019,7 +2024,6 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                         _brush.Color = c;
                         g.FillPolygon(_brush, pt);
                     }
-                    ptCount = Math.Min(ptCount + 1, (m_xVals.GetLength(0) - 1));
                 }
             }
         }
@@ -2051,17 +2055,16 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 
                 double[] yStart = { m_yLeftAxis.MinValue, m_yRightAxis.MinValue };
                 AxisType[] axisTypes = { m_yLeftAxis.AxisType, m_yRightAxis.AxisType };
-                Point[] pt = new Point[m_numberOfPoints + 2];
-                pt[0] = new Point(plotRectangle.Right, plotRectangle.Bottom);
-                pt[1] = new Point(plotRectangle.Left + 1, plotRectangle.Bottom);
-
-                int ptCount = 0;
                 for (int plot = (m_plotCount - 1); plot >= 0; plot--)
                 {
+                    int ptCount = Math.Min(plot, m_xVals.GetLength(0) - 1);
                     if (_noOfPoints != null)
                     {
                         noOfPts = _noOfPoints[plot];
                     }
+                    Point[] pt = new Point[noOfPts + 2];
+                    pt[0] = new Point(plotRectangle.Right, plotRectangle.Bottom);
+                    pt[1] = new Point(plotRectangle.Left + 1, plotRectangle.Bottom);
 
                     if (m_Plots[plot].Visible && m_Plots[plot].PlotType == PlotType.Area)
                     {
@@ -2157,7 +2160,6 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                         _brush.Color = c;
                         g.FillPolygon(_brush, pt);
                     }
-                    ptCount = Math.Min(ptCount + 1, (m_xVals.GetLength(0) - 1));
                 }
             }
         }
