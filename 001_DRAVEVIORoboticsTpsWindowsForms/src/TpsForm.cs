@@ -203,6 +203,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
         {
             _pnlTitle = new TpsCtrlTitlePanel();
             _cmdBar = new CommandBar();
+            _cmdBar.MenuItemChange += new EventHandler(MenuItems_Change);
             // 
             // TpsCtrlTitlePanel
             // 
