@@ -1,0 +1,334 @@
+using System;
+using System.Drawing;
+using System.Reflection;
+using DRAVEVIO.Robotics.Tps.Windows.Forms;
+using Xunit;
+using Forms = System.Windows.Forms;
+
+namespace DRAVEVIO.Tests
+{
+  /// <summary>
+  /// Issue 8: the command bar with its menus, the context menu and the tab control, on a shown
+  /// form under Xvfb. Clicks go through the controls' protected mouse handlers.
+  /// </summary>
+  public class Controls8Tests
+  {
+    private string clicked = "";
+
+    [Fact]
+    public void CommandBarOnATpsFormDrawsItsItemsOpensMenusAndRaisesClicks()
+    {
+      TpsForm view = new TpsForm();
+      Forms.Form window = Show(view);
+      try
+      {
+        CommandBar bar = (CommandBar)Field(view, "_cmdBar");
+        Assert.False(bar.Visible);
+        MenuItem file = Item("File");
+        MenuItem open = Item("Open");
+        MenuItem save = Item("Save");
+        save.Enabled = false;
+        file.MenuItems.Add(open);
+        file.MenuItems.Add(save);
+        file.PopUp += delegate { clicked += "PopUp "; };
+        MenuItem close = Item("Close");
+        view.MainMenu.MenuItems.Add(file);
+        Forms.Application.DoEvents();
+        Assert.True(bar.Visible);
+        Rectangle second = new Rectangle(130, 2, 124, bar.Height - 4);
+        Assert.Equal(0, DarkPixels(bar, second));
+        view.MainMenu.MenuItems.Add(close);
+        Forms.Application.DoEvents();
+        Assert.NotEqual(0, DarkPixels(bar, second));
+
+        Click(bar, 10, 10);
+        Forms.Form menu = (Forms.Form)Field(bar, "_menu");
+        Assert.Equal(bar.RectangleToScreen(bar.ClientRectangle).Top, menu.Bounds.Bottom);
+        Click(menu, 10, 40);
+        Assert.Same(menu, Field(bar, "_menu"));
+        Click(menu, 10, 5);
+        Assert.True(menu.IsDisposed);
+        Assert.Null(Field(bar, "_menu"));
+        Click(bar, 150, 10);
+        close.Enabled = false;
+        Click(bar, 150, 10);
+        Assert.Equal("File PopUp Open Close ", clicked);
+
+        view.MainMenu.MenuItems.Remove(close);
+        Forms.Application.DoEvents();
+        Assert.Equal(0, DarkPixels(bar, second));
+      }
+      finally
+      {
+        Close(window);
+      }
+    }
+
+    [Fact]
+    public void ContextMenuShownOnAControlRaisesPopUpAndTheChosenItemsClick()
+    {
+      TpsForm view = new TpsForm();
+      TpsLabel label = new TpsLabel();
+      label.Bounds = new Rectangle(10, 40, 300, 200);
+      view.Controls.Add(label);
+      Forms.Form window = Show(view);
+      try
+      {
+        ContextMenu contextMenu = new ContextMenu();
+        contextMenu.MenuItems.Add(Item("Copy"));
+        contextMenu.MenuItems.Add(Item("Paste"));
+        contextMenu.PopUp += delegate { clicked += "PopUp "; };
+        label.ContextMenu = contextMenu;
+        contextMenu.Show(label, new Point(20, 10));
+        Forms.Form menu = OpenMenu();
+        Assert.Equal(label.PointToScreen(new Point(20, 10)), menu.Location);
+        Click(menu, 10, menu.Height - 5);
+        Assert.True(menu.IsDisposed);
+        Assert.Equal("PopUp Paste ", clicked);
+      }
+      finally
+      {
+        Close(window);
+      }
+    }
+
+    [Fact]
+    public void TabControlSelectsTheClickedTabShowsItsPageAndRemovesPages()
+    {
+      TpsForm view = new TpsForm();
+      TabControl tabs = new TabControl();
+      tabs.Bounds = new Rectangle(10, 30, 300, 200);
+      view.Controls.Add(tabs);
+      TabPage one = new TabPage("One");
+      TabPage two = new TabPage("Two");
+      one.Controls.Add(new Button());
+      two.Controls.Add(new Button());
+      string changes = "";
+      tabs.SelectedIndexChanged += delegate { changes += tabs.SelectedIndex + " "; };
+      tabs.AddTabPage(one);
+      tabs.TabPages.Add(two);
+      tabs.AddTabPage(new TabPage("Three"));
+      Forms.Form window = Show(view);
+      try
+      {
+        Point inPages = new Point(50, 100);
+        Assert.Same(one, tabs.GetChildAtPoint(inPages));
+        Click((Forms.Control)Field(two, "_tab"), 5, 5);
+        Assert.Equal(1, tabs.SelectedIndex);
+        Assert.Same(two, tabs.GetChildAtPoint(inPages));
+
+        Assert.Same(two, tabs.RemoveTabPage(1));
+        Assert.Equal(2, tabs.TabPages.Count);
+        Assert.Null(two.Parent);
+        Assert.Equal(0, tabs.SelectedIndex);
+        Assert.Same(one, tabs.GetChildAtPoint(inPages));
+        Assert.Equal("0 1 -1 0 ", changes);
+      }
+      finally
+      {
+        Close(window);
+      }
+    }
+
+    /// <summary>
+    /// Which item a point hits: bar items by their widths, the first DockToRight item and those
+    /// after it pushed to the right edge, nothing in the gap; menu rows by their height, a
+    /// separator taking only its padding.
+    /// </summary>
+    [Fact]
+    public void APointHitsTheItemLaidOutUnderIt()
+    {
+      CommandBar bar = new CommandBar();
+      Forms.Form window = new Forms.Form();
+      window.ClientSize = new Size(640, 480);
+      window.Controls.Add(bar);
+      window.Show();
+      try
+      {
+        MenuItem left = Item("Left");
+        left.Width = 100;
+        MenuItem right = Item("Right");
+        right.Width = 100;
+        right.DockToRight = true;
+        MenuItem last = Item("Last");
+        last.Width = 50;
+        bar.MenuItems.Add(left);
+        bar.MenuItems.Add(right);
+        bar.MenuItems.Add(last);
+        Forms.Application.DoEvents();
+        Click(bar, 99, 20);
+        Click(bar, 100, 20);
+        Click(bar, 489, 20);
+        Click(bar, 490, 20);
+        Click(bar, 639, 20);
+        Assert.Equal("Left Right Last ", clicked);
+
+        clicked = "";
+        left.MenuItems.Add(Item("A"));
+        left.MenuItems.Add(new MenuItem("-"));
+        left.MenuItems.Add(Item("B"));
+        Click(bar, 10, 10);
+        Forms.Form menu = (Forms.Form)Field(bar, "_menu");
+        int row = (menu.Height - 10) / 2;
+        Click(menu, 10, row + 10);
+        Assert.False(menu.IsDisposed);
+        Click(menu, 10, row + 11);
+        Assert.Equal("Left B ", clicked);
+      }
+      finally
+      {
+        Close(window);
+      }
+    }
+
+    /// <summary>
+    /// A menu is kept inside its caller: a command bar menu opens above the bar and is moved left
+    /// at the bar's right edge; a context menu at a control's corner is moved back inside it.
+    /// </summary>
+    [Fact]
+    public void AMenuNearTheEdgeStaysInsideItsCaller()
+    {
+      TpsForm view = new TpsForm();
+      TpsLabel label = new TpsLabel();
+      label.Bounds = new Rectangle(10, 40, 300, 200);
+      view.Controls.Add(label);
+      MenuItem right = Item("Right");
+      right.Width = 60;
+      right.DockToRight = true;
+      right.MenuItems.Add(new MenuItem("A long entry for a narrow item"));
+      view.MainMenu.MenuItems.Add(right);
+      Forms.Form window = Show(view);
+      try
+      {
+        CommandBar bar = (CommandBar)Field(view, "_cmdBar");
+        Click(bar, bar.Width - 10, 10);
+        Forms.Form menu = (Forms.Form)Field(bar, "_menu");
+        Rectangle onScreen = bar.RectangleToScreen(bar.ClientRectangle);
+        Assert.True(menu.Width > 60);
+        Assert.Equal(onScreen.Right, menu.Bounds.Right);
+        Assert.Equal(onScreen.Top, menu.Bounds.Bottom);
+        Click(bar, bar.Width - 10, 10);
+        Assert.True(menu.IsDisposed);
+
+        ContextMenu contextMenu = new ContextMenu();
+        contextMenu.MenuItems.Add(new MenuItem("Copy"));
+        contextMenu.Show(label, new Point(290, 190));
+        menu = OpenMenu();
+        onScreen = label.RectangleToScreen(label.ClientRectangle);
+        Assert.Equal(onScreen.Right, menu.Bounds.Right);
+        Assert.Equal(onScreen.Bottom, menu.Bounds.Bottom);
+      }
+      finally
+      {
+        Close(window);
+      }
+    }
+
+    /// <summary>
+    /// A selection outside the pages is -1; removing an index that is not there removes nothing;
+    /// removing the last page leaves no selection.
+    /// </summary>
+    [Fact]
+    public void TabSelectionStaysWithinThePages()
+    {
+      TabControl tabs = new TabControl();
+      TabPage one = new TabPage("One");
+      tabs.AddTabPage(one);
+      tabs.AddTabPage(new TabPage("Two"));
+      tabs.SelectedIndex = 2;
+      Assert.Equal(-1, tabs.SelectedIndex);
+      tabs.SelectedIndex = 0;
+      Assert.Null(tabs.RemoveTabPage(2));
+      Assert.Equal(2, tabs.TabPages.Count);
+      tabs.RemoveTabPage(1);
+      Assert.Equal(0, tabs.SelectedIndex);
+      Assert.Same(one, tabs.RemoveTabPage(0));
+      Assert.Equal(-1, tabs.SelectedIndex);
+      Assert.Equal(0, tabs.TabPages.Count);
+    }
+
+    private MenuItem Item(string text)
+    {
+      MenuItem item = new MenuItem(text);
+      item.Click += delegate { clicked += text + " "; };
+      return item;
+    }
+
+    private static Forms.Form Show(TpsForm view)
+    {
+      Forms.Form window = new Forms.Form();
+      window.ClientSize = new Size(640, 480);
+      view.Size = new Size(640, 480);
+      view.ShowMe(window);
+      window.Show();
+      Forms.Application.DoEvents();
+      return window;
+    }
+
+    private static void Close(Forms.Form window)
+    {
+      foreach (Forms.Form form in new System.Collections.ArrayList(Forms.Application.OpenForms))
+        if (form != window && form.GetType().Name == "MenuFrm")
+          form.Dispose();
+      window.Close();
+      window.Dispose();
+    }
+
+    private static Forms.Form OpenMenu()
+    {
+      Forms.Application.DoEvents();
+      foreach (Forms.Form form in Forms.Application.OpenForms)
+        if (form.GetType().Name == "MenuFrm" && !form.IsDisposed)
+          return form;
+      return null;
+    }
+
+    /// <summary>A press and release at (x, y), as the control's mouse handlers take them.</summary>
+    private static void Click(Forms.Control control, int x, int y)
+    {
+      Forms.MouseEventArgs e = new Forms.MouseEventArgs(Forms.MouseButtons.Left, 1, x, y, 0);
+      Invoke(control, "OnMouseDown", e);
+      Invoke(control, "OnMouseUp", e);
+      Forms.Application.DoEvents();
+    }
+
+    private static void Invoke(object target, string name, params object[] args)
+    {
+      for (Type t = target.GetType(); t != null; t = t.BaseType)
+      {
+        MethodInfo method = t.GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+        if (method != null)
+        {
+          method.Invoke(target, args);
+          return;
+        }
+      }
+    }
+
+    private static object Field(object target, string name)
+    {
+      for (Type t = target.GetType(); t != null; t = t.BaseType)
+      {
+        FieldInfo field = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+        if (field != null)
+          return field.GetValue(target);
+      }
+      return null;
+    }
+
+    private static int DarkPixels(Forms.Control control, Rectangle area)
+    {
+      int dark = 0;
+      using (Bitmap bitmap = new Bitmap(control.Width, control.Height))
+      {
+        using (Graphics g = Graphics.FromImage(bitmap))
+          Invoke(control, "OnPaint", new Forms.PaintEventArgs(g, control.ClientRectangle));
+        for (int x = area.Left; x < area.Right; x++)
+          for (int y = area.Top; y < area.Bottom; y++)
+            if (bitmap.GetPixel(x, y).GetBrightness() < 0.4f)
+              dark++;
+      }
+      return dark;
+    }
+  }
+}
