@@ -64,7 +64,6 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 		public TpsLabel()
 		{
 			_tpsAlg = new TpsAlgorithms();
-			_toolTipTextBox = null;
 			Font = TpsFont.Font12b;
 			_pen = new Pen(Color.Black);
 			_brush = new SolidBrush(ForeColor);
