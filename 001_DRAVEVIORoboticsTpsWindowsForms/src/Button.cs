@@ -12,6 +12,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 	/// This provides the ability to synchronize the button to another component's state, as for example a digital IO.
 	/// </summary>
 	/// 
+	[Designer("DRAVEVIO.Robotics.Tps.IxreLin.IxreLin, IxreLin")]
 	public class Button : TpsControl, IStatesSupport, INotifyPropertyChanged
 	{
 		private ContentAlignmentDRAVEVIO _textAlign;

@@ -11,6 +11,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 	/// <summary>
 	/// A checkbox based on the TpsControl Library. The images for the Checked, Unchecked, and Indeterminate states can be changed.
 	/// </summary>
+	[Designer("DRAVEVIO.Robotics.Tps.IxreLin.IxreLin, IxreLin")]
 	public class CheckBox : TpsControl, INotifyPropertyChanged
 	{
 		#region data members

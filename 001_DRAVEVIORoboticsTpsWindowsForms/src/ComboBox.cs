@@ -12,6 +12,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
     /// Drop-down list control for the touch panel that draws its own frame, text and arrow, and
     /// reports selection changes through SelectedIndexChanged and PropertyChanged.
     /// </summary>
+    [Designer("DRAVEVIO.Robotics.Tps.IxreLin.IxreLin, IxreLin")]
     public class ComboBox : TpsControl, INotifyPropertyChanged
     {
         internal enum ComboBoxMenuPlacement

@@ -13,6 +13,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
   /// <summary>
   /// Summary description for CommandBar.
   /// </summary>
+  [System.ComponentModel.Designer("DRAVEVIO.Robotics.Tps.IxreLin.CommandBarDesigner, IxreLin")]
   public class CommandBar : TpsControl
   {
   	#region Fields

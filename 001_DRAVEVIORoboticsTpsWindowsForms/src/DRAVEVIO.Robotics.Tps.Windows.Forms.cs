@@ -339,6 +339,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
         }
     }
 
+    [System.ComponentModel.Designer("DRAVEVIO.Robotics.Tps.IxreLin.TabControlDesigner, IxreLin")]
     public class TabControl : TpsControl
     {
         public event EventHandler SelectedIndexChanged;
@@ -878,6 +879,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
         }
     }
 
+    [System.ComponentModel.Designer("DRAVEVIO.Robotics.Tps.IxreLin.TabPageDesigner, IxreLin")]
     public class TabPage : TpsControl
     {
         private int _imageIndex;

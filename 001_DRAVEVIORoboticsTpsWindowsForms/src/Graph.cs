@@ -11,6 +11,8 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
     /// <summary>
     /// Graph control that draws line, symbol, bar and area plots.
     /// </summary>
+    [Designer("DRAVEVIO.Robotics.Tps.IxreLin.GraphDesigner, IxreLin")]
+    [System.ComponentModel.Design.Serialization.DesignerSerializer("DRAVEVIO.Robotics.Tps.IxreLin.DataBindingSerializer, IxreLin", typeof(System.ComponentModel.Design.Serialization.CodeDomSerializer))]
     public class Graph : TpsControl, INotifyPropertyChanged, ISupportInitialize, ITpsNotify
     {
         private System.Drawing.Rectangle m_plotRectangle = Rectangle.Empty;

@@ -8,6 +8,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 	/// <summary>
 	/// Grid determine grid of FlexGraph
 	/// </summary>
+	[TypeConverter("DRAVEVIO.Robotics.Tps.IxreLin.GridConverter, IxreLin")]
 	public class Grid : GraphInternal.ViComponent
 	{
 		private bool m_bVerticalVisible;

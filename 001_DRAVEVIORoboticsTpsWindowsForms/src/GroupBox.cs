@@ -7,6 +7,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 	/// <summary>
 	/// A container panel for frequently grouped controls consisting of a line, border and a title.
 	/// </summary>
+	[System.ComponentModel.Designer("DRAVEVIO.Robotics.Tps.IxreLin.DRAVEVIOContainerDesigner, IxreLin")]
 	public class GroupBox : Panel
 	{
 		/// <summary>

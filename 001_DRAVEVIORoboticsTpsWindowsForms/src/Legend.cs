@@ -9,6 +9,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 	/// <summary>
 	/// Legend represents the legend of the graph.
 	/// </summary>
+	[TypeConverter("DRAVEVIO.Robotics.Tps.IxreLin.LegendConverter, IxreLin")]
 	public class Legend : GraphInternal.ViComponent
 	{
 		private LegendPlacement m_Location = LegendPlacement.Bottom;

@@ -11,6 +11,7 @@ using DRAVEVIO.Robotics.Tps.Resources;
 
 namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 {
+    [Designer("DRAVEVIO.Robotics.Tps.IxreLin.ListViewDesigner, IxreLin")]
     public class ListView : TpsControl, INotifyPropertyChanged
     {
         public event System.EventHandler ItemActivate;

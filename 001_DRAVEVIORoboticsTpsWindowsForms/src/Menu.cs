@@ -7,6 +7,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
     /// <summary>
     /// Summary description for Menu.
     /// </summary>
+    [Designer("DRAVEVIO.Robotics.Tps.IxreLin.DRAVEVIOComponentDesigner, IxreLin")]
     public abstract class Menu : Component
     {
         #region properties ************************************************

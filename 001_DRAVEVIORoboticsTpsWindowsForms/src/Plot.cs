@@ -7,7 +7,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 	/// <summary>
 	/// Plot is a class of display object.
 	/// </summary>
-	[TypeConverter(typeof(ExpandableObjectConverter))]
+	[TypeConverter("DRAVEVIO.Robotics.Tps.IxreLin.PlotConverter, IxreLin")]
 	public class Plot
 	{
 		private Color m_color;

@@ -8,6 +8,8 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 	/// <summary>
 	/// PlotData represents the display value object.
 	/// </summary>
+	[Designer("DRAVEVIO.Robotics.Tps.IxreLin.PlotDataDesigner, IxreLin")]
+	[TypeConverter("DRAVEVIO.Robotics.Tps.IxreLin.PlotDataConverter, IxreLin")]
 	public class PlotData: IBindableComponent
 	{
 		internal Graph _owner;

@@ -8,6 +8,9 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 	/// <summary>
 	/// Internal object to handle state.
 	/// </summary>
+	[Editor("DRAVEVIO.Robotics.Tps.IxreLin.StateObjectEditor, IxreLin", typeof(System.Drawing.Design.UITypeEditor))]
+	[System.ComponentModel.Design.Serialization.DesignerSerializer("DRAVEVIO.Robotics.Tps.IxreLin.StateObjectSerializer, IxreLin", typeof(System.ComponentModel.Design.Serialization.CodeDomSerializer))]
+	[TypeConverter("DRAVEVIO.Robotics.Tps.IxreLin.StateObjectConverter, IxreLin")]
 	public class StateObject : Dictionary<String, object>
 	{
 		#region Private Fields

@@ -9,6 +9,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 	/// <summary>
 	/// 	The collection of StateObject in current Control
 	/// </summary>
+	[System.ComponentModel.Editor("DRAVEVIO.Robotics.Tps.IxreLin.StateObjectsCollectionEditor, IxreLin", typeof(System.Drawing.Design.UITypeEditor))]
 	public class StateObjectsCollection : CollectionBase
 	{
 		#region Code

@@ -7,6 +7,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 	/// <summary>
 	/// Title of the FlexGraph (Tps Window).
 	/// </summary>
+	[TypeConverter("DRAVEVIO.Robotics.Tps.IxreLin.TitleConverter, IxreLin")]
 	public class Title : GraphInternal.ViComponent
 	{
 		private bool m_bVisible;

@@ -16,6 +16,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 	/// TpsControl is the base class for all TPU controls.
 	/// </summary>
 	/// <remarks>Inherit this class when creating new controls on TPU.</remarks>
+	[System.ComponentModel.Designer("DRAVEVIO.Robotics.Tps.IxreLin.TpsFormDesigner, IxreLin", typeof(System.ComponentModel.Design.IRootDesigner))]
 	public class TpsControl : UserControl, ITpsNotify
 	{
 		/// <summary>

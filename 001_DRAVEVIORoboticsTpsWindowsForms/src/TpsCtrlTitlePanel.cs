@@ -10,6 +10,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
     /// Title strip drawn above a form's client area. Titles too wide for the strip are shortened
     /// with "...", and while pressed the full title is drawn across several stacked rows.
     /// </summary>
+    [System.ComponentModel.Designer("DRAVEVIO.Robotics.Tps.IxreLin.IxreLin, IxreLin")]
     public class TpsCtrlTitlePanel : TpsControl
     {
         #region Member Variables

@@ -778,6 +778,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 	/// <summary>
 	/// Designer font wrapper for inheriting TpsFont's static properties.
 	/// </summary>
+	[System.ComponentModel.Editor("IxreLin.TpsFontEditor, IxreLin", typeof(System.Drawing.Design.UITypeEditor))]
 	public class DesignerFont
 	{
 		private Font   _font;

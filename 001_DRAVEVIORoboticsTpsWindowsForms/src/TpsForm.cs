@@ -14,6 +14,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
     /// Base panel "form" hosted inside a parent control rather than a top-level window. It provides
     /// a title strip, a command bar, and Closing/Closed/Load events with a dialog result.
     /// </summary>
+    [Designer("DRAVEVIO.Robotics.Tps.IxreLin.TpsFormDesigner, IxreLin", typeof(System.ComponentModel.Design.IRootDesigner))]
     public class TpsForm : TpsControl, ITpsForm
     {  
         #region Member Variables

@@ -1075,6 +1075,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
     /// <example>
     /// <b>ListViewItem</b> class is used by the <see cref="Table">Table</see> class to represent a single row.
     /// </example>
+	[Designer("DRAVEVIO.Robotics.Tps.IxreLin.ListViewItemDesigner, IxreLin")]
 	public class ListViewItem : Component
 	{
 		#region Variables

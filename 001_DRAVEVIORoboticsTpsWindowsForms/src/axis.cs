@@ -11,6 +11,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 	/// This class is the internal abstract base class for XAxis and YAxis contained
 	/// within GraphControl.
 	/// </summary>
+	[TypeConverter("DRAVEVIO.Robotics.Tps.IxreLin.AxisConverter, IxreLin")]
 	public abstract partial class Axis : ViComponent
 	{
 		/// <summary>

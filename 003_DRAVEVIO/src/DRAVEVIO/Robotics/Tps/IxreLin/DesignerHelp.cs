@@ -50,6 +50,11 @@ namespace DRAVEVIO.Robotics.Tps.IxreLin
 
             // The parent's assembly version stands for the version the source code was built
             // against.
+            if (componentParent == null)
+            {
+                Trace.WriteLine("DRAVEVIOControlDesign::checkVersionCompatibility Unable to get parent for {0}", component.ToString());
+                return;
+            }
             t = componentParent.GetType();
             if (t == null)
             {
