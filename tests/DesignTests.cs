@@ -7,6 +7,7 @@ using System.ComponentModel.Design;
 using System.ComponentModel.Design.Serialization;
 using System.Drawing;
 using System.Drawing.Design;
+using System.Linq;
 using System.Windows.Forms.Design;
 using DRAVEVIO.Robotics.Tps.IxreLin;
 using DRAVEVIO.Robotics.Tps.Windows.Forms;
@@ -27,7 +28,6 @@ namespace DRAVEVIO.Tests
     public readonly TpsForm Form;
     /// <summary>Called with each dialog an editor shows; gives the dialog's result.</summary>
     public Func<Forms.Form, Forms.DialogResult> OnDialog;
-    object _instance;
 
     public Surface()
     {
@@ -54,7 +54,7 @@ namespace DRAVEVIO.Tests
     /// <summary>Edits the instance's property with the editor its type descriptor names.</summary>
     public object Edit(object instance, string property, object value)
     {
-      _instance = instance;
+      Instance = instance;
       PropertyDescriptor = TypeDescriptor.GetProperties(instance)[property];
       UITypeEditor editor = (UITypeEditor)PropertyDescriptor.GetEditor(typeof(UITypeEditor));
       return editor.EditValue(this, this, value);
@@ -65,7 +65,7 @@ namespace DRAVEVIO.Tests
     public string CreateName(IContainer container, Type dataType)
     {
       int i = 1;
-      while (container.Components[dataType.Name + i] != null) i++;
+      while (container != null && container.Components[dataType.Name + i] != null) i++;
       return dataType.Name + i;
     }
     public bool IsValidName(string name) { return true; }
@@ -87,7 +87,7 @@ namespace DRAVEVIO.Tests
       return Host.GetService(serviceType);
     }
     public IContainer Container { get { return Host.Container; } }
-    public object Instance { get { return _instance; } }
+    public object Instance { get; set; }
     public PropertyDescriptor PropertyDescriptor { get; private set; }
     public bool OnComponentChanging() { return true; }
     public void OnComponentChanged() { }
@@ -98,6 +98,9 @@ namespace DRAVEVIO.Tests
       DesignerSerializationManager manager = new DesignerSerializationManager(Host);
       using (manager.CreateSession())
       {
+        // The provider of the default serializers, which Mono's code loader registers.
+        Type provider = typeof(CodeDomSerializer).Assembly.GetType("System.ComponentModel.Design.Serialization.CodeDomSerializationProvider");
+        ((IDesignerSerializationManager)manager).AddSerializationProvider((IDesignerSerializationProvider)Activator.CreateInstance(provider, true));
         ((IDesignerSerializationManager)manager).Context.Push(statements);
         CodeDomSerializer serializer = (CodeDomSerializer)manager.GetSerializer(value.GetType(), typeof(CodeDomSerializer));
         return serializer.Serialize(manager, value);
@@ -118,6 +121,14 @@ namespace DRAVEVIO.Tests
 
   public class DesignTests
   {
+    static string Dump(CodeStatementCollection statements)
+    {
+      System.IO.StringWriter w = new System.IO.StringWriter();
+      Microsoft.CSharp.CSharpCodeProvider p = new Microsoft.CSharp.CSharpCodeProvider();
+      foreach (CodeStatement st in statements) p.GenerateCodeFromStatement(st, w, null);
+      return w.ToString();
+    }
+
     static T Find<T>(Forms.Control parent, string name) where T : Forms.Control
     {
       return (T)parent.Controls.Find(name, true)[0];
@@ -234,6 +245,47 @@ namespace DRAVEVIO.Tests
     }
 
     [Fact]
+    public void StateManagerEditorTurnsOnStatesForTheChosenProperties()
+    {
+      using (Surface s = new Surface())
+      {
+        Button button = s.Drop<Button>();
+        button.Text = "Start";
+        s.OnDialog = dialog =>
+        {
+          Assert.IsType<StatesManagerForm>(dialog);
+          Find<Forms.CheckBox>(dialog, "_cbAllowStates").Checked = true;
+          foreach (Forms.ListViewItem item in Find<Forms.ListView>(dialog, "_lvProperties").Items)
+            item.Checked = item.Text == "Text";
+          return Forms.DialogResult.OK;
+        };
+        Assert.Equal(true, s.Edit(button, "AllowMultipleStates", false));
+        Assert.Equal(new[] { "Text" }, button.UndefinedState.Keys);
+        Assert.Equal("Start", button.UndefinedState["Text"]);
+      }
+    }
+
+    [Fact]
+    public void StateObjectsCollectionEditorPutsBackTheControlsValuesOnClose()
+    {
+      using (Surface s = new Surface())
+      {
+        Button button = s.Drop<Button>();
+        button.Text = "Start";
+        button.UndefinedState = new StateObject();
+        button.UndefinedState.Add("Text", "Start");
+        Assert.Equal("StateObjectsCollectionEditor", TypeDescriptor.GetEditor(button.States, typeof(UITypeEditor)).GetType().Name);
+        s.OnDialog = dialog =>
+        {
+          button.Text = "Preview";
+          return Forms.DialogResult.Cancel;
+        };
+        s.Edit(button, "States", button.States);
+        Assert.Equal("Start", button.Text);
+      }
+    }
+
+    [Fact]
     public void StateObjectConverterListsTheStatePropertiesOfItsControl()
     {
       using (Surface s = new Surface())
@@ -242,7 +294,108 @@ namespace DRAVEVIO.Tests
         button.Text = "Start";
         StateObject state = new StateObject("on");
         state.Add("Text", "Go");
-        s.Edit(button, "UndefinedState", null);
+        s.Instance = button;
+        TypeConverter converter = TypeDescriptor.GetConverter(state);
+        PropertyDescriptorCollection properties = converter.GetProperties(s, state, null);
+        Assert.Equal(1, properties.Count);
+        Assert.Equal("Go", properties["Text"].GetValue(state));
+        Assert.Equal("on", ((StateObject)Rebuild(state)).Value);
+      }
+    }
+
+    [Fact]
+    public void SerializersWriteDesignerCode()
+    {
+      using (Surface s = new Surface())
+      {
+        s.Drop<Button>();
+        CodeStatementCollection statements = new CodeStatementCollection();
+        // The short form is for Tahoma only; where no Tahoma is installed, Mono gives another family.
+        Font tahoma = new Font("Tahoma", 12, FontStyle.Bold);
+        object code = s.Serialize(tahoma, statements);
+        if (tahoma.Name == "Tahoma")
+          Assert.Equal("Font12b", ((CodePropertyReferenceExpression)code).PropertyName);
+        else
+          Assert.IsType<CodeObjectCreateExpression>(code);
+        Assert.IsType<CodeObjectCreateExpression>(s.Serialize(new Font("Tahoma", 9.5f), statements));
+
+        StateObject state = new StateObject("on");
+        state.Add("Text", "Go");
+        CodeVariableReferenceExpression variable = (CodeVariableReferenceExpression)s.Serialize(state, statements);
+        Assert.Contains(variable.VariableName + ".Add(\"Text\", \"Go\");", Dump(statements));
+
+      }
+    }
+
+    [Fact]
+    public void TpsFontEditorGivesTheChosenFont()
+    {
+      using (Surface s = new Surface())
+      {
+        TpsLabel label = s.Drop<TpsLabel>();
+        s.OnDialog = dialog =>
+        {
+          Forms.ListBox fonts = (Forms.ListBox)dialog.Controls[0];
+          Assert.Contains("Font12b", fonts.Items.Cast<string>());
+          fonts.SelectedItem = "Font12b";
+          ((Forms.Button)dialog.AcceptButton).PerformClick();
+          return dialog.DialogResult;
+        };
+        DesignerFont font = (DesignerFont)s.Edit(label, "FontName", label.FontName);
+        Assert.Equal("Font12b", font.FontName);
+        s.OnDialog = dialog => Forms.DialogResult.Cancel;
+        Assert.Same(font, s.Edit(label, "FontName", font));
+      }
+    }
+
+    [Fact]
+    public void WidgetWizardAddsTheSdkReplacementsFromTheRegistry()
+    {
+      Version version = typeof(WidgetWizard).Assembly.GetName().Version;
+      string key = string.Format(@"SOFTWARE\DRAVEVIO\Robotics IT\Applications\SDK\FP SDK {0}.{1:D2}", version.Major, version.Minor);
+      Registry.LocalMachine.DeleteSubKeyTree(key, false);
+      Dictionary<string, string> replacements = new Dictionary<string, string>();
+      // The missing key is shown in a message box, closed here as a user would, and then cancels.
+      Forms.Timer close = new Forms.Timer { Interval = 200 };
+      close.Tick += (sender, e) => { foreach (Forms.Form f in Forms.Application.OpenForms.Cast<Forms.Form>().ToArray()) f.Close(); };
+      close.Start();
+      Assert.Throws<WizardCancelledException>(() => new WidgetWizard().RunStarted(null, replacements, WizardRunKind.AsNewProject, null));
+      close.Stop();
+      Assert.Empty(replacements);
+
+      using (RegistryKey sdk = Registry.LocalMachine.CreateSubKey(key))
+        sdk.SetValue("InstallLocation", @"C:\SDK");
+      try
+      {
+        new WidgetWizard().RunStarted(null, replacements, WizardRunKind.AsNewProject, null);
+        Assert.Equal(@"C:\SDK\bin\", replacements["$sdkassemblypath$"]);
+        Assert.Equal(version.ToString(), replacements["$sdkinfoversion$"]);
+      }
+      finally
+      {
+        Registry.LocalMachine.DeleteSubKeyTree(key, false);
+      }
+    }
+
+    [Fact]
+    public void UserInputFormGivesBackWhatWasTypedAndChosen()
+    {
+      using (UserInputForm form = new UserInputForm())
+      {
+        form.Show();
+        Find<Forms.TextBox>(form, "captionTextBox").Text = "MyView";
+        Find<Forms.RadioButton>(form, "rightRadioButton").Checked = true;
+        Find<Forms.RadioButton>(form, "formRadioButton").Checked = true;
+        Find<Forms.RadioButton>(form, "staticRadioButton").Checked = true;
+        Assert.Equal("MyView", form.ApplicationName);
+        Assert.Equal("StartPanelLocation.Right", form.StartPanelLocation);
+        Assert.Equal("TpsForm", form.BaseType);
+        Assert.Equal("TpsViewType.Static", form.TpsViewType);
+        Find<Forms.RadioButton>(form, "invisibleRadioButton").Checked = true;
+        Assert.Equal("TpsControl", form.BaseType);
+        Assert.False(Find<Forms.GroupBox>(form, "styleGroupBox").Enabled);
+        Find<Forms.Button>(form, "okButton").PerformClick();
+        Assert.Equal(Forms.DialogResult.OK, form.DialogResult);
       }
     }
   }
