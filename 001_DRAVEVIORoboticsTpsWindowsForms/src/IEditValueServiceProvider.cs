@@ -2,6 +2,9 @@ using System;
 using System.Windows.Forms;
 using System.ComponentModel;
 
+// The pendant shell's assembly implements this interface (DataEditor loads it by name).
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("DRAVEVIO.Robotics.GTPU")]
+
 namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 {
     /// <summary>
