@@ -404,8 +404,8 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 				if(this._txtBuddy != null)
 				{
 					// Written through the buddy's Value, which revalidates the value and raises
-					// PropertyChanged.
-					this._txtBuddy.Value = (decimal)number;
+					// PropertyChanged, with as many decimals as the Increment has.
+					this._txtBuddy.Value = Convert.ToDecimal(_Formatter.ConvertToText(number));
 				}
 			}
 		
