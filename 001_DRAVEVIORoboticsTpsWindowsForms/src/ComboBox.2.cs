@@ -377,10 +377,11 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 if (_cbParent != null)
                 {
                     // The old index is restored only if it is still in range and the saved value's
-                    // string matches the item's text at that index. Otherwise no item is selected.
+                    // string matches the value string of the item at that index. Otherwise no item
+                    // is selected.
                     if (selectedIndex != -1
                         && selectedIndex < _cbParent.Items.Count
-                        && HelperConverter.GetStringValue(selectedValue) == HelperConverter.GetStringValue(_cbParent.Items[selectedIndex].ToString()))
+                        && HelperConverter.GetStringValue(selectedValue) == ((ComboBoxItem)_cbParent.Items[selectedIndex]).ValueStr)
                     {
                         _cbParent.SelectedIndex = selectedIndex;
                     }
@@ -389,7 +390,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 {
                     if (selectedIndex != -1
                         && selectedIndex < _lbParent.Items.Count
-                        && HelperConverter.GetStringValue(selectedValue) == HelperConverter.GetStringValue(_lbParent.Items[selectedIndex].ToString()))
+                        && HelperConverter.GetStringValue(selectedValue) == ((ListBoxItem)_lbParent.Items[selectedIndex]).ValueStr)
                     {
                         _lbParent.SelectedIndex = selectedIndex;
                     }
