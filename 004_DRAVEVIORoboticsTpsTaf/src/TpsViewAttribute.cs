@@ -18,6 +18,7 @@ namespace DRAVEVIO.Robotics.Tps.Taf
         private TpsViewType _type;
         private string _resourceAssembly;
         private TpsViewStartupTypes _startupType;
+        private bool _closeable = true;
 
         /// <summary>
         /// Constructor without resourceAssembly (unlocalized resources)
@@ -169,6 +170,15 @@ namespace DRAVEVIO.Robotics.Tps.Taf
             get { return _startupType; }
             set { _startupType = value; }
         } 
+
+        /// <summary>
+        /// Determines if the Tps View can be closed. Default is true, set with the named argument Closeable.
+        /// </summary>
+        public bool Closeable
+        {
+            get { return _closeable; }
+            set { _closeable = value; }
+        }
     }
     /// <summary>
     /// Determines if the Tps View should be shown in the left or right side in the DRAVEVIO menu.
@@ -182,7 +192,15 @@ namespace DRAVEVIO.Robotics.Tps.Taf
         /// <summary>
         /// The Tps View shold be shown to the left in the DRAVEVIO menu
         /// </summary>
-        Left
+        Left,
+        /// <summary>
+        /// The Tps View should be shown in the File menu
+        /// </summary>
+        File,
+        /// <summary>
+        /// The Tps View should be shown in the Settings menu
+        /// </summary>
+        Settings
     }
     /// <summary>
     /// Determines the Tps Views type.
@@ -200,7 +218,15 @@ namespace DRAVEVIO.Robotics.Tps.Taf
         /// <summary>
         /// The Tps View has a taskbar button that only is visible when the view is active/activated
         /// </summary>
-        Dynamic
+        Dynamic,
+        /// <summary>
+        /// The Tps View is a file view
+        /// </summary>
+        File,
+        /// <summary>
+        /// The Tps View is a settings view
+        /// </summary>
+        Settings
     }
     /// <summary>
     /// Determines the Tps Views startup type. Default is Manual

@@ -624,6 +624,9 @@ namespace DRAVEVIO.Robotics.GTPU.SDK.Tools
                 // /out is passed through CompilerOptions, which sets the output path on disk; only
                 // framework and SDK references are added.
                 compilerParams.CompilerOptions = args;
+                // The same path as /out, so a compiler host that checks its own output file
+                // (Mono's does) finds the assembly there.
+                compilerParams.OutputAssembly = string.Format(@"{0}\{1}.gtpu.dll", outPutPath, asmName);
 
                 System.CodeDom.Compiler.CompilerResults crs = codeProvider.CompileAssemblyFromSource(compilerParams,sbCSharpSource.ToString());
                                
