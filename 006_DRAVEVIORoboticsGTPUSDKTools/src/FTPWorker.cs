@@ -120,7 +120,15 @@ namespace DRAVEVIO.Robotics.GTPU.SDK.Tools
 			{
 				if(dataSocket != null && !isUpload)
 				{
-					info.Postlog = readFromSocket(_comSocket);
+					// A fast server's 226 can come in the same read as its first reply.
+					if(info.Prelog.Message.IndexOf("\n226") != -1)
+					{
+						info.Postlog = new FtpMessage(226, string.Empty);
+					}
+					else
+					{
+						info.Postlog = readFromSocket(_comSocket);
+					}
 
 					// Replies are read until 226 arrives, so a server that never sends 226 blocks
 					// here.
@@ -276,12 +284,12 @@ namespace DRAVEVIO.Robotics.GTPU.SDK.Tools
 		{
 			FtpInfo info = Command("pasv", string.Empty);
 		
-			// Parses the PASV reply "(h1,h2,h3,h4,p1,p2)". For example p1=19 and p2=137 give port
-			// 19*256+137 = 5001.
+			// Parses the PASV reply "(h1,h2,h3,h4,p1,p2)", ignoring any text after it. For example
+			// p1=19 and p2=137 give port 19*256+137 = 5001.
 			int start = info.Prelog.Message.IndexOf('(');
 
 			string resp = info.Prelog.Message.Remove (0, start + 1);
-			resp = resp.TrimEnd (new char[] {')'});
+			resp = resp.Substring (0, resp.IndexOf (')'));
 
 			string[] data = resp.Split (new char[] {','});
 
