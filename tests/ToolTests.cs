@@ -64,10 +64,14 @@ namespace DRAVEVIO.Tests
             psi.EnvironmentVariables["PATH"] = Path.Combine(Root, "stubs/tools") + ":" + Environment.GetEnvironmentVariable("PATH");
             using (Process p = Process.Start(psi))
             {
+                var output = p.StandardOutput.ReadToEndAsync();
                 var err = p.StandardError.ReadToEndAsync();
-                string output = p.StandardOutput.ReadToEnd();
-                Assert.True(p.WaitForExit(60000), "landerel did not finish");
-                return output + err.Result;
+                if (!p.WaitForExit(60000))
+                {
+                    p.Kill();
+                    Assert.Fail(exe + " did not finish");
+                }
+                return output.Result + err.Result;
             }
         }
 
@@ -232,7 +236,7 @@ class Driver {
 
             string output = RunWindow(dir, view);
 
-            Assert.Contains("box: DRAVEVIO GTPU Compliance Tool", output);
+            Assert.True(output.Contains("box: DRAVEVIO GTPU Compliance Tool"), output);
             Assert.Contains("Success: Build of SDKView proxy succeeded.", output);
             Assert.Contains("error: False", output);
             Assert.True(File.Exists(Path.Combine(dir, "TpsViewW.gtpu.dll")));
