@@ -15,10 +15,6 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 	public abstract partial class Axis : ViComponent
 	{
 		/// <summary>
-		/// Constructor for Axis class.  This class is never instantiated directly
-		/// but always through a derived class.
-		/// </summary>
-		/// <summary>
 		/// The axis that XAxis and YAxis start from: 0 to 100 with 4 major ticks and 1 minor
 		/// tick, numeric labels without decimals, black ticks and labels in TpsFont.Font8,
 		/// dates today 00:00 to 01:00 shown as HH:mm:ss, no label, visible.
@@ -30,6 +26,10 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 		{
 		}
 
+		/// <summary>
+		/// Constructor for Axis class.  This class is never instantiated directly
+		/// but always through a derived class.
+		/// </summary>
 		internal Axis(double minValue, double maxValue, DateTime minDateValue, 
 					DateTime maxDateValue,
 			int  minTickCount, int majTickCount,
