@@ -9,6 +9,7 @@ using DRAVEVIO.Robotics.Tps.Globalization;
 using DRAVEVIO.Robotics.Tps.Windows.Forms;
 using Xunit;
 using Forms = System.Windows.Forms;
+using static DRAVEVIO.Tests.TestControls;
 using RapidString = DRAVEVIO.Robotics.Controllers.RapidDomain.String;
 
 namespace DRAVEVIO.Tests
@@ -95,13 +96,6 @@ namespace DRAVEVIO.Tests
     {
       Mouse(control, true);
       Mouse(control, false);
-    }
-
-    private static Bitmap Draw(Forms.Control control)
-    {
-      Bitmap bitmap = new Bitmap(control.Width, control.Height);
-      control.DrawToBitmap(bitmap, new Rectangle(Point.Empty, control.Size));
-      return bitmap;
     }
 
     /// <summary>How many pixels of the colour lie in the columns from x to x + width.</summary>

@@ -8,6 +8,7 @@ using System.Reflection;
 using DRAVEVIO.Robotics.Tps.Windows.Forms;
 using Xunit;
 using Forms = System.Windows.Forms;
+using static DRAVEVIO.Tests.TestControls;
 
 namespace DRAVEVIO.Tests
 {
@@ -53,40 +54,6 @@ namespace DRAVEVIO.Tests
         Window.Close();
         Window.Dispose();
       }
-    }
-
-    private static void Call(object target, string method, object argument)
-    {
-      for (Type t = target.GetType(); t != null; t = t.BaseType)
-      {
-        MethodInfo m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly,
-          null, new Type[] { argument.GetType() }, null);
-        if (m != null)
-        {
-          m.Invoke(target, new object[] { argument });
-          return;
-        }
-      }
-      throw new MissingMethodException(method);
-    }
-
-    private static object Field(object target, string name)
-    {
-      for (Type t = target.GetType(); t != null; t = t.BaseType)
-      {
-        FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
-        if (f != null)
-          return f.GetValue(target);
-      }
-      throw new MissingFieldException(name);
-    }
-
-    /// <summary>A tap: press and release at x, y.</summary>
-    private static void Tap(Forms.Control control, int x, int y)
-    {
-      Call(control, "OnMouseDown", new Forms.MouseEventArgs(Forms.MouseButtons.Left, 1, x, y, 0));
-      Call(control, "OnMouseUp", new Forms.MouseEventArgs(Forms.MouseButtons.Left, 1, x, y, 0));
-      Forms.Application.DoEvents();
     }
 
     private static void TapIn(Forms.Control control, string rectangleField)

@@ -4,6 +4,7 @@ using System.Reflection;
 using DRAVEVIO.Robotics.Tps.Windows.Forms;
 using Xunit;
 using Forms = System.Windows.Forms;
+using static DRAVEVIO.Tests.TestControls;
 
 namespace DRAVEVIO.Tests
 {
@@ -41,17 +42,17 @@ namespace DRAVEVIO.Tests
         Forms.Application.DoEvents();
         Assert.NotEqual(0, DarkPixels(bar, second));
 
-        Click(bar, 10, 10);
+        Tap(bar, 10, 10);
         Forms.Form menu = (Forms.Form)Field(bar, "_menu");
         Assert.Equal(bar.RectangleToScreen(bar.ClientRectangle).Top, menu.Bounds.Bottom);
-        Click(menu, 10, 40);
+        Tap(menu, 10, 40);
         Assert.Same(menu, Field(bar, "_menu"));
-        Click(menu, 10, 5);
+        Tap(menu, 10, 5);
         Assert.True(menu.IsDisposed);
         Assert.Null(Field(bar, "_menu"));
-        Click(bar, 150, 10);
+        Tap(bar, 150, 10);
         close.Enabled = false;
-        Click(bar, 150, 10);
+        Tap(bar, 150, 10);
         Assert.Equal("File PopUp Open Close ", clicked);
 
         view.MainMenu.MenuItems.Remove(close);
@@ -82,7 +83,7 @@ namespace DRAVEVIO.Tests
         contextMenu.Show(label, new Point(20, 10));
         Forms.Form menu = OpenMenu();
         Assert.Equal(label.PointToScreen(new Point(20, 10)), menu.Location);
-        Click(menu, 10, menu.Height - 5);
+        Tap(menu, 10, menu.Height - 5);
         Assert.True(menu.IsDisposed);
         Assert.Equal("PopUp Paste ", clicked);
       }
@@ -113,7 +114,7 @@ namespace DRAVEVIO.Tests
       {
         Point inPages = new Point(50, 100);
         Assert.Same(one, tabs.GetChildAtPoint(inPages));
-        Click((Forms.Control)Field(two, "_tab"), 5, 5);
+        Tap((Forms.Control)Field(two, "_tab"), 5, 5);
         Assert.Equal(1, tabs.SelectedIndex);
         Assert.Same(two, tabs.GetChildAtPoint(inPages));
 
@@ -156,23 +157,23 @@ namespace DRAVEVIO.Tests
         bar.MenuItems.Add(right);
         bar.MenuItems.Add(last);
         Forms.Application.DoEvents();
-        Click(bar, 99, 20);
-        Click(bar, 100, 20);
-        Click(bar, 489, 20);
-        Click(bar, 490, 20);
-        Click(bar, 639, 20);
+        Tap(bar, 99, 20);
+        Tap(bar, 100, 20);
+        Tap(bar, 489, 20);
+        Tap(bar, 490, 20);
+        Tap(bar, 639, 20);
         Assert.Equal("Left Right Last ", clicked);
 
         clicked = "";
         left.MenuItems.Add(Item("A"));
         left.MenuItems.Add(new MenuItem("-"));
         left.MenuItems.Add(Item("B"));
-        Click(bar, 10, 10);
+        Tap(bar, 10, 10);
         Forms.Form menu = (Forms.Form)Field(bar, "_menu");
         int row = (menu.Height - 10) / 2;
-        Click(menu, 10, row + 10);
+        Tap(menu, 10, row + 10);
         Assert.False(menu.IsDisposed);
-        Click(menu, 10, row + 11);
+        Tap(menu, 10, row + 11);
         Assert.Equal("Left B ", clicked);
       }
       finally
@@ -201,13 +202,13 @@ namespace DRAVEVIO.Tests
       try
       {
         CommandBar bar = (CommandBar)Field(view, "_cmdBar");
-        Click(bar, bar.Width - 10, 10);
+        Tap(bar, bar.Width - 10, 10);
         Forms.Form menu = (Forms.Form)Field(bar, "_menu");
         Rectangle onScreen = bar.RectangleToScreen(bar.ClientRectangle);
         Assert.True(menu.Width > 60);
         Assert.Equal(onScreen.Right, menu.Bounds.Right);
         Assert.Equal(onScreen.Top, menu.Bounds.Bottom);
-        Click(bar, bar.Width - 10, 10);
+        Tap(bar, bar.Width - 10, 10);
         Assert.True(menu.IsDisposed);
 
         ContextMenu contextMenu = new ContextMenu();
@@ -283,46 +284,13 @@ namespace DRAVEVIO.Tests
       return null;
     }
 
-    /// <summary>A press and release at (x, y), as the control's mouse handlers take them.</summary>
-    private static void Click(Forms.Control control, int x, int y)
-    {
-      Forms.MouseEventArgs e = new Forms.MouseEventArgs(Forms.MouseButtons.Left, 1, x, y, 0);
-      Invoke(control, "OnMouseDown", e);
-      Invoke(control, "OnMouseUp", e);
-      Forms.Application.DoEvents();
-    }
-
-    private static void Invoke(object target, string name, params object[] args)
-    {
-      for (Type t = target.GetType(); t != null; t = t.BaseType)
-      {
-        MethodInfo method = t.GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
-        if (method != null)
-        {
-          method.Invoke(target, args);
-          return;
-        }
-      }
-    }
-
-    private static object Field(object target, string name)
-    {
-      for (Type t = target.GetType(); t != null; t = t.BaseType)
-      {
-        FieldInfo field = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
-        if (field != null)
-          return field.GetValue(target);
-      }
-      return null;
-    }
-
     private static int DarkPixels(Forms.Control control, Rectangle area)
     {
       int dark = 0;
       using (Bitmap bitmap = new Bitmap(control.Width, control.Height))
       {
         using (Graphics g = Graphics.FromImage(bitmap))
-          Invoke(control, "OnPaint", new Forms.PaintEventArgs(g, control.ClientRectangle));
+          Call(control, "OnPaint", new Forms.PaintEventArgs(g, control.ClientRectangle));
         for (int x = area.Left; x < area.Right; x++)
           for (int y = area.Top; y < area.Bottom; y++)
             if (bitmap.GetPixel(x, y).GetBrightness() < 0.4f)

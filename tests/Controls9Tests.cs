@@ -5,6 +5,7 @@ using System.Reflection;
 using DRAVEVIO.Robotics.Tps.Windows.Forms;
 using Xunit;
 using Forms = System.Windows.Forms;
+using static DRAVEVIO.Tests.TestControls;
 using Graph = DRAVEVIO.Robotics.Tps.Windows.Forms.Graph;
 
 namespace DRAVEVIO.Tests
@@ -252,13 +253,6 @@ namespace DRAVEVIO.Tests
       window.Show();
       Forms.Application.DoEvents();
       return window;
-    }
-
-    private static Bitmap Draw(Forms.Control control)
-    {
-      Bitmap bitmap = new Bitmap(control.Width, control.Height);
-      control.DrawToBitmap(bitmap, new Rectangle(Point.Empty, control.Size));
-      return bitmap;
     }
 
     /// <summary>The plot area: the bounds of the plot background (Linen).</summary>
