@@ -24,14 +24,6 @@ namespace DRAVEVIO.Robotics.Tps.SDK.Base
             _controlType = controlType;
         }
 
-        /// <summary>
-        /// The wrapped view, created by Install.
-        /// </summary>
-        public object View
-        {
-            get { return _view; }
-        }
-
         public bool Install(object tafSite, object initData)
         {
             string dir = Path.GetDirectoryName(GetType().Assembly.Location);
