@@ -33,19 +33,15 @@ namespace DRAVEVIO.Tests
     /// <summary>A window holding a TpsForm view with the control at 0,0 (the whole window).</summary>
     private class Host : IDisposable
     {
-      public readonly Forms.Form Window = new Forms.Form();
+      public readonly Forms.Form Window;
 
       public Host(Forms.Control control, int width, int height)
       {
-        Window.ClientSize = new Size(640, 480);
         TpsForm view = new TpsForm();
-        view.Size = new Size(640, 480);
         control.Size = new Size(width, height);
         view.Controls.Add(control);
         control.BringToFront();
-        view.ShowMe(Window);
-        Window.Show();
-        Forms.Application.DoEvents();
+        Window = TestControls.Show(view);
         control.Refresh();
       }
 

@@ -255,17 +255,6 @@ namespace DRAVEVIO.Tests
       return item;
     }
 
-    private static Forms.Form Show(TpsForm view)
-    {
-      Forms.Form window = new Forms.Form();
-      window.ClientSize = new Size(640, 480);
-      view.Size = new Size(640, 480);
-      view.ShowMe(window);
-      window.Show();
-      Forms.Application.DoEvents();
-      return window;
-    }
-
     private static void Close(Forms.Form window)
     {
       foreach (Forms.Form form in new System.Collections.ArrayList(Forms.Application.OpenForms))

@@ -245,14 +245,8 @@ namespace DRAVEVIO.Tests
     private static Forms.Form Show(Forms.Control control)
     {
       TpsForm view = new TpsForm();
-      view.Size = new Size(640, 480);
       view.Controls.Add(control);
-      Forms.Form window = new Forms.Form();
-      window.ClientSize = new Size(640, 480);
-      view.ShowMe(window);
-      window.Show();
-      Forms.Application.DoEvents();
-      return window;
+      return TestControls.Show(view);
     }
 
     /// <summary>The plot area: the bounds of the plot background (Linen).</summary>

@@ -48,7 +48,6 @@ namespace DRAVEVIO.Tests
         new GroupBox(), pictureBox, title, listView, listBox, comboBox, new TextBox(), upDown,
         new NumEditor(), new DataEditor(), tabs, graph, bar, commandBar };
       TpsForm view = new TpsForm();
-      view.Size = new Size(640, 480);
       foreach (Forms.Control control in controls)
       {
         if (control.Text.Length == 0 && !(control is NumEditor))
@@ -56,11 +55,7 @@ namespace DRAVEVIO.Tests
         control.Size = new Size(200, 60);
         view.Controls.Add(control);
       }
-      Forms.Form window = new Forms.Form();
-      window.ClientSize = new Size(640, 480);
-      view.ShowMe(window);
-      window.Show();
-      Forms.Application.DoEvents();
+      Forms.Form window = TestControls.Show(view);
       try
       {
         foreach (Forms.Control control in controls)

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Reflection;
+using DRAVEVIO.Robotics.Tps.Windows.Forms;
 using Forms = System.Windows.Forms;
 
 namespace DRAVEVIO.Tests
@@ -43,6 +44,18 @@ namespace DRAVEVIO.Tests
       Call(control, "OnMouseDown", e);
       Call(control, "OnMouseUp", e);
       Forms.Application.DoEvents();
+    }
+
+    /// <summary>Shows the view, 640 by 480, on a window of that size.</summary>
+    internal static Forms.Form Show(TpsForm view)
+    {
+      Forms.Form window = new Forms.Form();
+      window.ClientSize = new Size(640, 480);
+      view.Size = new Size(640, 480);
+      view.ShowMe(window);
+      window.Show();
+      Forms.Application.DoEvents();
+      return window;
     }
 
     internal static Bitmap Draw(Forms.Control control)
