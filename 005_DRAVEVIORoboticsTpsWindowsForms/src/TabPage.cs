@@ -168,10 +168,11 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms {
     /// <param name="a"></param>
     protected override void  Dispose( bool a )
     {
-      // Dispose only takes the page out of its parent's collection by its stored index. It does
-      // not call the base Dispose.
+      // Dispose takes the page out of its parent's collection by its stored index, then disposes
+      // the base control.
       if(this.Parent != null)
         ((TabControl)this.Parent).TabPages.RemoveAt(this.m_iIndex);
+      base.Dispose (a);
     }
 
 

@@ -60,7 +60,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms {
     DesignerSerializationVisibility(DesignerSerializationVisibility.Visible),
     Browsable(true)]
     public Image Icon{
-      set{ m_arImage = new Image[] {value}; Invalidate();}
+      set{ m_arImage = value==null ? null : new Image[] {value}; Invalidate();}
     }
 
     public bool FormAppearance{

@@ -20,6 +20,8 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms {
 
     #region Construction/Finalization
     public TpsForm() {
+      m_titlePanel = new TpsCtrlTitlePanel();
+      m_cmdBar = new TpsCtrlCommandBar();
       this.Size = new Size(300, 200);
       Name = "MasterForm";
       BackColor = ColorSchema.Schema.ComplementBackColor;
