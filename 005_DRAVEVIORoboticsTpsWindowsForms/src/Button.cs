@@ -107,7 +107,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 		/// Unlike the White default in TpsControl, buttons treat the system control colour as the
 		/// default and write any other colour.
 		/// </summary>
-		[Browsable(true), DefaultValue(typeof(Color), "SystemColors.Control"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
+		[Browsable(true), DefaultValue(typeof(Color), "Control"), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
 		public override Color BackColor { set { } }
 
 

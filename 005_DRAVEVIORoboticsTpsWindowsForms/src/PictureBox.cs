@@ -31,14 +31,13 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms {
 
 
     /// <summary>
-    /// Double buffering and user paint are turned on so the control does its own drawing without
-    /// flicker. All painting in the paint message is left off, so the background is still erased
-    /// separately.
+    /// Double buffering, user paint and all painting in the paint message are turned on so the
+    /// control does its own drawing, background included, without flicker.
     /// </summary>
     public PictureBox() {
       SetStyle( ControlStyles.DoubleBuffer, true );
       SetStyle( ControlStyles.UserPaint, true );
-      SetStyle( ControlStyles.AllPaintingInWmPaint, false );
+      SetStyle( ControlStyles.AllPaintingInWmPaint, true );
 
       // The collection is given this control as owner and a handler, so that OnStateObjectsChanged
       // runs whenever the state list is changed.

@@ -89,10 +89,10 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms {
     public object Value
     {
       set{
-        // The switch shows Checked only when the value is non-null and of the same type as OnValue
-        // and equal to it. For example, a long 1 does not match the int 1.
-        if( (value!=null && value.GetType()!=m_objOn.GetType()) ||
-            (value==null && m_objOff!=null) ||
+        // The switch shows Checked only when the value is null like OnValue, or of the same type as
+        // OnValue and equal to it. For example, a long 1 does not match the int 1.
+        if( (value!=null && (m_objOn==null || value.GetType()!=m_objOn.GetType())) ||
+            (value==null && m_objOn!=null) ||
             (value!=null && !value.Equals(m_objOn)) )
           m_chkState = CheckState.Unchecked;
         else

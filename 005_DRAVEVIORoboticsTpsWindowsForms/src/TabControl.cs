@@ -196,8 +196,11 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms {
     protected override void  Dispose( bool a )
     {
       // The pages are cleared first, which removes them from Controls before the base control is
-      // disposed.
+      // disposed, so they are disposed here.
+      ArrayList pages = new ArrayList(m_tabPages);
       m_tabPages.Clear();
+      foreach(TabPage page in pages)
+        page.Dispose();
       base.Dispose (a);
     }
   

@@ -26,6 +26,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms {
 
 
     public override string Text{
+      get{ return m_strValue; }
       set {
         // Text is routed into Title, so both share the same stored string and the same repaint
         // rule.
@@ -129,6 +130,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms {
           m_padding.Top,
           format);
       }
+      format.Dispose();
     }
 
     #region privFields

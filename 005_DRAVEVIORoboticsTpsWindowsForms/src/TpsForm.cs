@@ -226,13 +226,14 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms {
     }
 
     protected override void OnPaint(PaintEventArgs a) {
-      // A new pen is made on every paint and is never disposed here.
-      a.Graphics.DrawRectangle(
-        new Pen(ColorSchema.Schema.LineColor),
-        new Rectangle (DisplayRectangle.X,
-                       DisplayRectangle.Y,
-                       DisplayRectangle.Width-1,
-                       DisplayRectangle.Height-1));
+      // A new pen is made on every paint and is disposed once the border is drawn.
+      using(Pen pen = new Pen(ColorSchema.Schema.LineColor))
+        a.Graphics.DrawRectangle(
+          pen,
+          new Rectangle (DisplayRectangle.X,
+                         DisplayRectangle.Y,
+                         DisplayRectangle.Width-1,
+                         DisplayRectangle.Height-1));
     }
 
     /// <summary>
