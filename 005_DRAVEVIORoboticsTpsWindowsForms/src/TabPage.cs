@@ -168,10 +168,10 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms {
     /// <param name="a"></param>
     protected override void  Dispose( bool a )
     {
-      // Dispose takes the page out of its parent's collection by its stored index, then disposes
-      // the base control.
+      // Dispose takes the page itself out of its parent's collection, since the stored index is
+      // not updated when an earlier page is removed, then disposes the base control.
       if(this.Parent != null)
-        ((TabControl)this.Parent).TabPages.RemoveAt(this.m_iIndex);
+        ((IList)((TabControl)this.Parent).TabPages).Remove(this);
       base.Dispose (a);
     }
 
