@@ -26,6 +26,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms {
 
 
     public override string Text{
+      get{ return m_strValue; }
       set {
         // Text is routed into Title, so both share the same stored string and the same repaint
         // rule.
@@ -60,7 +61,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms {
     DesignerSerializationVisibility(DesignerSerializationVisibility.Visible),
     Browsable(true)]
     public Image Icon{
-      set{ m_arImage = new Image[] {value}; Invalidate();}
+      set{ m_arImage = value==null ? null : new Image[] {value}; Invalidate();}
     }
 
     public bool FormAppearance{
@@ -129,6 +130,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms {
           m_padding.Top,
           format);
       }
+      format.Dispose();
     }
 
     #region privFields
