@@ -74,6 +74,19 @@ namespace DRAVEVIO.Tests
     }
 
     [Fact]
+    public void ReplacedNodeIsFoundByName()
+    {
+      Document doc = Parse(Cfg);
+      TypeNode motor = new TypeNode("MOTOR");
+      doc[0] = motor;
+      Assert.Same(motor, doc["MOTOR"]);
+      Assert.Null(doc["MOTOR_TYPE"]);
+      InstanceNode m3 = new InstanceNode("M3");
+      doc[1][0] = m3;
+      Assert.Same(m3, doc[1]["M3"]);
+    }
+
+    [Fact]
     public void HeaderWithoutControllerVersionRoundTrips()
     {
       Document doc = Parse("EIO:CFG_1.0::\nEIO_SIGNAL:\n      -Name \"di1\"\n");

@@ -69,7 +69,8 @@ namespace DRAVEVIO.Robotics.Controllers.Configuration
       // Read before removal, because afterwards the index refers to the next item.
       T removedItem = this[index];
       base.RemoveItem(index);
-      if (removedItem != null && removedItem.Text.Length > 0)
+      // Only the node's own entry is removed; with a shared name the entry may be another node's.
+      if (removedItem != null && removedItem.Text.Length > 0 && this[removedItem.Text] == removedItem)
       {
         _map.Remove(removedItem.Text);
       }
@@ -84,9 +85,14 @@ namespace DRAVEVIO.Robotics.Controllers.Configuration
     {
       T replacedItem = this[index];
       base.SetItem(index, item);
-      if (replacedItem != null && replacedItem.Text.Length > 0)
+      if (replacedItem != null && replacedItem.Text.Length > 0 && this[replacedItem.Text] == replacedItem)
       {
         _map.Remove(replacedItem.Text);
+      }
+      // The new node is found by name as an inserted one is.
+      if (item.Text.Length > 0)
+      {
+        _map[item.Text] = item;
       }
     }
 
