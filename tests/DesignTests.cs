@@ -282,6 +282,18 @@ namespace DRAVEVIO.Tests
         };
         s.Edit(button, "States", button.States);
         Assert.Equal("Start", button.Text);
+
+        // States turned off and on again with another property: the new UndefinedState is used.
+        button.UndefinedState = new StateObject();
+        button.UndefinedState.Add("ForeColor", Color.Black);
+        button.ForeColor = Color.Black;
+        s.OnDialog = dialog =>
+        {
+          button.ForeColor = Color.Red;
+          return Forms.DialogResult.Cancel;
+        };
+        s.Edit(button, "States", button.States);
+        Assert.Equal(Color.Black, button.ForeColor);
       }
     }
 

@@ -560,7 +560,8 @@ namespace DRAVEVIO.Robotics.Tps.IxreLin
     {
         private Dictionary<PropertyDescriptor, object> _originalValues;
         /// <summary>
-        /// Cached once found; looked up again on each form creation while still null.
+        /// Looked up again on each form creation, so the edited control's current UndefinedState is
+        /// used.
         /// </summary>
         Dictionary<string, object> _undefinedStateBag;
         CollectionForm _frm;
@@ -642,10 +643,7 @@ namespace DRAVEVIO.Robotics.Tps.IxreLin
         {
             _frm = base.CreateCollectionForm();
 
-            if(_undefinedStateBag == null)
-            {
-                _undefinedStateBag = GetUndefinedStateBag(Context);
-            }
+            _undefinedStateBag = GetUndefinedStateBag(Context);
 
             // Rebuilt each time the form opens: the control's values, before any preview, for
             // every property that has a descriptor and is listed in the undefined state bag.
