@@ -106,6 +106,19 @@ namespace DRAVEVIO.Tests
         return serializer.Serialize(manager, value);
       }
     }
+
+    /// <summary>Deserializes the code with the serializer of the type, as the designer's code loader does.</summary>
+    public object Deserialize(Type type, object code)
+    {
+      DesignerSerializationManager manager = new DesignerSerializationManager(Host);
+      using (manager.CreateSession())
+      {
+        Type provider = typeof(CodeDomSerializer).Assembly.GetType("System.ComponentModel.Design.Serialization.CodeDomSerializationProvider");
+        ((IDesignerSerializationManager)manager).AddSerializationProvider((IDesignerSerializationProvider)Activator.CreateInstance(provider, true));
+        CodeDomSerializer serializer = (CodeDomSerializer)manager.GetSerializer(type, typeof(CodeDomSerializer));
+        return serializer.Deserialize(manager, code);
+      }
+    }
   }
 
   /// <summary>
@@ -335,6 +348,13 @@ namespace DRAVEVIO.Tests
         state.Add("Text", "Go");
         CodeVariableReferenceExpression variable = (CodeVariableReferenceExpression)s.Serialize(state, statements);
         Assert.Contains(variable.VariableName + ".Add(\"Text\", \"Go\");", Dump(statements));
+
+        // Mono's serializer cannot write a Graph (a DateTime property), so its code is written here.
+        Graph graph = s.Drop<Graph>();
+        CodeStatementCollection graphCode = new CodeStatementCollection();
+        graphCode.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(new CodeFieldReferenceExpression(new CodeThisReferenceExpression(), graph.Site.Name), "Text"), new CodePrimitiveExpression("G")));
+        s.Deserialize(typeof(Graph), graphCode);
+        Assert.Equal("G", graph.Text);
 
       }
     }

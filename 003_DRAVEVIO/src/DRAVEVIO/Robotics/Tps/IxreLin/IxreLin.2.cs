@@ -947,9 +947,10 @@ namespace DRAVEVIO.Robotics.Tps.IxreLin
     {
         public override object Deserialize(IDesignerSerializationManager manager, object codeObject)
         {
-            Type type = codeObject.GetType();
-            // Both directions defer to the serializer registered for the immediate base type of
-            // the value.
+            // Graph names this serializer; the code object is CodeDom, so the component's type is
+            // resolved by name. Both directions defer to the serializer registered for the
+            // immediate base type of the component.
+            Type type = manager.GetType("DRAVEVIO.Robotics.Tps.Windows.Forms.Graph, DRAVEVIO.Robotics.Tps.Windows.Forms");
             CodeDomSerializer baseClassSerializer = (CodeDomSerializer)manager.GetSerializer(type.BaseType, typeof(CodeDomSerializer));
             return baseClassSerializer.Deserialize(manager, codeObject);
         }
