@@ -298,7 +298,7 @@ namespace DRAVEVIO.Robotics.Tps.IxreLin
             int ix = (int)piPages.GetValue(Control, null);
 
             MethodInfo miMethod = tpType.GetMethod("RemoveTabPage");
-            _removedTabPage = (System.ComponentModel.Component)miMethod.Invoke(Control.GetContainerControl(), new object[] { ix });
+            _removedTabPage = (System.ComponentModel.Component)miMethod.Invoke(Control, new object[] { ix });
 
             piPages = tpType.GetProperty("TabPages");
             pages = (ICollection)piPages.GetValue(Control, null);
