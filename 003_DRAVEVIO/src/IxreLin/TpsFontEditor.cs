@@ -35,6 +35,7 @@ namespace IxreLin
 					// because the chosen value is passed to it as the only argument.
 					value = TypeDescriptor.CreateInstance(host, _type, new Type[] { typeof(string) }, new object[] { tpsFontEditorForm.EditValue });
 				}
+				tpsFontEditorForm.Dispose();
 			}
 			return value;
 		}

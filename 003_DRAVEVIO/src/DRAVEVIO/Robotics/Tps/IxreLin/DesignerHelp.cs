@@ -21,21 +21,21 @@ namespace DRAVEVIO.Robotics.Tps.IxreLin
             System.Type t = component.GetType();
             if (t == null)
             {
-                Trace.WriteLine("DRAVEVIOControlDesign::checkVersionCompatibility Unable to get type for {0}", component.ToString());
+                Trace.WriteLine(string.Format("DRAVEVIOControlDesign::checkVersionCompatibility Unable to get type for {0}", component.ToString()));
                 return;
             }
 
             Assembly asm = t.Assembly;
             if (asm == null)
             {
-                Trace.WriteLine("DRAVEVIOControlDesign::checkVersionCompatibility Unable to get assembly for {0}", component.ToString());
+                Trace.WriteLine(string.Format("DRAVEVIOControlDesign::checkVersionCompatibility Unable to get assembly for {0}", component.ToString()));
                 return;
             }
 
             AssemblyName assemblyName = asm.GetName();
             if (assemblyName == null)
             {
-                Trace.WriteLine("DRAVEVIOControlDesign::checkVersionCompatibility Unable to get assembly name for {0}", component.ToString());
+                Trace.WriteLine(string.Format("DRAVEVIOControlDesign::checkVersionCompatibility Unable to get assembly name for {0}", component.ToString()));
                 return;
             }
 
@@ -44,7 +44,7 @@ namespace DRAVEVIO.Robotics.Tps.IxreLin
             Version versionToolbox = assemblyName.Version;
             if (versionToolbox == null)
             {
-                Trace.WriteLine("DRAVEVIOControlDesign::checkVersionCompatibility Unable to get version for {0}", component.ToString());
+                Trace.WriteLine(string.Format("DRAVEVIOControlDesign::checkVersionCompatibility Unable to get version for {0}", component.ToString()));
                 return;
             }
 
@@ -52,25 +52,25 @@ namespace DRAVEVIO.Robotics.Tps.IxreLin
             // against.
             if (componentParent == null)
             {
-                Trace.WriteLine("DRAVEVIOControlDesign::checkVersionCompatibility Unable to get parent for {0}", component.ToString());
+                Trace.WriteLine(string.Format("DRAVEVIOControlDesign::checkVersionCompatibility Unable to get parent for {0}", component.ToString()));
                 return;
             }
             t = componentParent.GetType();
             if (t == null)
             {
-                Trace.WriteLine("DRAVEVIOControlDesign::checkVersionCompatibility Unable to get parent type for {0}", component.ToString());
+                Trace.WriteLine(string.Format("DRAVEVIOControlDesign::checkVersionCompatibility Unable to get parent type for {0}", component.ToString()));
                 return;
             }
             asm = t.Assembly;
             if (asm == null)
             {
-                Trace.WriteLine("DRAVEVIOControlDesign::checkVersionCompatibility Unable to get parent assembly for {0}", component.ToString());
+                Trace.WriteLine(string.Format("DRAVEVIOControlDesign::checkVersionCompatibility Unable to get parent assembly for {0}", component.ToString()));
                 return;
             }
             assemblyName = asm.GetName();
             if (assemblyName == null)
             {
-                Trace.WriteLine("DRAVEVIOControlDesign::checkVersionCompatibility Unable to get parent assembly name for {0}", component.ToString());
+                Trace.WriteLine(string.Format("DRAVEVIOControlDesign::checkVersionCompatibility Unable to get parent assembly name for {0}", component.ToString()));
                 return;
             }
             // Held as the source side of the comparison and passed as the second argument to
@@ -78,7 +78,7 @@ namespace DRAVEVIO.Robotics.Tps.IxreLin
             Version versionSource = assemblyName.Version;
             if (versionSource == null)
             {
-                Trace.WriteLine("DRAVEVIOControlDesign::checkVersionCompatibility Unable to get parent version for {0}", component.ToString());
+                Trace.WriteLine(string.Format("DRAVEVIOControlDesign::checkVersionCompatibility Unable to get parent version for {0}", component.ToString()));
                 return;
             }
 

@@ -554,6 +554,18 @@ namespace DRAVEVIO.Robotics.Tps.IxreLin
             }
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                IComponentChangeService componentChangeService =
+                    (IComponentChangeService)this.GetService(typeof(IComponentChangeService));
+                componentChangeService.ComponentRemoving -= new ComponentEventHandler(componentChangeService_ComponentRemoving);
+            }
+
+            base.Dispose(disposing);
+        }
+
         #endregion
     }
 
@@ -629,6 +641,18 @@ namespace DRAVEVIO.Robotics.Tps.IxreLin
                     host.DestroyComponent(item);
                 }
             }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                IComponentChangeService componentChangeService =
+                    (IComponentChangeService)this.GetService(typeof(IComponentChangeService));
+                componentChangeService.ComponentRemoving -= new ComponentEventHandler(componentChangeService_ComponentRemoving);
+            }
+
+            base.Dispose(disposing);
         }
 
         #endregion
@@ -714,6 +738,13 @@ namespace DRAVEVIO.Robotics.Tps.IxreLin
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                IComponentChangeService componentChangeService =
+                    (IComponentChangeService)this.GetService(typeof(IComponentChangeService));
+                componentChangeService.ComponentRemoving -= new ComponentEventHandler(componentChangeService_ComponentRemoving);
+            }
+
             base.Dispose(disposing);
         }
         #endregion

@@ -220,6 +220,7 @@ namespace DRAVEVIO.Robotics.Tps.IxreLin
           DRAVEVIOMenuImageTextBox.Text = foundPathAndFilename;
         }
       }
+      openFileDialog.Dispose();
     }
 
     /// <summary>
@@ -246,6 +247,7 @@ namespace DRAVEVIO.Robotics.Tps.IxreLin
           taskBarImageTextBox.Text = foundPathAndFilename;
         }
       }
+      openFileDialog.Dispose();
     }
 
     /// <summary>
