@@ -126,25 +126,25 @@ namespace DRAVEVIO.Robotics.Tps.IxreLin
       Type type = this.GetType();
       if (type == null)
       {
-        Trace.WriteLine("DRAVEVIOControlDesign::GetSDKAssemblyVersion Unable to get type for {0}", this.ToString());
+        Trace.WriteLine(string.Format("DRAVEVIOControlDesign::GetSDKAssemblyVersion Unable to get type for {0}", this.ToString()));
         return string.Empty;
       }
       Assembly asm = type.Assembly;
       if (asm == null)
       {
-        Trace.WriteLine("DRAVEVIOControlDesign::GetSDKAssemblyVersion Unable to get assembly for {0}", this.ToString());
+        Trace.WriteLine(string.Format("DRAVEVIOControlDesign::GetSDKAssemblyVersion Unable to get assembly for {0}", this.ToString()));
         return string.Empty;
       }
       AssemblyName asmName = asm.GetName();
       if (asmName == null)
       {
-        Trace.WriteLine("DRAVEVIOControlDesign::GetSDKAssemblyVersion Unable to get assembly name for {0}", this.ToString());
+        Trace.WriteLine(string.Format("DRAVEVIOControlDesign::GetSDKAssemblyVersion Unable to get assembly name for {0}", this.ToString()));
         return string.Empty;
       }
       Version asmVersion = asmName.Version;
       if (asmVersion == null)
       {
-        Trace.WriteLine("DRAVEVIOControlDesign::GetSDKAssemblyVersion Unable to get version for {0}", this.ToString());
+        Trace.WriteLine(string.Format("DRAVEVIOControlDesign::GetSDKAssemblyVersion Unable to get version for {0}", this.ToString()));
         return string.Empty;
       }
       return asmVersion.ToString();
