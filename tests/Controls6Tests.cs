@@ -164,6 +164,24 @@ namespace DRAVEVIO.Tests
       Assert.Equal(1, clicks);
     }
 
+    /// <summary>Red greys to 76 and blue to 29; magenta stays see-through.</summary>
+    [Fact]
+    public void ADisabledButtonShowsItsCurrentImageInGrey()
+    {
+      Button button = new Button();
+      Bitmap image = Filled(Color.Magenta, 40);
+      using (Graphics g = Graphics.FromImage(image))
+        g.FillRectangle(Brushes.Red, 10, 10, 20, 20);
+      button.Image = image;
+      button.Enabled = false;
+      Show(button);
+      Bitmap grey = Draw(button);
+      Assert.Equal(Color.FromArgb(76, 76, 76).ToArgb(), grey.GetPixel(70, 35).ToArgb());
+      Assert.Equal(Color.White.ToArgb(), grey.GetPixel(52, 17).ToArgb());
+      button.Image = Filled(Color.Blue, 40);
+      Assert.Equal(Color.FromArgb(29, 29, 29).ToArgb(), Draw(button).GetPixel(70, 35).ToArgb());
+    }
+
     [Fact]
     public void ButtonTakesTheStateMatchingItsBoundRapidString()
     {

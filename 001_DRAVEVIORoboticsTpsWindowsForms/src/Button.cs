@@ -80,7 +80,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			get
 			{
                 // Base value to index value
-				return _stateManager.SelectedStateIndex + BaseValue;
+				return _stateManager.SelectedStateIndex < 0 ? -1 : _stateManager.SelectedStateIndex + BaseValue;
 			}
 			set
 			{
@@ -250,7 +250,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 				else if(_borderStyle == BorderStyle.FixedSingle)
 				{
 					if(this.Enabled && _checked)
-						g.FillRectangle(new SolidBrush(Color.WhiteSmoke), this.ClientRectangle);
+						g.FillRectangle(Brushes.WhiteSmoke, this.ClientRectangle);
 					_pen.Color = borderColor;
 					g.DrawRectangle(_pen, r);
 				}
@@ -290,9 +290,11 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 					if(!this.Enabled && _image != null)
 					{
 						// The grey copy is built on the first disabled paint, at the clipped size,
-						// and reused on later disabled paints.
-						if(_disabledImage == null)
+						// and reused on later disabled paints until Image or that size changes.
+						if(_disabledImage == null || _disabledImage.Size != destRect.Size)
 						{
+							if(_disabledImage != null)
+								_disabledImage.Dispose();
 							// Create a buffer of the image.
 							_disabledImage = new Bitmap(destRect.Width, destRect.Height);
 
@@ -410,23 +412,22 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 		{
 			unsafe
 			{
-				System.Drawing.Imaging.BitmapData imgData = bitmap.LockBits(new System.Drawing.Rectangle(0, 0,	bitmap.Width, bitmap.Height), System.Drawing.Imaging.ImageLockMode.ReadWrite,	System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+				System.Drawing.Imaging.BitmapData imgData = bitmap.LockBits(new System.Drawing.Rectangle(0, 0,	bitmap.Width, bitmap.Height), System.Drawing.Imaging.ImageLockMode.ReadWrite,	System.Drawing.Imaging.PixelFormat.Format32bppArgb);
 
-				// 3 bytes per pixel (RGB)
+				// 4 bytes per pixel (RGB and alpha); alpha is left as it is
 				int offsetCount = imgData.Stride;
 
 				IntPtr pRow = imgData.Scan0;
 				byte* scan0 = (byte*)(void*) pRow;
 				byte blue, green, red;
-				// Rows are padded so the stride is a multiple of 4. A width of 45 gives 135 pixel
-				// bytes, a stride of 136 and 1 padding byte per row.
-				int widthOffset = offsetCount - (bitmap.Width * 3);
+				// Any bytes of the stride past the row's pixels are skipped.
+				int widthOffset = offsetCount - (bitmap.Width * 4);
 				for (int y=0; y < bitmap.Height; ++y)
 				{
 					for(int x=0; x < bitmap.Width; ++x )
 					{
-						// GDI+ stores 24bpp pixels as blue, green, red in memory. The 0.299 weight
-						// therefore lands on the third byte, which is red. A pure red pixel
+						// GDI+ stores 32bpp pixels as blue, green, red, alpha in memory. The 0.299
+						// weight therefore lands on the third byte, which is red. A pure red pixel
 						// becomes 76 in all three bytes.
 						red = *scan0;
 						green = *(scan0+1);
@@ -434,7 +435,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 
 						*scan0 = *(scan0+1) = *(scan0+2) = (byte)((0.299 * blue) + (0.587 * green) + (0.114 * red));
 
-						scan0+=3;
+						scan0+=4;
 					}
 
 					scan0 += widthOffset;
@@ -557,6 +558,11 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			{
 				// There is no equality check, so assigning the same image still forces a redraw.
 				_image = value;
+				if(_disabledImage != null)
+				{
+					_disabledImage.Dispose();
+					_disabledImage = null;
+				}
 
 				if(_image != null && _imageAttributes == null)
 				{
