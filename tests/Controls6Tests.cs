@@ -246,6 +246,23 @@ namespace DRAVEVIO.Tests
       Assert.Equal(1, checkedChanges);
     }
 
+    /// <summary>Three states cycle unchecked, checked, indeterminate; Checked takes the box out of the third.</summary>
+    [Fact]
+    public void AThreeStateCheckBoxReportsCheckedAndLeavesIndeterminateOnChecked()
+    {
+      CheckBox checkBox = new CheckBox();
+      Call(checkBox, "set_ThreeState", true);
+      List<bool> reported = new List<bool>();
+      checkBox.PropertyChanged += delegate(object s, PropertyChangedEventArgs e) { reported.Add(checkBox.Checked); };
+      Show(checkBox);
+      for (int i = 0; i < 5; i++)
+        Click(checkBox);
+      Assert.Equal(Forms.CheckState.Indeterminate, Field(checkBox, "m_CheckState"));
+      Assert.Equal(new[] { true, false, true }, reported);
+      checkBox.Checked = true;
+      Assert.Equal(Forms.CheckState.Checked, Field(checkBox, "m_CheckState"));
+    }
+
     [Fact]
     public void RadioButtonsInOneParentExcludeEachOtherOnly()
     {

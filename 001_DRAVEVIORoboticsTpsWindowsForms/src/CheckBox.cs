@@ -84,7 +84,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			get{return m_Checked;}
 			set
 			{
-				if(value != m_Checked)
+				if(value != m_Checked || m_CheckState == CheckState.Indeterminate)
 				{
 					_dirty = true;
 					m_Checked = value;
@@ -118,6 +118,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			{
 				if(value != m_CheckState)
 				{
+					bool wasChecked = m_Checked;
 					_dirty = true;
 					m_CheckState = value;
 					switch (m_CheckState)
@@ -132,6 +133,9 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 				
 					OnCheckStateChanged(EventArgs.Empty);
 					Invalidate();
+
+					if(m_Checked != wasChecked)
+						OnPropertyChanged(new PropertyChangedEventArgs("Checked"));
 				}
 			}
 		}
@@ -465,6 +469,8 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 					_bitmapDlbBuf.Dispose();
 				if(_brush != null)
 					_brush.Dispose();
+				if(_imageAttributes != null)
+					_imageAttributes.Dispose();
 			}
 
 			base.Dispose (disposing);
