@@ -183,6 +183,12 @@ namespace DRAVEVIO.Tests
     }
 
     [Fact]
+    public void TpsControlInvertsAnImage()
+    {
+      Assert.Equal(Color.Cyan.ToArgb(), TpsControl.InvertImageUnSafe(Filled(Color.Red, 4)).GetPixel(1, 1).ToArgb());
+    }
+
+    [Fact]
     public void ButtonTakesTheStateMatchingItsBoundRapidString()
     {
       Button button = new Button();

@@ -117,7 +117,11 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 		{
 			Bitmap bmp = null;
 
-			bmp = new Bitmap(originalImage.Width,originalImage.Height);
+			// The original is copied into a bitmap whose format matches the lock below, so no
+			// alpha is carried into the result.
+			bmp = new Bitmap(originalImage.Width,originalImage.Height,System.Drawing.Imaging.PixelFormat.Format32bppRgb);
+			using (Graphics g = Graphics.FromImage(bmp))
+				g.DrawImage(originalImage, 0, 0, originalImage.Width, originalImage.Height);
 			
 			int nWidth = originalImage.Width;
 			int nHeight = originalImage.Height;
@@ -552,7 +556,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			// Count and Completed are static and shared by all controls. Completed is incremented
 			// in finally on every path, so the difference between them is the number of Invoke
 			// calls still running.
-			InvokerClass.Count++;
+			Interlocked.Increment(ref InvokerClass.Count);
 			try
 			{
 				if (!IsDisposed)
@@ -581,6 +585,8 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 							_lock.WaitOne();
 							if (!IsDisposed)
 								return base.Invoke(new EventHandler(this.InternalMethod), new object[]{invoker});
+							// The wrapper will not run, so its count is completed here.
+							Interlocked.Increment(ref InvokerClass.Completed);
 						}
 						finally
 						{
@@ -607,7 +613,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			}
 			finally
 			{
-				InvokerClass.Completed++;
+				Interlocked.Increment(ref InvokerClass.Completed);
 			}
 
 			return null;
@@ -725,7 +731,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			{
 				// InvokerClass.Count is incremented when the wrapper is built, and this increment
 				// balances it when the queued call ends.
-				InvokerClass.Completed++;
+				Interlocked.Increment(ref InvokerClass.Completed);
 			}
 		}
 
@@ -747,7 +753,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			}
 			finally
 			{
-				InvokerClass.Completed++;
+				Interlocked.Increment(ref InvokerClass.Completed);
 			}
 		}
    
