@@ -525,6 +525,8 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 				
 				this._smallerFont.Dispose();
 				
+				this._imageAttribute.Dispose();
+				
 			}
 			base.Dispose (disposing);
 		}

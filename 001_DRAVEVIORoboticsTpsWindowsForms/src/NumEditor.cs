@@ -85,13 +85,13 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 				if(_minValue != value)
 				{
 					_minValue = value;
-					ValidValue = _isValidValue(Value);
 					bool max_changed = false;
 					if (_minValue > _maxValue)
 					{
 						_maxValue = value;
 						max_changed = true;
 					}
+					ValidValue = _isValidValue(Value);
 					OnPropertyChanged(new PropertyChangedEventArgs("Minimum"));
 					if (max_changed)
 					{
@@ -113,13 +113,13 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 				if(_maxValue != value)
 				{
 					_maxValue = value;
-					ValidValue = _isValidValue(Value);
 					bool min_changed = false;
 					if (_minValue > _maxValue)
 					{
 						_minValue = value;
 						min_changed = true;
 					}
+					ValidValue = _isValidValue(Value);
 					OnPropertyChanged(new PropertyChangedEventArgs("Maximum"));
 					if (min_changed)
 					{

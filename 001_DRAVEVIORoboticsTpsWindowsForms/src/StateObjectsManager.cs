@@ -145,14 +145,13 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 								if ((valueStr == itemValue) ||
 									HelperConverter.CheckForBoolean(valueStr, itemValue, item.Value))
 								{
-									// If the matching state is already selected, the stored value
-									// is left as it was, so the next comparison still uses the
-									// older value.
+									// If the matching state is already selected, it is not applied
+									// again; the stored value is updated either way.
 									if (this.SelectedStateIndex != i)
 									{
 										this.SelectedStateIndex = i;
-										_selectedStateValue = value;
 									}
+									_selectedStateValue = value;
 									return;
 								}
 							}

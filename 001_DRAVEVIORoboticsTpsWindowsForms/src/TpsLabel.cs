@@ -143,13 +143,13 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 		}
 				/// <summary>
 				/// The public index is offset by BaseValue. With BaseValue 1, manager index 0 reads
-				/// as 1, and setting 3 stores 2.
+				/// as 1, and setting 3 stores 2. No selection reads as -1.
 				/// </summary>
 				public int SelectedStateIndex
 		{
 			get
 			{
-				return _stateManager.SelectedStateIndex + BaseValue;
+				return _stateManager.SelectedStateIndex < 0 ? -1 : _stateManager.SelectedStateIndex + BaseValue;
 			}
 			set
 			{
@@ -458,8 +458,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 						    _truncatedText = truncateString + _THREE_POINTS;
 					}
 					// Check if the text is truncated.
-					if (Text != _truncatedText)
-						_isTruncated = true;
+					_isTruncated = Text != _truncatedText;
 					
 					// Update the tool tip text.
 					if (_toolTipTextBox != null && _toolTipOwner == this)
@@ -505,6 +504,8 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 				}
 				else
 				{
+					// Wrapped text is not truncated.
+					_isTruncated = false;
 					// One slot per space-separated word. This is an upper bound on the line count,
 					// because each line keeps at least one word.
 					string[] _testStrArr = Text.Split(' ');
@@ -687,7 +688,8 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 		{
 			try
 			{
-				if (_isTruncated)
+				// The text may have come to fit while pressed, so the pop-up is hidden either way.
+				if (_toolTipForm != null)
 					_toolTipForm.Hide();
 
 				_toolTipOwner = null;
@@ -710,6 +712,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 		/// </summary>
 		protected override void OnResize(EventArgs e)
 		{
+			base.OnResize(e);
 			Invalidate();
 		}
 		
