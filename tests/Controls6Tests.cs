@@ -164,6 +164,30 @@ namespace DRAVEVIO.Tests
       Assert.Equal(1, clicks);
     }
 
+    /// <summary>Red greys to 76 and blue to 29; magenta stays see-through.</summary>
+    [Fact]
+    public void ADisabledButtonShowsItsCurrentImageInGrey()
+    {
+      Button button = new Button();
+      Bitmap image = Filled(Color.Magenta, 40);
+      using (Graphics g = Graphics.FromImage(image))
+        g.FillRectangle(Brushes.Red, 10, 10, 20, 20);
+      button.Image = image;
+      button.Enabled = false;
+      Show(button);
+      Bitmap grey = Draw(button);
+      Assert.Equal(Color.FromArgb(76, 76, 76).ToArgb(), grey.GetPixel(70, 35).ToArgb());
+      Assert.Equal(Color.White.ToArgb(), grey.GetPixel(52, 17).ToArgb());
+      button.Image = Filled(Color.Blue, 40);
+      Assert.Equal(Color.FromArgb(29, 29, 29).ToArgb(), Draw(button).GetPixel(70, 35).ToArgb());
+    }
+
+    [Fact]
+    public void TpsControlInvertsAnImage()
+    {
+      Assert.Equal(Color.Cyan.ToArgb(), TpsControl.InvertImageUnSafe(Filled(Color.Red, 4)).GetPixel(1, 1).ToArgb());
+    }
+
     [Fact]
     public void ButtonTakesTheStateMatchingItsBoundRapidString()
     {
@@ -226,6 +250,23 @@ namespace DRAVEVIO.Tests
       Click(radio);
       Assert.True(radio.Checked);
       Assert.Equal(1, checkedChanges);
+    }
+
+    /// <summary>Three states cycle unchecked, checked, indeterminate; Checked takes the box out of the third.</summary>
+    [Fact]
+    public void AThreeStateCheckBoxReportsCheckedAndLeavesIndeterminateOnChecked()
+    {
+      CheckBox checkBox = new CheckBox();
+      Call(checkBox, "set_ThreeState", true);
+      List<bool> reported = new List<bool>();
+      checkBox.PropertyChanged += delegate(object s, PropertyChangedEventArgs e) { reported.Add(checkBox.Checked); };
+      Show(checkBox);
+      for (int i = 0; i < 5; i++)
+        Click(checkBox);
+      Assert.Equal(Forms.CheckState.Indeterminate, Field(checkBox, "m_CheckState"));
+      Assert.Equal(new[] { true, false, true }, reported);
+      checkBox.Checked = true;
+      Assert.Equal(Forms.CheckState.Checked, Field(checkBox, "m_CheckState"));
     }
 
     [Fact]
