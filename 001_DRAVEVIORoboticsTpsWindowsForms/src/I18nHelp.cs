@@ -26,7 +26,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
             _delegat = delegat;
             _sender = sender;
             _arg = arg;
-            InvokerClass.Count++;
+            System.Threading.Interlocked.Increment(ref InvokerClass.Count);
         }
 
         /// <summary>

@@ -126,7 +126,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 		{
 			get
 			{
-				return _stateManager.SelectedStateIndex + BaseValue;
+				return _stateManager.SelectedStateIndex < 0 ? -1 : _stateManager.SelectedStateIndex + BaseValue;
 			}
 			set
 			{
