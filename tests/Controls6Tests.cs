@@ -369,6 +369,17 @@ namespace DRAVEVIO.Tests
       Assert.True(Count(strip, Color.Black, 20, 180) > 0);
       title.Title = "A title far too long to fit in the strip of the panel";
       Assert.EndsWith("...", title.Text);
+
+      // Shortened, the title fits beside the icon; pressed, its last line, too wide only by its
+      // last character, is split off before it.
+      using (Graphics g = title.CreateGraphics())
+      {
+        title.Width = (int)g.MeasureString("WORK OBJECT ", TpsFont.CaptionFont).Width + 31;
+        title.Title = "WORK OBJECT W";
+        Assert.True(g.MeasureString(title.Text, TpsFont.CaptionFont).Width <= title.Width - 20, title.Text);
+      }
+      Tap(title, 5, 5);
+      Assert.Equal(new[] { "WORK OBJECT ", "W" }, (string[])Field(title, "_strTitleArr"));
     }
 
     [Fact]

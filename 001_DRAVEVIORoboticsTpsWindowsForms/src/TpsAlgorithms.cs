@@ -351,10 +351,11 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 				if(charnum > s.Length) charnum = s.Length;
 				if(g.MeasureString(s.Substring(0, charnum) + endString, f).Width < width)
 				{
-					for(int i = charnum; i < s.Length; i++)
+					for(int i = charnum; i <= s.Length; i++)
 					{
 						// i is the first length that overflows, so i - 1 characters is the longest
-						// prefix found to fit.
+						// prefix found to fit. The whole of s is measured too, since it may overflow
+						// only on its last character.
 						if(g.MeasureString(s.Substring(0, i) + endString, f).Width > width) 
 							return s.Substring(0, i - 1) + endString;
 					}
@@ -364,11 +365,10 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 					for(int i = charnum - 1; i > 0 ; i--)
 					{
 						if(g.MeasureString(s.Substring(0, i) + endString, f).Width < width) 
-							return s.Substring(0, i + 1) + endString;
+							return s.Substring(0, i) + endString;
 					}
 				}
-				// Reached when growing hits the end of s with no overflow, or shrinking finds no
-				// fit. s is returned unchanged, without endString.
+				// Reached when shrinking finds no fit. s is returned unchanged, without endString.
 				return s;
 			}
 			catch (Exception e)
