@@ -182,6 +182,34 @@ namespace DRAVEVIO.Tests
       }
     }
 
+    /// <summary>Scrolled past a separator, the rows are those of the items shown.</summary>
+    [Fact]
+    public void AScrolledMenuHitsTheItemShownUnderThePoint()
+    {
+      TpsForm view = new TpsForm();
+      TpsLabel label = new TpsLabel();
+      view.Controls.Add(label);
+      Forms.Form window = Show(view);
+      try
+      {
+        ContextMenu contextMenu = new ContextMenu();
+        contextMenu.MenuItems.Add(new MenuItem("-"));
+        for (int i = 1; i <= 15; i++)
+          contextMenu.MenuItems.Add(Item("I" + i));
+        contextMenu.Show(label, Point.Empty);
+        Forms.Form menu = OpenMenu();
+        menu.Refresh();
+        Tap(menu, menu.Width - 26, menu.Height - 20);
+        Assert.Equal(1, Field(menu, "_currentScrollIndex"));
+        Tap(menu, 10, (int)Field(menu, "_menuHeight") / 2);
+        Assert.Equal("I1 ", clicked);
+      }
+      finally
+      {
+        Close(window);
+      }
+    }
+
     /// <summary>
     /// A menu is kept inside its caller: a command bar menu opens above the bar and is moved left
     /// at the bar's right edge; a context menu at a control's corner is moved back inside it.

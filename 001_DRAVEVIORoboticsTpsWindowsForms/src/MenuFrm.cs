@@ -214,12 +214,12 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms {
         if (newRect.Width < _minWidth) {
           newRect.Width = _minWidth;
         }
-        // Keeps the menu inside the caller's width. If it is wider than the caller, the first
-        // branch still wins and X goes negative.
-        if (newRect.X + newRect.Width > _caller.Width) {
-          newRect.X = _caller.Width - newRect.Width;
-        } else if (newRect.Width > _caller.Width) {
+        // Keeps the menu inside the caller's width. A menu wider than the caller starts at its left
+        // edge, so X never goes negative.
+        if (newRect.Width > _caller.Width) {
           newRect.X = 0;
+        } else if (newRect.X + newRect.Width > _caller.Width) {
+          newRect.X = _caller.Width - newRect.Width;
         }
         // Adjust the Y coord of newRect
         if (_commandBar) {
@@ -247,8 +247,9 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms {
         result = 0;
         foreach (MenuItem i in _menu.MenuItems) {
           // Break rows take only _menuItemPadding pixels, matching how DrawMenuItems stacks them.
+          // Row i shows the item at i + _currentScrollIndex; rows past the last item are full height.
           y = _menuHeight;
-          if (i._break) {
+          if (i.Index + _currentScrollIndex < _menu.MenuItems.Count && _menu.MenuItems[i.Index + _currentScrollIndex]._break) {
             y = _menuItemPadding;
           }
           if (e.Y <= result + y) {
@@ -332,6 +333,10 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms {
           if (_checkMark != null) {
             _checkMark.Dispose();
             _checkMark = null;
+          }
+          if (_imageAttribute != null) {
+            _imageAttribute.Dispose();
+            _imageAttribute = null;
           }
         }
         base.Dispose(disposing);
