@@ -225,9 +225,8 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
             {
                 Height = _strTitleArr.Length * _heightOfForm;
                 BringToFront();
-                // The fill uses Left and Top, which are parent coordinates, inside this control's
-                // own client coordinates.
-                e.Graphics.FillRectangle(new SolidBrush(Color.White), Left, Top, Width, Height);
+                // The whole client area is cleared, in the control's own client coordinates.
+                e.Graphics.FillRectangle(Brushes.White, 0, 0, Width, Height);
             }
 
             if( _icon != null)
@@ -240,14 +239,14 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 if( _icon.Width < targetRect.Width)
                 {
                     // A smaller image is drawn at its own size and centered in the slot. For
-                    // example, a 10 px wide icon gives X = (16-10)/2 = 3.
-                    targetRect.X = (targetRect.Width - _icon.Width) / 2;
+                    // example, a 10 px wide icon gives X = 2 + (16-10)/2 = 5.
+                    targetRect.X += (targetRect.Width - _icon.Width) / 2;
                     targetRect.Width = _icon.Width;
                 }
 
                 if( _icon.Height < targetRect.Height)
                 {
-                    targetRect.Y = (targetRect.Height - _icon.Height) / 2;
+                    targetRect.Y += (targetRect.Height - _icon.Height) / 2;
                     targetRect.Height = _icon.Height;
                 }
 
@@ -297,7 +296,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 foreach (string s in _strTitleArr)
                 {
                     // Rows are spaced 20 px apart here, while the height grows by 24 px per row.
-                    e.Graphics.DrawString(s, TpsFont.CaptionFont, _brushForeColor, (Left + TextOffset), (i*20) + 3);
+                    e.Graphics.DrawString(s, TpsFont.CaptionFont, _brushForeColor, TextOffset, (i*20) + 3);
                     i++;
                 }
             }
@@ -324,6 +323,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                     Title = string.Empty;
                     Invalidate();
                 }
+                g.Dispose();
             }
             catch(Exception ex)
             {
