@@ -272,6 +272,14 @@ namespace DRAVEVIO.Tests
         Forms.Control caret = (Forms.Control)Field(Field(box, "_caret"), "_bar");
         Assert.True(caret.Visible);
         Assert.True(caret.Left > 3);
+
+        // Dragged back from the anchor, then forward past it: the selection starts at the anchor.
+        Call(box, "OnMouseDown", new Forms.MouseEventArgs(Forms.MouseButtons.Left, 1, 40, 5, 0));
+        int anchor = box.SelectionStart;
+        Call(box, "OnMouseMove", new Forms.MouseEventArgs(Forms.MouseButtons.Left, 0, 5, 5, 0));
+        Call(box, "OnMouseMove", new Forms.MouseEventArgs(Forms.MouseButtons.Left, 0, 250, 5, 0));
+        Assert.Equal(anchor, box.SelectionStart);
+        Assert.Equal(16 - anchor, box.SelectionLength);
       }
     }
 

@@ -937,6 +937,10 @@ _gxOffScreen.DrawImage(this._imgWaterMarkScrollDown, this._destRectScrollDown, 0
           _selectionStart = GetIndexByTextPos(this._selStartPos) - _selectionLength;
           _selectionDirection = 1;
         }
+        else {
+          // A forward drag starts at the anchor, also after an earlier backward one.
+          _selectionStart = GetIndexByTextPos(this._selStartPos);
+        }
         this.Invalidate();
       }
     }
@@ -1071,7 +1075,11 @@ _gxOffScreen.DrawImage(this._imgWaterMarkScrollDown, this._destRectScrollDown, 0
         if (this.Focused) {
           this._caret.Size = new Size(1, (int)this._sizeOfOneChar.Height);
           this._caret.Position = this.GetCaretCoordinateByTextPos(this._caretPos);
-          if (this._caret.Position != Point.Empty) {            
+          // (-1,-1) marks a caret row scrolled out of the visible window.
+          if (this._caret.Position.X == -1) {
+            this._caret.Hide();
+          }
+          else if (this._caret.Position != Point.Empty) {            
             this._caret.Show();
           }          
         }         
@@ -1154,6 +1162,8 @@ _gxOffScreen.DrawImage(this._imgWaterMarkScrollDown, this._destRectScrollDown, 0
     /// Measure the width of a displayed string on the screen.
     /// </summary>
     private float MeasureDisplayStringWidth(string text, Font font) {
+      Graphics gx = null, bgx = null;
+      Bitmap bmp = null;
       try {
         float caretWidth = 0;
         if (text == string.Empty) {
@@ -1166,7 +1176,7 @@ _gxOffScreen.DrawImage(this._imgWaterMarkScrollDown, this._destRectScrollDown, 0
           //caret always "grows" when adding space.
           caretWidth = this._widthOfBar;
         }
-        Graphics gx = this.CreateGraphics();        
+        gx = this.CreateGraphics();        
         SizeF sizeOfMeasuredText = gx.MeasureString(text,font);        
         // The bitmap is one "A" width plus 2 pixels wider than the measured string, so the
         // trailing "U" is not cut off at the right edge.
@@ -1186,8 +1196,8 @@ _gxOffScreen.DrawImage(this._imgWaterMarkScrollDown, this._destRectScrollDown, 0
         gx.ReleaseHdc(hdc);
         // The GDI handle is deleted only after the managed Bitmap and its Graphics have been built
         // from it.
-        Bitmap bmp = Bitmap.FromHbitmap(hbmp);
-        Graphics bgx = Graphics.FromImage(bmp);
+        bmp = Bitmap.FromHbitmap(hbmp);
+        bgx = Graphics.FromImage(bmp);
         if (System.Environment.OSVersion.Platform == PlatformID.WinCE) {
           DeleteObjectCE(hbmp);
         }
@@ -1213,12 +1223,21 @@ _gxOffScreen.DrawImage(this._imgWaterMarkScrollDown, this._destRectScrollDown, 0
             }
           }
         }
-        bmp.Dispose();
-        gx.Dispose();
         return (result + 1 - caretWidth);
       }
       catch (Exception ex) {
         ExceptionHandler.HandleException(this, "MeasureDisplayStringWidth", ex);
+      }
+      finally {
+        if (bgx != null) {
+          bgx.Dispose();
+        }
+        if (bmp != null) {
+          bmp.Dispose();
+        }
+        if (gx != null) {
+          gx.Dispose();
+        }
       }
       return 0;
     }
