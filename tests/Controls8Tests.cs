@@ -124,6 +124,22 @@ namespace DRAVEVIO.Tests
         Assert.Equal(0, tabs.SelectedIndex);
         Assert.Same(one, tabs.GetChildAtPoint(inPages));
         Assert.Equal("0 1 -1 0 ", changes);
+
+        // Removing a page before the selected one leaves only the newly selected tab marked.
+        Func<TabPage, Forms.Control> tab = page => (Forms.Control)Field(page, "_tab");
+        tabs.TabPages.Add(two);
+        Tap(tab(two), 5, 5);
+        tabs.TabPages.RemoveAt(0);
+        Assert.Equal(Color.Silver, tab(two).BackColor);
+        Assert.Equal(Color.White, tab(tabs.TabPages[0]).BackColor);
+
+        // Clearing takes every page and tab away; a page added then is selected.
+        tabs.TabPages.Clear();
+        Assert.Null(tabs.GetChildAtPoint(inPages));
+        Assert.Null(tab(two).Parent);
+        tabs.TabPages.Add(one);
+        Assert.Equal(Color.White, tab(one).BackColor);
+        Assert.Equal("0 1 -1 0 2 0 -1 0 ", changes);
       }
       finally
       {

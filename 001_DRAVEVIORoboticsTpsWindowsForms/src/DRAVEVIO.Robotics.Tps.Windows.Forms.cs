@@ -598,7 +598,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
             {
                 // The loop walks backwards so that each RemoveAt does not shift controls not yet
                 // visited. The tab strip panel is kept.
-                for (int i = this.Controls.Count - 1; i > 0; i--)
+                for (int i = this.Controls.Count - 1; i >= 0; i--)
                 {
                     if (!this.Controls[i].Equals(this._pnlTabs))
                     {
@@ -743,6 +743,13 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 {
                     ((TabPage)value)._tabControl = null;
                     base.OnRemoveComplete(index, value);
+                    // The selected page has moved down or gone, so its tab is unmarked and the
+                    // selection cleared; TabPageRemoved then selects the first page afresh.
+                    if (index <= this._owner._selectedIndex)
+                    {
+                        ((index < this._owner._selectedIndex) ? this[this._owner._selectedIndex - 1] : (TabPage)value)._tab.Selected = false;
+                        this._owner._selectedIndex = -1;
+                    }
                     this._owner.TabPageRemoved((TabPage)value);
                 }
                 catch (Exception exception)
@@ -755,8 +762,9 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
             {
                 try
                 {
-                    // After the clear, the list is already empty, so the pages are copied here for
-                    // OnClearComplete to detach.
+                    // After the clear, the list is already empty, so the selection is dropped and
+                    // the pages are copied here for OnClearComplete to detach.
+                    this._owner.SelectedIndex = -1;
                     this._oldItems = new TabPage[this.List.Count];
                     this.List.CopyTo(this._oldItems, 0);
                     base.OnClear();
@@ -776,6 +784,8 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                         foreach (TabPage page in this._oldItems)
                         {
                             page._tabControl = null;
+                            page._tab.MouseDown -= new MouseEventHandler(this._owner.TabMouseDown);
+                            page._tab.Parent = null;
                         }
                     }
                     this._oldItems = null;
@@ -1106,7 +1116,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 {
                     this._tabPage.ImageIndex = -1;
                 }
-                if (this._tabPage.ImageIndex != -1)
+                if ((this._tabPage.ImageIndex != -1) && (this._tabPage._tabControl._imageList != null))
                 {
                     Image image = this._tabPage._tabControl._imageList.Images[this._tabPage.ImageIndex];
                     Rectangle destRect = new Rectangle(0, 0, image.Width, image.Height);
