@@ -810,15 +810,17 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
         {
             try
             {
+                // The selected item is taken before the sort; an insert at or before it has moved
+                // it one place on.
+                object _selectedItem = (_selectedIndex == -1) ? null : _items[(index <= _selectedIndex) ? _selectedIndex + 1 : _selectedIndex];
                 if (_sorted)
                 {
                     _items.Sort(CaseInsensitiveComparer.DefaultInvariant);
                 }
                 // Re-finds the selected item after the insert and optional sort so _selectedIndex
-                // keeps pointing at a valid position. The selection event is not raised here.
+                // keeps pointing at the same item. The selection event is not raised here.
                 if (_selectedIndex != -1)
                 {
-                    object _selectedItem = _items[_selectedIndex];
                     _selectedIndex = _items.IndexOf(_selectedItem);
                 }
                 Invalidate();
@@ -903,7 +905,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                     _selectedValue = null;
                 }        
 
-                OnPropertyChanged(new PropertyChangedEventArgs("SelectedIndexOne"));
+                OnPropertyChanged(new PropertyChangedEventArgs("SelectedIndex"));
                 OnPropertyChanged(new PropertyChangedEventArgs("SelectedValue"));
 
                 if (SelectedIndexChanged != null)
