@@ -119,6 +119,25 @@ namespace DRAVEVIO.Tests
     }
 
     [Fact]
+    public void ListViewInSmallIconSelectsTheItemInTheTappedCellOnly()
+    {
+      ListView list = new ListView();
+      list.View = Forms.View.SmallIcon;
+      list.Columns.Add(new ColumnHeader("A"));
+      list.Columns.Add(new ColumnHeader("B"));
+      for (int i = 0; i < 4; i++)
+        list.Items.Add(new ListViewItem("item" + i));
+      using (new Host(list, 400, 200))
+      {
+        // Two cells of 100 px from x 3; the second row starts at y 1 + 32.
+        Tap(list, 150, 1 + 32 + 5);
+        Assert.Equal(3, list.SelectedIndex);
+        Tap(list, 300, 1 + 32 + 5);
+        Assert.Equal(3, list.SelectedIndex);
+      }
+    }
+
+    [Fact]
     public void ListViewSortsTextBothWaysAndOrdersTiesByTheFirstColumn()
     {
       ListView list = new ListView();
@@ -146,6 +165,17 @@ namespace DRAVEVIO.Tests
         Tap(list, 150, 10);
         Assert.Equal("b C a", Texts(list));
       }
+    }
+
+    [Fact]
+    public void ListViewSubItemSetThroughTheIndexerReplacesTheEntry()
+    {
+      ListViewItem item = new ListViewItem("x");
+      ListViewSubItem sub = new ListViewSubItem();
+      sub.Text = "y";
+      item.SubItems[0] = sub;
+      Assert.Equal(1, item.SubItems.Count);
+      Assert.Equal("y", item.Text);
     }
 
     private static string Texts(ListView list)
@@ -223,6 +253,22 @@ namespace DRAVEVIO.Tests
     }
 
     [Fact]
+    public void ComboBoxKeepsItsSelectedItemWhenItemsAreInsertedOrSortedIn()
+    {
+      ComboBox box = new ComboBox();
+      box.Items.Add("b");
+      box.Items.Add("c");
+      box.SelectedIndex = 0;
+      box.Items.Insert(0, "a");
+      Assert.Equal("b", box.SelectedItem);
+      box.Sorted = true;
+      box.SelectedIndex = 2;
+      box.Items.Add("a0");
+      Assert.Equal(3, box.SelectedIndex);
+      Assert.Equal("c", box.SelectedItem);
+    }
+
+    [Fact]
     public void DataSourceHelperBuildsItemsFromMembersAndKeepsTheSelection()
     {
       Forms.BindingSource source = new Forms.BindingSource();
@@ -248,6 +294,11 @@ namespace DRAVEVIO.Tests
       list.ValueMember = "Id";
       Assert.Equal("loose", list.Items[1].Text);
       Assert.Null(((ListBoxItem)list.Items[1]).Value);
+      list.DataSource = source;
+      list.SelectedIndex = 1;
+      source.Add(new Tool("t3", 3));
+      Assert.Equal(1, list.SelectedIndex);
+      Assert.Equal(1, list.SelectedValue);
     }
 
     [Fact]

@@ -623,7 +623,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                                     rectImage.Y = ypos + ((_rowHeight - rectImage.Height) / 2);
                                     if (subImage != null)
                                     {
-                                        g.DrawImage(_largeImageList.Images[item.ImageIndex], rectImage, 0, 0,
+                                        g.DrawImage(subImage, rectImage, 0, 0,
                                         subImage.Width, subImage.Height, GraphicsUnit.Pixel, _imageAttributeTransparent);
                                         subImage.Dispose();
                                         subImage = null;
@@ -692,7 +692,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                                         rectImage.Y = ypos + ((_rowHeight - rectImage.Height) / 2);
                                         if (subImage != null)
                                         {
-                                            g.DrawImage(_subItemsImageList.Images[item.SubItems[i].ImageIndex], rectImage, 0, 0,
+                                            g.DrawImage(subImage, rectImage, 0, 0,
                                             subImage.Width, subImage.Height, GraphicsUnit.Pixel, _imageAttributeTransparent);
                                             subImage.Dispose();
                                             subImage = null;
@@ -1129,6 +1129,11 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                         newText.Append(text[index++].ToString());
                         textSize = graphics.MeasureString(newText.ToString(), this.Font);
                         width = (int)textSize.Width;
+                    }
+                    // The character that made it overflow is dropped again.
+                    if (((width + dotWidth) > columnWidth) && (newText.Length > 1))
+                    {
+                        newText.Length--;
                     }
 
                     text = newText.ToString() + dot;
@@ -1863,7 +1868,13 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 if (this._view == System.Windows.Forms.View.SmallIcon)
                 {
                     index = _currentScrollIndex + (index - _currentScrollIndex) * _columnHeaders.Count;
-                    index += GetColumnPressed(e, out leftOffset);
+                    // A press right of the last column hits no item.
+                    int column = GetColumnPressed(e, out leftOffset);
+                    if (column == -1)
+                    {
+                        return -1;
+                    }
+                    index += column;
                 }
 
                 if (index >= _items.Count)

@@ -24,6 +24,8 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 return (ListViewSubItem)(this.List[index]);
             }
             // Assigning null removes the entry at index without putting anything in its place.
+            // Otherwise the new entry goes in behind the old one before that is removed, so a
+            // single entry is replaced and no empty entry is added.
             set
             {
                 try
@@ -33,9 +35,9 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                     // set again.
                     if (existing != value)
                     {
-                        this.List.RemoveAt(index);
                         if (value != null)
-                            this.List.Insert(index, value);
+                            this.List.Insert(index + 1, value);
+                        this.List.RemoveAt(index);
                     }
                 }
                 catch (Exception exc)
