@@ -127,9 +127,10 @@ namespace DRAVEVIO.Tests
       list.Columns.Add(new ColumnHeader("B"));
       for (int i = 0; i < 4; i++)
         list.Items.Add(new ListViewItem("item" + i));
-      using (new Host(list, 400, 200))
+      using (new Host(list, 640, 200))
       {
-        // Two cells of 100 px from x 3; the second row starts at y 1 + 32.
+        // Two cells of 100 px from x 3, the scroll buttons far right; the second row starts at
+        // y 1 + 32.
         Tap(list, 150, 1 + 32 + 5);
         Assert.Equal(3, list.SelectedIndex);
         Tap(list, 300, 1 + 32 + 5);
