@@ -161,6 +161,25 @@ namespace DRAVEVIO.Tests
       }
     }
 
+    /// <summary>Bars on a log Y axis reach their own values; they rise from the row of 1, or from the bottom when 1 lies below it.</summary>
+    [Fact]
+    public void BarsOnALogAxisReachTheirValues()
+    {
+      Graph graph = FixedGraph(new PlotData(new Plot("b", PlotType.Bar, Color.Red), new double[] { 0, 1, 2 }, new double[] { 50, 5, 50 }));
+      graph.YLeftAxis.MinValue = 1;
+      graph.YLeftAxis.MaxValue = 100;
+      graph.YLeftAxis.AxisType = AxisType.Log;
+      using (Forms.Form window = Show(graph))
+      {
+        using (Bitmap bitmap = Draw(graph))
+          Assert.True(Near(bitmap, At(PlotArea(bitmap), 0.15, 0.3), Color.Red), "second bar up to 5");
+        graph.YLeftAxis.MaxValue = 1000;
+        graph.YLeftAxis.MinValue = 10;
+        using (Bitmap bitmap = Draw(graph))
+          Assert.True(Near(bitmap, At(PlotArea(bitmap), 0.05, 0.1), Color.Red), "first bar up from the bottom to 50");
+      }
+    }
+
     /// <summary>Horizontal fills bottom-up; the value text sits where ValuePlacement says.</summary>
     [Fact]
     public void BarGraphDrawsTheValueAsABar()

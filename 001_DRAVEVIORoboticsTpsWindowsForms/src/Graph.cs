@@ -2320,7 +2320,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                     double yAxisBottom;
                     // The baseline follows the left axis type for both axes. Inverted measures the
                     // zero row down from Top, and its bars hang down from there. Log uses the row
-                    // of log10 of the axis minimum.
+                    // of the value 1, where log10 is zero, as Normal uses the row of 0.
                     switch (m_yLeftAxis.AxisType)
                     {
                         case AxisType.Normal:
@@ -2339,11 +2339,11 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                             {
                                 if (m_yLeftAxis.MinValue > 0)
                                 {
-                                    yAxis[0] = (int)(plotRectangle.Bottom - yScaleFactor[0] * Math.Log10(m_yLeftAxis.MinValue));
+                                    yAxis[0] = (int)(plotRectangle.Bottom + yScaleFactor[0] * Math.Log10(m_yLeftAxis.MinValue));
                                 }
                                 if (m_yRightAxis.MinValue > 0)
                                 {
-                                    yAxis[1] = (int)(plotRectangle.Bottom - yScaleFactor[1] * Math.Log10(m_yRightAxis.MinValue));
+                                    yAxis[1] = (int)(plotRectangle.Bottom + yScaleFactor[1] * Math.Log10(m_yRightAxis.MinValue));
                                 }
                             }
                             break;
@@ -2407,7 +2407,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                                                     {
                                                         yAxisBottom = plotRectangle.Bottom;
                                                     }
-                                                    y = yPlot - (int)yAxisBottom;
+                                                    y = yAxis[m_Plots[plot].YAxisIndex] - (int)yAxisBottom;
                                                     yPlot = yAxis[m_Plots[plot].YAxisIndex] - y;
                                                 }
                                                 break;
