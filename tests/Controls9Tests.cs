@@ -93,6 +93,7 @@ namespace DRAVEVIO.Tests
         Rectangle area = PlotArea(bitmap);
         Assert.True(Near(bitmap, At(area, 0.1, 0.6), Color.Blue));
         Assert.True(Near(bitmap, At(area, 0.8, 0.2), Color.Red));
+        Assert.True(Near(bitmap, At(area, 0.5, 0.3), Color.Red), "short series closed below its own end");
         Assert.True(Near(bitmap, At(area, 0.8, 0.6), Color.Linen));
         Assert.True(Near(bitmap, At(area, 0.1, 0.9), Color.Linen));
       }

@@ -1977,9 +1977,9 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 
                 double[] yStart = { m_yLeftAxis.MinValue, m_yRightAxis.MinValue };
 
-                // The polygon starts at the bottom-right corner, then the bottom-left corner (1 px
-                // in), then one vertex per point. Closing back to the first vertex fills down to
-                // the bottom edge, not down to zero.
+                // The polygon starts on the bottom edge below the last point, then below the
+                // first point, then one vertex per point. Closing back to the first vertex fills
+                // down to the bottom edge, not down to zero.
                 // Series are filled from last to first, so series 0 ends up on top.
                 for (int plot = m_plotCount - 1; plot >= 0; plot--)
                 {
@@ -1992,8 +1992,6 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 
                     // One vertex per point of this series only, so padding is not filled.
                     Point[] pt = new Point[noOfPts + 2];
-                    pt[0] = new Point(plotRectangle.Right, plotRectangle.Bottom);
-                    pt[1] = new Point(plotRectangle.Left + 1, plotRectangle.Bottom);
 
                     if (m_Plots[plot].Visible && m_Plots[plot].PlotType == PlotType.Area)
                     {
@@ -2023,6 +2021,10 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                                 pt[iPlot + 2] = new Point((int)x0, (int)y0);
                             }
                         }
+                        // The first two vertices lie on the bottom edge below the series' own
+                        // last and first points, so a shorter series is not filled to the corner.
+                        pt[0] = new Point(pt[noOfPts + 1].X, plotRectangle.Bottom);
+                        pt[1] = new Point(pt[2].X, plotRectangle.Bottom);
                         _brush.Color = c;
                         g.FillPolygon(_brush, pt);
                     }
@@ -2065,8 +2067,6 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                         noOfPts = _noOfPoints[plot];
                     }
                     Point[] pt = new Point[noOfPts + 2];
-                    pt[0] = new Point(plotRectangle.Right, plotRectangle.Bottom);
-                    pt[1] = new Point(plotRectangle.Left + 1, plotRectangle.Bottom);
 
                     if (m_Plots[plot].Visible && m_Plots[plot].PlotType == PlotType.Area)
                     {
@@ -2159,6 +2159,10 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                                 pt[iPlot + 2] = new Point((int)x0, (int)y0);
                             }
                         }
+                        // The first two vertices lie on the bottom edge below the series' own
+                        // last and first points, so a shorter series is not filled to the corner.
+                        pt[0] = new Point(pt[noOfPts + 1].X, plotRectangle.Bottom);
+                        pt[1] = new Point(pt[2].X, plotRectangle.Bottom);
                         _brush.Color = c;
                         g.FillPolygon(_brush, pt);
                     }
