@@ -128,6 +128,8 @@ namespace DRAVEVIO.Tests
       string[] decades = Labels(graph.YLeftAxis);
       Assert.Equal(6, decades.Length);
       Assert.Equal(1.0.ToString("f2"), decades[2]);
+      graph.YLeftAxis.MinValue = 5;
+      Assert.Equal(1.0, graph.YLeftAxis.MinValue);
       graph.XAxis.TickLabelFormat = LabelFormat.DateTime;
       graph.XAxis.TickDateFormat = "HH:mm";
       graph.XAxis.MajorTickCount = 1;

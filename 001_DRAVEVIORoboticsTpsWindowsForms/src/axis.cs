@@ -745,10 +745,10 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 					if((m_minValue>0)&&(m_minValue<m_maxValue))//if min>0 and less than max...
 					{
 						val = Math.Log10(m_minValue);
-						// The rounding to |log| digits absorbs floating error before Floor. For
-						// example, min 0.05: log −1.30 rounds to −1.3, floors to −2, and min
-						// becomes 0.01.
-						checkval = Math.Floor(Math.Round(val,(int)Math.Abs(val)));
+						// The rounding to 10 digits absorbs floating error before Floor. For
+						// example, min 0.05: log −1.30 floors to −2, and min becomes 0.01; min 5:
+						// log 0.70 floors to 0, and min becomes 1.
+						checkval = Math.Floor(Math.Round(val,10));
 						if(val != checkval) //if the log base 10 of min was not an exact decade...
 						{	//...round to the next lower decade
 							m_minValue = Math.Pow(10,checkval);
