@@ -219,8 +219,10 @@ namespace DRAVEVIO.Tests
       Assert.Equal(0m, bar.Value);
       bar.Minimum = 120;
       Assert.Equal(120m, bar.Maximum);
+      Assert.Equal(120m, bar.Value);
       bar.Maximum = 10;
       Assert.Equal(10m, bar.Minimum);
+      Assert.Equal(10m, bar.Value);
     }
 
     private static double[] Fill(double value, int count = 11)

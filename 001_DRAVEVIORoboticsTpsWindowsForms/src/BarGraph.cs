@@ -78,6 +78,12 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 					if (m_minValue > m_maxValue)
 					{
 						m_maxValue = value;
+						maxDecrement = true;
+					}
+					// A Value below the new Minimum is raised to it.
+					if (m_value < m_minValue)
+					{
+						this.Value = m_minValue;
 					}
 					m_dirty = true;
 					Invalidate();
@@ -110,6 +116,12 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 					if (m_minValue > m_maxValue)
 					{
 						m_minValue = value;
+						minIncrement = true;
+					}
+					// A Value above the new Maximum is lowered to it.
+					if (m_value > m_maxValue)
+					{
+						this.Value = m_maxValue;
 					}
 					m_dirty = true;
 					Invalidate();
