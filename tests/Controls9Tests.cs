@@ -183,6 +183,24 @@ namespace DRAVEVIO.Tests
       }
     }
 
+    /// <summary>A PlotData keeps the binding context it is given, and the graph reads its bindings through it.</summary>
+    [Fact]
+    public void PlotDataBindsThroughTheContextItIsGiven()
+    {
+      PlotData data = new PlotData(new Plot(), new double[] { 0, 1 }, new double[] { 0, 0 });
+      ((Forms.IBindableComponent)data).BindingContext = new Forms.BindingContext();
+      data.DataBindings.Add("YValues", new Source(), "Values");
+      Graph graph = new Graph();
+      graph.Plots = new PlotData[] { data };
+      graph.UpdateValues();
+      Assert.Equal(new double[] { 5, 6 }, data.YValues);
+    }
+
+    public class Source
+    {
+      public double[] Values { get { return new double[] { 5, 6 }; } }
+    }
+
     /// <summary>Horizontal fills bottom-up; the value text sits where ValuePlacement says.</summary>
     [Fact]
     public void BarGraphDrawsTheValueAsABar()

@@ -115,8 +115,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
         BindingContext IBindableComponent.BindingContext
         {
 			get { return _context; }
-			// The setter ignores the given value and clears the context instead.
-			set { _context = null; }
+			set { _context = value; }
 		}
         /// <summary>
         /// Gets the DataBindings of this class
