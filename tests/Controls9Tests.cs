@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.ComponentModel;
 using System.Drawing;
 using System.Reflection;
 using DRAVEVIO.Robotics.Tps.Windows.Forms;
@@ -194,6 +195,20 @@ namespace DRAVEVIO.Tests
       graph.Plots = new PlotData[] { data };
       graph.UpdateValues();
       Assert.Equal(new double[] { 5, 6 }, data.YValues);
+    }
+
+    /// <summary>The designer saves what differs from a new plot: a hidden plot, the None symbol.</summary>
+    [Fact]
+    public void PlotSavesWhatDiffersFromANewPlot()
+    {
+      Plot plot = new Plot();
+      PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(plot);
+      Assert.False(properties["Visible"].ShouldSerializeValue(plot));
+      Assert.False(properties["Symbol"].ShouldSerializeValue(plot));
+      plot.Visible = false;
+      plot.Symbol = Symbol.None;
+      Assert.True(properties["Visible"].ShouldSerializeValue(plot));
+      Assert.True(properties["Symbol"].ShouldSerializeValue(plot));
     }
 
     public class Source

@@ -110,7 +110,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 		/// Gets/sets visibility flag
 		/// </summary>
 		[Category("Appearance")]
-		[DefaultValue(false)]
+		[DefaultValue(true)]
 		[Description("Enable/disable visibility for this plot")]
 		public bool Visible
 		{
@@ -161,7 +161,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 		/// Gets/sets symbol of this plot
 		/// </summary>
 		[Category("Appearance")]
-		[DefaultValue(Symbol.None)]
+		[DefaultValue(Symbol.Square)]
 		[Description("Select a Symbol for this plot")]
 		public Symbol Symbol
 		{
@@ -219,7 +219,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 		/// Gets/sets line width of this plot
 		/// </summary>
 		[Category("Appearance")]
-		[DefaultValue(0)]
+		[DefaultValue(1)]
 		[Description("Width of the line connecting the symbols")]
 		public int LineWidth
 		{
