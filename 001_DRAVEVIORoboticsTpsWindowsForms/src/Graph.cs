@@ -1153,16 +1153,16 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 else
                 {
                     // All x values are equal and non-zero, so 10 % is added on each side: 50 gives
-                    // 45..55.
-                    if (max + 0.1 * max > m_xAxis.MinValue)
+                    // 45..55, -50 gives -55..-45.
+                    if (max + 0.1 * Math.Abs(max) > m_xAxis.MinValue)
                     {
-                        m_xAxis.SetMax(max + 0.1 * max);
-                        m_xAxis.SetMin(min - 0.1 * min);
+                        m_xAxis.SetMax(max + 0.1 * Math.Abs(max));
+                        m_xAxis.SetMin(min - 0.1 * Math.Abs(min));
                     }
                     else
                     {
-                        m_xAxis.SetMin(min - 0.1 * min);
-                        m_xAxis.SetMax(max + 0.1 * max);
+                        m_xAxis.SetMin(min - 0.1 * Math.Abs(min));
+                        m_xAxis.SetMax(max + 0.1 * Math.Abs(max));
                     }
                 }
 
@@ -2502,9 +2502,9 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                     {
                         lowAlarmPoint = Interpolate(point1, point2, lowAlarm);
                         highAlarmPoint = Interpolate(point1, point2, highAlarm);
-                        wrap.DrawLine(highPen, point1.X, point1.Y, lowAlarmPoint, lowAlarm);
+                        wrap.DrawLine(highPen, point1.X, point1.Y, highAlarmPoint, highAlarm);
                         wrap.DrawLine(plotPen, lowAlarmPoint, lowAlarm, highAlarmPoint, highAlarm);
-                        wrap.DrawLine(lowPen, highAlarmPoint, highAlarm, point2.X, point2.Y);
+                        wrap.DrawLine(lowPen, lowAlarmPoint, lowAlarm, point2.X, point2.Y);
                     }
                     else if (point1.Y < highAlarm && point2.Y <= lowAlarm && point2.Y >= highAlarm)
                     {
@@ -2557,9 +2557,9 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                     {
                         lowAlarmPoint = Interpolate(point1, point2, lowAlarm);
                         highAlarmPoint = Interpolate(point1, point2, highAlarm);
-                        wrap.DrawLine(highPen, point1.X, point1.Y, lowAlarmPoint, lowAlarm);
+                        wrap.DrawLine(highPen, point1.X, point1.Y, highAlarmPoint, highAlarm);
                         wrap.DrawLine(plotPen, lowAlarmPoint, lowAlarm, highAlarmPoint, highAlarm);
-                        wrap.DrawLine(lowPen, highAlarmPoint, highAlarm, point2.X, point2.Y);
+                        wrap.DrawLine(lowPen, lowAlarmPoint, lowAlarm, point2.X, point2.Y);
                     }
                     else if (point1.Y > highAlarm && point2.Y >= lowAlarm && point2.Y <= highAlarm)
                     {
