@@ -118,7 +118,9 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 				return m_minValue;
 			}
 			set{
-				if(DesignMode)
+				if(this.TickLabelFormat == LabelFormat.DateTime)
+					m_minDateValue = value;
+				else if(DesignMode)
 				{
 					if(value<m_maxValue)
 						m_minValue = value;
@@ -182,7 +184,9 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 				return m_maxValue;
 			}
 			set{
-				if(this.DesignMode)
+				if(this.TickLabelFormat == LabelFormat.DateTime)
+					m_maxDateValue = value;
+				else if(this.DesignMode)
 				{
 					if(value>m_minValue)
 						m_maxValue = value;
@@ -206,7 +210,8 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			get{
 				try
 				{
-					DateTime d = new DateTime((long)m_maxDateValue);
+					// The double can round past the last tick of DateTime.MaxValue.
+					DateTime d = new DateTime(Math.Min((long)m_maxDateValue, DateTime.MaxValue.Ticks));
 					return d;
 				}catch
 				{
@@ -323,7 +328,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			set{ 
 				m_tickLabelFormat = value;
 				this.UpdateLabels();
-				this.OnPropertyChanged( new PropertyChangedEventArgs("LabelFormat"));
+				this.OnPropertyChanged( new PropertyChangedEventArgs("TickLabelFormat"));
 			}
 		}
 
@@ -345,7 +350,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			set{ 
 				m_tickDateFormat = value;
 				this.UpdateLabels();
-				this.OnPropertyChanged( new PropertyChangedEventArgs("DateTimeFormat"));
+				this.OnPropertyChanged( new PropertyChangedEventArgs("TickDateFormat"));
 			}
 		}
 
@@ -371,7 +376,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 				// "f" format unchanged.
 				m_tickLabelPrecision = Math.Min(value,5);	//Max label precision of 5
 				this.UpdateLabels();
-				this.OnPropertyChanged( new PropertyChangedEventArgs("LabelPrecision"));
+				this.OnPropertyChanged( new PropertyChangedEventArgs("TickLabelPrecision"));
 			}
 		}
 
@@ -667,7 +672,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 					}
 					try
 					{
-						time = new DateTime((long)this.m_maxDateValue);
+						time = new DateTime(Math.Min((long)this.m_maxDateValue, DateTime.MaxValue.Ticks));
 					}catch{}
 					valString = time.ToString(m_tickDateFormat);
 					m_labels.Add(new TickLabel(m_maxDateValue,valString));

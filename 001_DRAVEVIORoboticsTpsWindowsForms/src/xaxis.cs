@@ -49,7 +49,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			get{return m_tickCenterLabels;}
 			set{
 				m_tickCenterLabels = value;
-				this.OnPropertyChanged( new PropertyChangedEventArgs("CenterLabels"));
+				this.OnPropertyChanged( new PropertyChangedEventArgs("TickCenterLabels"));
 			}
 		}
 		#endregion
