@@ -173,7 +173,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			{
 				if (m_barBorderMargin != value)
 				{
-					if (value.Height >= this.Width / 2 || value.Height >= this.Height / 2)
+					if (value.Width >= this.Width / 2 || value.Height >= this.Height / 2)
 					{
 						return;
 					}
@@ -437,7 +437,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 						rcBarFill.Height = (rcBar.Height - 2 * barBorderMargin.Height);
 						if (m_maxValue == m_minValue)
 						{
-							rcBarFill.Width = (int)m_maxValue;
+							rcBarFill.Width = (rcBar.Width - 2 * barBorderMargin.Width);
 						}
 						else
 						{
@@ -475,7 +475,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 						rcBarFill.Width = (rcBar.Width - 2 * barBorderMargin.Width);
 						if (m_maxValue == m_minValue)
 						{
-							rcBarFill.Height = (int)m_maxValue;
+							rcBarFill.Height = (rcBar.Height - 2 * barBorderMargin.Height);
 						}
 						else
 						{
@@ -565,7 +565,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 						rcBarFill.Height = (rcBar.Height - 2 * barBorderMargin.Height);
 						if (m_maxValue == m_minValue)
 						{
-							rcBarFill.Width = (int)m_maxValue;
+							rcBarFill.Width = (rcBar.Width - 2 * barBorderMargin.Width);
 						}
 						else
 						{
@@ -578,7 +578,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 						rcBarFill.Width = (rcBar.Width - 2 * barBorderMargin.Width);
 						if (m_maxValue == m_minValue)
 						{
-							rcBarFill.Height = (int)m_maxValue;
+							rcBarFill.Height = (rcBar.Height - 2 * barBorderMargin.Height);
 						}
 						else
 						{
