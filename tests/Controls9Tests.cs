@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.ComponentModel;
 using System.Drawing;
 using System.Reflection;
 using DRAVEVIO.Robotics.Tps.Windows.Forms;
@@ -93,6 +94,7 @@ namespace DRAVEVIO.Tests
         Rectangle area = PlotArea(bitmap);
         Assert.True(Near(bitmap, At(area, 0.1, 0.6), Color.Blue));
         Assert.True(Near(bitmap, At(area, 0.8, 0.2), Color.Red));
+        Assert.True(Near(bitmap, At(area, 0.5, 0.3), Color.Red), "short series closed below its own end");
         Assert.True(Near(bitmap, At(area, 0.8, 0.6), Color.Linen));
         Assert.True(Near(bitmap, At(area, 0.1, 0.9), Color.Linen));
       }
@@ -127,6 +129,8 @@ namespace DRAVEVIO.Tests
       string[] decades = Labels(graph.YLeftAxis);
       Assert.Equal(6, decades.Length);
       Assert.Equal(1.0.ToString("f2"), decades[2]);
+      graph.YLeftAxis.MinValue = 5;
+      Assert.Equal(1.0, graph.YLeftAxis.MinValue);
       graph.XAxis.TickLabelFormat = LabelFormat.DateTime;
       graph.XAxis.TickDateFormat = "HH:mm";
       graph.XAxis.MajorTickCount = 1;
@@ -159,6 +163,57 @@ namespace DRAVEVIO.Tests
         using (Bitmap bitmap = Draw(graph))
           Assert.True(Near(bitmap, At(PlotArea(bitmap), 0.25, Math.Log10(7.5) / 2), Color.Blue));
       }
+    }
+
+    /// <summary>Bars on a log Y axis reach their own values; they rise from the row of 1, or from the bottom when 1 lies below it.</summary>
+    [Fact]
+    public void BarsOnALogAxisReachTheirValues()
+    {
+      Graph graph = FixedGraph(new PlotData(new Plot("b", PlotType.Bar, Color.Red), new double[] { 0, 1, 2 }, new double[] { 50, 5, 50 }));
+      graph.YLeftAxis.MinValue = 1;
+      graph.YLeftAxis.MaxValue = 100;
+      graph.YLeftAxis.AxisType = AxisType.Log;
+      using (Forms.Form window = Show(graph))
+      {
+        using (Bitmap bitmap = Draw(graph))
+          Assert.True(Near(bitmap, At(PlotArea(bitmap), 0.15, 0.3), Color.Red), "second bar up to 5");
+        graph.YLeftAxis.MaxValue = 1000;
+        graph.YLeftAxis.MinValue = 10;
+        using (Bitmap bitmap = Draw(graph))
+          Assert.True(Near(bitmap, At(PlotArea(bitmap), 0.05, 0.1), Color.Red), "first bar up from the bottom to 50");
+      }
+    }
+
+    /// <summary>A PlotData keeps the binding context it is given, and the graph reads its bindings through it.</summary>
+    [Fact]
+    public void PlotDataBindsThroughTheContextItIsGiven()
+    {
+      PlotData data = new PlotData(new Plot(), new double[] { 0, 1 }, new double[] { 0, 0 });
+      ((Forms.IBindableComponent)data).BindingContext = new Forms.BindingContext();
+      data.DataBindings.Add("YValues", new Source(), "Values");
+      Graph graph = new Graph();
+      graph.Plots = new PlotData[] { data };
+      graph.UpdateValues();
+      Assert.Equal(new double[] { 5, 6 }, data.YValues);
+    }
+
+    /// <summary>The designer saves what differs from a new plot: a hidden plot, the None symbol.</summary>
+    [Fact]
+    public void PlotSavesWhatDiffersFromANewPlot()
+    {
+      Plot plot = new Plot();
+      PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(plot);
+      Assert.False(properties["Visible"].ShouldSerializeValue(plot));
+      Assert.False(properties["Symbol"].ShouldSerializeValue(plot));
+      plot.Visible = false;
+      plot.Symbol = Symbol.None;
+      Assert.True(properties["Visible"].ShouldSerializeValue(plot));
+      Assert.True(properties["Symbol"].ShouldSerializeValue(plot));
+    }
+
+    public class Source
+    {
+      public double[] Values { get { return new double[] { 5, 6 }; } }
     }
 
     /// <summary>Horizontal fills bottom-up; the value text sits where ValuePlacement says.</summary>
@@ -197,8 +252,10 @@ namespace DRAVEVIO.Tests
       Assert.Equal(0m, bar.Value);
       bar.Minimum = 120;
       Assert.Equal(120m, bar.Maximum);
+      Assert.Equal(120m, bar.Value);
       bar.Maximum = 10;
       Assert.Equal(10m, bar.Minimum);
+      Assert.Equal(10m, bar.Value);
     }
 
     private static double[] Fill(double value, int count = 11)

@@ -78,6 +78,12 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 					if (m_minValue > m_maxValue)
 					{
 						m_maxValue = value;
+						maxDecrement = true;
+					}
+					// A Value below the new Minimum is raised to it.
+					if (m_value < m_minValue)
+					{
+						this.Value = m_minValue;
 					}
 					m_dirty = true;
 					Invalidate();
@@ -110,6 +116,12 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 					if (m_minValue > m_maxValue)
 					{
 						m_minValue = value;
+						minIncrement = true;
+					}
+					// A Value above the new Maximum is lowered to it.
+					if (m_value > m_maxValue)
+					{
+						this.Value = m_maxValue;
 					}
 					m_dirty = true;
 					Invalidate();
@@ -161,7 +173,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			{
 				if (m_barBorderMargin != value)
 				{
-					if (value.Height >= this.Width / 2 || value.Height >= this.Height / 2)
+					if (value.Width >= this.Width / 2 || value.Height >= this.Height / 2)
 					{
 						return;
 					}
@@ -425,7 +437,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 						rcBarFill.Height = (rcBar.Height - 2 * barBorderMargin.Height);
 						if (m_maxValue == m_minValue)
 						{
-							rcBarFill.Width = (int)m_maxValue;
+							rcBarFill.Width = (rcBar.Width - 2 * barBorderMargin.Width);
 						}
 						else
 						{
@@ -463,7 +475,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 						rcBarFill.Width = (rcBar.Width - 2 * barBorderMargin.Width);
 						if (m_maxValue == m_minValue)
 						{
-							rcBarFill.Height = (int)m_maxValue;
+							rcBarFill.Height = (rcBar.Height - 2 * barBorderMargin.Height);
 						}
 						else
 						{
@@ -553,7 +565,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 						rcBarFill.Height = (rcBar.Height - 2 * barBorderMargin.Height);
 						if (m_maxValue == m_minValue)
 						{
-							rcBarFill.Width = (int)m_maxValue;
+							rcBarFill.Width = (rcBar.Width - 2 * barBorderMargin.Width);
 						}
 						else
 						{
@@ -566,7 +578,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 						rcBarFill.Width = (rcBar.Width - 2 * barBorderMargin.Width);
 						if (m_maxValue == m_minValue)
 						{
-							rcBarFill.Height = (int)m_maxValue;
+							rcBarFill.Height = (rcBar.Height - 2 * barBorderMargin.Height);
 						}
 						else
 						{

@@ -1153,16 +1153,16 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 else
                 {
                     // All x values are equal and non-zero, so 10 % is added on each side: 50 gives
-                    // 45..55.
-                    if (max + 0.1 * max > m_xAxis.MinValue)
+                    // 45..55, -50 gives -55..-45.
+                    if (max + 0.1 * Math.Abs(max) > m_xAxis.MinValue)
                     {
-                        m_xAxis.SetMax(max + 0.1 * max);
-                        m_xAxis.SetMin(min - 0.1 * min);
+                        m_xAxis.SetMax(max + 0.1 * Math.Abs(max));
+                        m_xAxis.SetMin(min - 0.1 * Math.Abs(min));
                     }
                     else
                     {
-                        m_xAxis.SetMin(min - 0.1 * min);
-                        m_xAxis.SetMax(max + 0.1 * max);
+                        m_xAxis.SetMin(min - 0.1 * Math.Abs(min));
+                        m_xAxis.SetMax(max + 0.1 * Math.Abs(max));
                     }
                 }
 
@@ -1977,9 +1977,9 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 
                 double[] yStart = { m_yLeftAxis.MinValue, m_yRightAxis.MinValue };
 
-                // The polygon starts at the bottom-right corner, then the bottom-left corner (1 px
-                // in), then one vertex per point. Closing back to the first vertex fills down to
-                // the bottom edge, not down to zero.
+                // The polygon starts on the bottom edge below the last point, then below the
+                // first point, then one vertex per point. Closing back to the first vertex fills
+                // down to the bottom edge, not down to zero.
                 // Series are filled from last to first, so series 0 ends up on top.
                 for (int plot = m_plotCount - 1; plot >= 0; plot--)
                 {
@@ -1992,8 +1992,6 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 
                     // One vertex per point of this series only, so padding is not filled.
                     Point[] pt = new Point[noOfPts + 2];
-                    pt[0] = new Point(plotRectangle.Right, plotRectangle.Bottom);
-                    pt[1] = new Point(plotRectangle.Left + 1, plotRectangle.Bottom);
 
                     if (m_Plots[plot].Visible && m_Plots[plot].PlotType == PlotType.Area)
                     {
@@ -2023,6 +2021,10 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                                 pt[iPlot + 2] = new Point((int)x0, (int)y0);
                             }
                         }
+                        // The first two vertices lie on the bottom edge below the series' own
+                        // last and first points, so a shorter series is not filled to the corner.
+                        pt[0] = new Point(pt[noOfPts + 1].X, plotRectangle.Bottom);
+                        pt[1] = new Point(pt[2].X, plotRectangle.Bottom);
                         _brush.Color = c;
                         g.FillPolygon(_brush, pt);
                     }
@@ -2065,8 +2067,6 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                         noOfPts = _noOfPoints[plot];
                     }
                     Point[] pt = new Point[noOfPts + 2];
-                    pt[0] = new Point(plotRectangle.Right, plotRectangle.Bottom);
-                    pt[1] = new Point(plotRectangle.Left + 1, plotRectangle.Bottom);
 
                     if (m_Plots[plot].Visible && m_Plots[plot].PlotType == PlotType.Area)
                     {
@@ -2159,6 +2159,10 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                                 pt[iPlot + 2] = new Point((int)x0, (int)y0);
                             }
                         }
+                        // The first two vertices lie on the bottom edge below the series' own
+                        // last and first points, so a shorter series is not filled to the corner.
+                        pt[0] = new Point(pt[noOfPts + 1].X, plotRectangle.Bottom);
+                        pt[1] = new Point(pt[2].X, plotRectangle.Bottom);
                         _brush.Color = c;
                         g.FillPolygon(_brush, pt);
                     }
@@ -2320,7 +2324,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                     double yAxisBottom;
                     // The baseline follows the left axis type for both axes. Inverted measures the
                     // zero row down from Top, and its bars hang down from there. Log uses the row
-                    // of log10 of the axis minimum.
+                    // of the value 1, where log10 is zero, as Normal uses the row of 0.
                     switch (m_yLeftAxis.AxisType)
                     {
                         case AxisType.Normal:
@@ -2339,11 +2343,11 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                             {
                                 if (m_yLeftAxis.MinValue > 0)
                                 {
-                                    yAxis[0] = (int)(plotRectangle.Bottom - yScaleFactor[0] * Math.Log10(m_yLeftAxis.MinValue));
+                                    yAxis[0] = (int)(plotRectangle.Bottom + yScaleFactor[0] * Math.Log10(m_yLeftAxis.MinValue));
                                 }
                                 if (m_yRightAxis.MinValue > 0)
                                 {
-                                    yAxis[1] = (int)(plotRectangle.Bottom - yScaleFactor[1] * Math.Log10(m_yRightAxis.MinValue));
+                                    yAxis[1] = (int)(plotRectangle.Bottom + yScaleFactor[1] * Math.Log10(m_yRightAxis.MinValue));
                                 }
                             }
                             break;
@@ -2407,7 +2411,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                                                     {
                                                         yAxisBottom = plotRectangle.Bottom;
                                                     }
-                                                    y = yPlot - (int)yAxisBottom;
+                                                    y = yAxis[m_Plots[plot].YAxisIndex] - (int)yAxisBottom;
                                                     yPlot = yAxis[m_Plots[plot].YAxisIndex] - y;
                                                 }
                                                 break;
@@ -2498,9 +2502,9 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                     {
                         lowAlarmPoint = Interpolate(point1, point2, lowAlarm);
                         highAlarmPoint = Interpolate(point1, point2, highAlarm);
-                        wrap.DrawLine(highPen, point1.X, point1.Y, lowAlarmPoint, lowAlarm);
+                        wrap.DrawLine(highPen, point1.X, point1.Y, highAlarmPoint, highAlarm);
                         wrap.DrawLine(plotPen, lowAlarmPoint, lowAlarm, highAlarmPoint, highAlarm);
-                        wrap.DrawLine(lowPen, highAlarmPoint, highAlarm, point2.X, point2.Y);
+                        wrap.DrawLine(lowPen, lowAlarmPoint, lowAlarm, point2.X, point2.Y);
                     }
                     else if (point1.Y < highAlarm && point2.Y <= lowAlarm && point2.Y >= highAlarm)
                     {
@@ -2553,9 +2557,9 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                     {
                         lowAlarmPoint = Interpolate(point1, point2, lowAlarm);
                         highAlarmPoint = Interpolate(point1, point2, highAlarm);
-                        wrap.DrawLine(highPen, point1.X, point1.Y, lowAlarmPoint, lowAlarm);
+                        wrap.DrawLine(highPen, point1.X, point1.Y, highAlarmPoint, highAlarm);
                         wrap.DrawLine(plotPen, lowAlarmPoint, lowAlarm, highAlarmPoint, highAlarm);
-                        wrap.DrawLine(lowPen, highAlarmPoint, highAlarm, point2.X, point2.Y);
+                        wrap.DrawLine(lowPen, lowAlarmPoint, lowAlarm, point2.X, point2.Y);
                     }
                     else if (point1.Y > highAlarm && point2.Y >= lowAlarm && point2.Y <= highAlarm)
                     {

@@ -118,7 +118,9 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 				return m_minValue;
 			}
 			set{
-				if(DesignMode)
+				if(this.TickLabelFormat == LabelFormat.DateTime)
+					m_minDateValue = value;
+				else if(DesignMode)
 				{
 					if(value<m_maxValue)
 						m_minValue = value;
@@ -182,7 +184,9 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 				return m_maxValue;
 			}
 			set{
-				if(this.DesignMode)
+				if(this.TickLabelFormat == LabelFormat.DateTime)
+					m_maxDateValue = value;
+				else if(this.DesignMode)
 				{
 					if(value>m_minValue)
 						m_maxValue = value;
@@ -206,7 +210,8 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			get{
 				try
 				{
-					DateTime d = new DateTime((long)m_maxDateValue);
+					// The double can round past the last tick of DateTime.MaxValue.
+					DateTime d = new DateTime(Math.Min((long)m_maxDateValue, DateTime.MaxValue.Ticks));
 					return d;
 				}catch
 				{
@@ -323,7 +328,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			set{ 
 				m_tickLabelFormat = value;
 				this.UpdateLabels();
-				this.OnPropertyChanged( new PropertyChangedEventArgs("LabelFormat"));
+				this.OnPropertyChanged( new PropertyChangedEventArgs("TickLabelFormat"));
 			}
 		}
 
@@ -345,7 +350,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			set{ 
 				m_tickDateFormat = value;
 				this.UpdateLabels();
-				this.OnPropertyChanged( new PropertyChangedEventArgs("DateTimeFormat"));
+				this.OnPropertyChanged( new PropertyChangedEventArgs("TickDateFormat"));
 			}
 		}
 
@@ -371,7 +376,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 				// "f" format unchanged.
 				m_tickLabelPrecision = Math.Min(value,5);	//Max label precision of 5
 				this.UpdateLabels();
-				this.OnPropertyChanged( new PropertyChangedEventArgs("LabelPrecision"));
+				this.OnPropertyChanged( new PropertyChangedEventArgs("TickLabelPrecision"));
 			}
 		}
 
@@ -667,7 +672,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 					}
 					try
 					{
-						time = new DateTime((long)this.m_maxDateValue);
+						time = new DateTime(Math.Min((long)this.m_maxDateValue, DateTime.MaxValue.Ticks));
 					}catch{}
 					valString = time.ToString(m_tickDateFormat);
 					m_labels.Add(new TickLabel(m_maxDateValue,valString));
@@ -745,10 +750,10 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 					if((m_minValue>0)&&(m_minValue<m_maxValue))//if min>0 and less than max...
 					{
 						val = Math.Log10(m_minValue);
-						// The rounding to |log| digits absorbs floating error before Floor. For
-						// example, min 0.05: log −1.30 rounds to −1.3, floors to −2, and min
-						// becomes 0.01.
-						checkval = Math.Floor(Math.Round(val,(int)Math.Abs(val)));
+						// The rounding to 10 digits absorbs floating error before Floor. For
+						// example, min 0.05: log −1.30 floors to −2, and min becomes 0.01; min 5:
+						// log 0.70 floors to 0, and min becomes 1.
+						checkval = Math.Floor(Math.Round(val,10));
 						if(val != checkval) //if the log base 10 of min was not an exact decade...
 						{	//...round to the next lower decade
 							m_minValue = Math.Pow(10,checkval);
