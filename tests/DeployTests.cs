@@ -139,7 +139,7 @@ namespace DRAVEVIO.Tests
                 {
                     var reader = new StreamReader(c.GetStream());
                     var writer = new StreamWriter(c.GetStream()) { AutoFlush = true, NewLine = "\r\n" };
-                    writer.WriteLine("220 ready");
+                    writer.WriteLine("220 " + new string('r', 506)); // 512 bytes, a full buffer
                     foreach (string reply in replies)
                     {
                         reader.ReadLine();

@@ -248,16 +248,13 @@ namespace DRAVEVIO.Robotics.GTPU.SDK.Tools
 			{
 				buf = new byte[_BUFFER_SIZE];
 
-				// Each pass adds a full 512-character block, so the reply is cut at the first NUL
-				// below. A reply that fills the buffer exactly leaves no NUL, and IndexOf then
-				// returns -1.
-				s.Receive(buf, buf.Length, SocketFlags.None);
+				// Each pass adds only the bytes received, so a reply that fills the buffer or comes
+				// in several pieces is kept whole.
+				int len = s.Receive(buf, buf.Length, SocketFlags.None);
 
-				resp += System.Text.Encoding.ASCII.GetString(buf);
+				resp += System.Text.Encoding.ASCII.GetString(buf, 0, len);
 
 			} while(s.Available > 0);
-			
-			resp = resp.Substring(0, resp.IndexOf("\0"));
 
 			resp = resp.Trim();
 
