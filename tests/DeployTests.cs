@@ -87,6 +87,15 @@ namespace DRAVEVIO.Tests
                 Assert.Contains("Error: Can't connect to robot controller. Bad format IP-address.", Landerel.Run("/deploy=300.1.2.3", a));
                 Assert.Contains("Error: Can't find file", Landerel.Run("/deploy=127.0.0.1"));
                 Assert.Contains("Error: Can't find file", Landerel.Run("/deploy=127.0.0.1", Path.Combine(dir, "missing.dll")));
+
+                // The system file is data: read whole, beyond the socket buffers, before the 226; a name is required.
+                string system = Path.Combine(ctl.Root, "hd0a/system.dir");
+                File.WriteAllText(system, "SYS1,current system");
+                Assert.Contains("Success: File(s) successfully deployed to the controller.", Landerel.Run("/deploy=127.0.0.1", b));
+                File.WriteAllText(system, "SYS1\r\n" + new string('x', 16 << 20));
+                Assert.Contains("Success: File(s) successfully deployed to the controller.", Landerel.Run("/deploy=127.0.0.1", b));
+                File.WriteAllText(system, "");
+                Assert.Contains("Error: Can't get robot controller's current system.", Landerel.Run("/deploy=127.0.0.1", b));
                 File.WriteAllText(Path.Combine(ctl.Root, "hd0a/system.dir"), "SYS2");
                 Assert.Contains("Error: Can't copy file to robot controller.", Landerel.Run("/deploy=127.0.0.1", a));
             }
@@ -157,6 +166,50 @@ namespace DRAVEVIO.Tests
             Assert.Equal(-5101, login.Invoke(null, new object[] { ftp, "u", "p" }));
             using (var socket = (Socket)typeof(FTPWorker).GetMethod("createDataSocket", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ftp, null))
                 Assert.Equal(dataPort, ((IPEndPoint)socket.RemoteEndPoint).Port);
+
+            ((IDisposable)ftp).Dispose();
+            Assert.True(server.Wait(10000));
+            control.Stop();
+            data.Stop();
+        }
+
+        [Fact]
+        public void ErrorRepliesEndTheTransfer()
+        {
+            var control = new TcpListener(IPAddress.Loopback, 0);
+            var data = new TcpListener(IPAddress.Loopback, 0);
+            control.Start();
+            data.Start();
+            int dataPort = ((IPEndPoint)data.LocalEndpoint).Port;
+            string pasv = string.Format("227 Entering passive mode (127,0,0,1,{0},{1})", dataPort >> 8, dataPort & 255);
+            string[] replies = { pasv, "450 file busy", pasv, "150 ok", "451 disk full" };
+            Task server = Task.Run(() =>
+            {
+                using (TcpClient c = control.AcceptTcpClient())
+                {
+                    var reader = new StreamReader(c.GetStream());
+                    var writer = new StreamWriter(c.GetStream()) { AutoFlush = true, NewLine = "\r\n" };
+                    writer.WriteLine("220 ready");
+                    TcpClient d = null;
+                    foreach (string reply in replies)
+                    {
+                        if (reply == "451 disk full") d.GetStream().CopyTo(Stream.Null); // after the stored file
+                        else reader.ReadLine();
+                        writer.WriteLine(reply);
+                        if (reply == pasv) d = data.AcceptTcpClient();
+                        else if (reply[0] == '4') d.Close();
+                    }
+                    reader.ReadLine();
+                }
+            });
+            var ftp = new FTPWorker("127.0.0.1", ((IPEndPoint)control.LocalEndpoint).Port);
+            ((Socket)TestControls.Field(ftp, "_comSocket")).ReceiveTimeout = 10000; // a wait for a 226 that never comes fails
+            Assert.Equal(220, ftp.Open().Prelog.Code);
+            string file = Path.Combine(Landerel.TempDir("stor-error"), "a.dll");
+            File.WriteAllText(file, "a");
+
+            Assert.Equal(-5102, Landerel.Private(typeof(SDKFileTransfer), "getSystemName", ftp, null));
+            Assert.Equal(-5104, Landerel.Private(typeof(SDKFileTransfer), "copyFile", ftp, file, "/hd0a/SYS1/a.dll"));
 
             ((IDisposable)ftp).Dispose();
             Assert.True(server.Wait(10000));

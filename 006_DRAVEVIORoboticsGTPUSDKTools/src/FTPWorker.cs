@@ -115,11 +115,15 @@ namespace DRAVEVIO.Robotics.GTPU.SDK.Tools
 
 			FtpInfo info = SendCmd(cmd, fileLocal);
 
-			// Codes of 500 or more skip the data transfer; the data socket is still closed below.
-			if(info.Prelog.Code < 500)
+			// Error codes (400 or more) skip the data transfer; the data socket is still closed below.
+			if(info.Prelog.Code < 400)
 			{
 				if(dataSocket != null && !isUpload)
 				{
+					// The data is read up to the end of its connection first, because the server
+					// sends 226 only after all of it has been taken.
+					info.Data = parseData(new StreamReader(new NetworkStream(dataSocket), Encoding.ASCII).ReadToEnd().Trim());
+
 					// A fast server's 226 can come in the same read as its first reply.
 					if(info.Prelog.Message.IndexOf("\n226") != -1)
 					{
@@ -130,16 +134,11 @@ namespace DRAVEVIO.Robotics.GTPU.SDK.Tools
 						info.Postlog = readFromSocket(_comSocket);
 					}
 
-					// Replies are read until 226 arrives, so a server that never sends 226 blocks
-					// here.
-					while(info.Postlog.Code != 226)
+					// Replies are read until the final one (226, or an error) arrives, so a server
+					// that never sends it blocks here.
+					while(info.Postlog.Code < 200)
 					{
 						info.Postlog = readFromSocket(_comSocket);
-					}
-				
-					if(dataSocket.Poll(1000, System.Net.Sockets.SelectMode.SelectRead))
-					{
-						info.Data = parseData(readFromSocket(dataSocket).Message);
 					}
 				}
 				else if(dataSocket != null)
@@ -157,7 +156,7 @@ namespace DRAVEVIO.Robotics.GTPU.SDK.Tools
 
 						info.Postlog = readFromSocket(_comSocket);
 
-						while(info.Postlog.Code != 226)
+						while(info.Postlog.Code < 200)
 						{
 							info.Postlog = readFromSocket(_comSocket);
 						}

@@ -193,11 +193,11 @@ namespace DRAVEVIO.Robotics.GTPU.SDK.Tools
 			FTPWorker ftpWrk = ftp;
 			string cmd = "RETR";
 
-			// The first data element is taken as the current system name. Any reply other than 550
-			// counts as success, even when no data was read.
+			// The first data element is taken as the current system name. Only a transfer that ends
+			// with 226 and names a system counts as success.
 			FtpInfo info = ftpWrk.Command(cmd, new string[] {"/hd0a/system.dir"});
 
-			if(info.Prelog.Code != 550)
+			if(info.Postlog.Code == 226 && info.Data[0].Length > 0)
 			{
 				systemName = info.Data[0];
 			}
