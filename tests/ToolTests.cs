@@ -155,6 +155,21 @@ namespace DRAVEVIO.Tests
             Assert.Contains("is NOT a .NET assembly.", Landerel.Run("/build", junk));
             Assert.Contains("Error: Can't find assembly.", Landerel.Run("/build", Path.Combine(dir, "TpsViewMissing.dll")));
             Assert.False(File.Exists(Path.Combine(dir, "TpsViewNone.gtpu.dll")));
+
+            // The errors of the external compiler (csc.exe on PATH) fail the build.
+            File.WriteAllText(Path.Combine(dir, "broken.cs"), "public class Broken {");
+            MethodInfo compile = typeof(SDKViewBuilder).GetMethod("compileCSfile", BindingFlags.NonPublic | BindingFlags.Static,
+                null, new[] { typeof(string), typeof(string), typeof(string) }, null);
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", Path.Combine(Landerel.Root, "stubs/tools") + ":" + path);
+            try
+            {
+                Assert.Equal(-1, compile.Invoke(null, new object[] { Path.Combine(dir, "broken.cs"), "TpsViewBroken", dir }));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
         }
 
         [Fact]

@@ -586,9 +586,14 @@ namespace DRAVEVIO.Robotics.GTPU.SDK.Tools
                 proc.StartInfo.FileName = _CSC_EXE;
                 proc.StartInfo.Arguments = args;
                 // UseShellExecute false makes Start search csc.exe on the PATH; if it cannot be
-                // started Start throws, giving the compile error code.
+                // started Start throws, giving the compile error code. csc prints its own errors,
+                // and a failed compile (non-zero exit code) produces no assembly.
                 if (proc.Start())
+                {
                     proc.WaitForExit();
+                    if (proc.ExitCode != 0)
+                        rtVal = -1;
+                }
                 else
                     rtVal = -1;
 
