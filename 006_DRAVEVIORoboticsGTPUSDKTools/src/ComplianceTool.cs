@@ -259,7 +259,7 @@ namespace DRAVEVIO.Robotics.GTPU.SDK.Tools
 		}
 
 		/// <summary>
-		/// Every non-empty argument after the first one starting with "/deploy" is taken as a file.
+		/// Every non-empty argument after the first one starting with "/deploy" (any case) is taken as a file.
 		/// The array is sized to the count of later arguments, so empty ones leave null slots at
 		/// the end.
 		/// </summary>
@@ -275,7 +275,7 @@ namespace DRAVEVIO.Robotics.GTPU.SDK.Tools
 					files[++num] = args[n];
 				}
 
-				if(args[n].StartsWith("/deploy"))
+				if(args[n].ToLower().StartsWith("/deploy"))
 				{
 					files = new string[args.Length - n - 1];
 				}

@@ -203,8 +203,9 @@ namespace DRAVEVIO.Robotics.GTPU.SDK.Tools
             string loadedAsmFile = parts[0];
 
             string fileToLoad = string.Format(@"{0}\{1}.dll", _loadDir, loadedAsmFile);
-            // LoadFrom throws if the file is absent, so the handler never returns null for a
-            // missing file.
+            // A file that is not in the view's folder gives null, so resolution goes on elsewhere.
+            if (!File.Exists(fileToLoad))
+                return null;
             Assembly asm = Assembly.LoadFrom(fileToLoad);
             return asm;
         }
@@ -281,7 +282,7 @@ namespace DRAVEVIO.Robotics.GTPU.SDK.Tools
             // the ImagePath argument is left out.
             if (tacInfo.PanelImage != string.Empty)
             {
-                sb.Append("\",ImagePath=\"");
+                sb.Append("\",ImagePath=@\"");
                 sb.Append(tacInfo.PanelImage);
             }
             // Any tag other than Main, File or Config falls back to Main so the generated code
@@ -344,9 +345,10 @@ namespace DRAVEVIO.Robotics.GTPU.SDK.Tools
             sb.Append(tacInfo.TacContainerType.ToString());
             sb.Append(",\"");
             // Text values are inserted without escaping, so a quote or backslash in them would
-            // break the generated source.
+            // break the generated source; image paths go into verbatim strings, keeping their
+            // backslashes.
             sb.Append(tacInfo.ButtonText);
-            sb.Append("\",\"");
+            sb.Append("\",@\"");
             sb.Append(tacInfo.ButtonImage);
             sb.Append("\",");
             if (tacInfo.StartupMode == TacStartupMode.Manual) {
@@ -635,7 +637,7 @@ namespace DRAVEVIO.Robotics.GTPU.SDK.Tools
 
                 System.CodeDom.Compiler.CompilerResults crs = codeProvider.CompileAssemblyFromSource(compilerParams,sbCSharpSource.ToString());
                                
-                if (crs.Errors.Count > 0)
+                if (crs.Errors.HasErrors)
                 {
                     Console.WriteLine(string.Format("\tFailed to generate assembly: {0}.gtpu.dll", asmName));
                     System.CodeDom.Compiler.CompilerError crsErr = null;
@@ -654,8 +656,7 @@ namespace DRAVEVIO.Robotics.GTPU.SDK.Tools
                         throw new System.Exception(string.Format("\tERROR #{0}: {1}", crsErr.ErrorNumber, crsErr.ErrorText));
                         
                     }
-                    // Reached only when every reported item was a warning, which still counts as a
-                    // failure.
+                    // Not reached: with HasErrors an error is kept and thrown above; warnings alone pass.
                     rtVal = _COMPILE_CSFILE_ERR;
                 }
                 else
