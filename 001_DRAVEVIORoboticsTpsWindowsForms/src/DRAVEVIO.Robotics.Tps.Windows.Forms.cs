@@ -87,7 +87,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
         private void ReCreateImage(Graphics g)
         {
             Image image;
-            int num2;
+            int top;
             System.Drawing.Rectangle rect = base.ClientRectangle;
             Rectangle rectClient = new Rectangle(rect.X, base.ClientRectangle.Y, base.ClientRectangle.Width, base.ClientRectangle.Height);
             Rectangle destRect = new Rectangle();
@@ -113,8 +113,8 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 // The image is drawn as a square whose side is the smaller of its height and the
                 // client height, centred vertically. With the default height of 36 and a 24-pixel
                 // image, y = 6, the image is 24 x 24, and the text starts at 24 + 5 = 29.
-                int num3 = Math.Min(image.Height, rectClient.Height);
-                destRect = new Rectangle(0, y, num3, num3);
+                int side = Math.Min(image.Height, rectClient.Height);
+                destRect = new Rectangle(0, y, side, side);
                 g.DrawImage(image, destRect, 0, 0, image.Width, image.Height, GraphicsUnit.Pixel, this._imageAttributes);
                 left += destRect.Width;
             }
@@ -122,9 +122,9 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
             SizeF tf = g.MeasureString(this.Text, this.Font);
             // The text is centred vertically. A string 18 high in a 36-high control is drawn at y
             // = 9.
-            num2 = (int)((rectClient.Height - tf.Height) / 2f);
+            top = (int)((rectClient.Height - tf.Height) / 2f);
             left += 5;
-            g.DrawString(this.Text, this.Font, this._brush, (float)left, (float)num2);
+            g.DrawString(this.Text, this.Font, this._brush, left, top);
         }
 
         private void SetGroupChecked(bool checkThisInstance)
