@@ -523,10 +523,10 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
             {
                 this.SelectedIndex = 0;
             }
-            foreach (TabPage page2 in this.TabPages)
+            foreach (TabPage tabPage in this.TabPages)
             {
-                page2.Invalidate();
-                page2._tab.Invalidate();
+                tabPage.Invalidate();
+                tabPage._tab.Invalidate();
             }
         }
 
@@ -556,10 +556,10 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 {
                     this.SelectedIndex = -1;
                 }
-                foreach (TabPage page2 in this.TabPages)
+                foreach (TabPage tabPage in this.TabPages)
                 {
-                    page2.Invalidate();
-                    page2._tab.Invalidate();
+                    tabPage.Invalidate();
+                    tabPage._tab.Invalidate();
                 }
             }
             catch (Exception exception)
@@ -621,16 +621,16 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 // dividing by zero.
                 if (this._tabPages.Count != 0)
                 {
-                    int num = this._pnlTabs.Width / this._tabPages.Count;
+                    int tabWidth = this._pnlTabs.Width / this._tabPages.Count;
                     for (int i = 0; i < this._tabPages.Count; i++)
                     {
                         Tab tab = this._tabPages[i]._tab;
-                        int num3 = 0;
-                        int num4 = 0;
+                        int left = 0;
+                        int width = 0;
                         if (i == 0)
                         {
-                            num3 = i * num;
-                            num4 = num;
+                            left = i * tabWidth;
+                            width = tabWidth;
                         }
                         else
                         {
@@ -640,20 +640,20 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                                 // which absorbs both the per-tab overlap and the rounding of the
                                 // division. With a control 300 wide and three tabs, it starts at
                                 // 198 and is 102 wide.
-                                num3 = (i * num) - i;
-                                num4 = this.Width - num3;
+                                left = (i * tabWidth) - i;
+                                width = this.Width - left;
                             }
                             else
                             {
-                                // Every tab after the first starts i pixels left of i * num, so
-                                // neighbouring borders overlap by one pixel. With a 300-pixel
-                                // strip and three tabs, num is 100: tab 0 sits at 0 with width
+                                // Every tab after the first starts i pixels left of i * tabWidth,
+                                // so neighbouring borders overlap by one pixel. With a 300-pixel
+                                // strip and three tabs, tabWidth is 100: tab 0 sits at 0 with width
                                 // 100, tab 1 at 99 with width 100, and tab 2 at 198.
-                                num3 = (i * num) - i;
-                                num4 = num;
+                                left = (i * tabWidth) - i;
+                                width = tabWidth;
                             }
                         }
-                        tab.Bounds = new Rectangle(num3, 0, num4, tab.Height);
+                        tab.Bounds = new Rectangle(left, 0, width, tab.Height);
                         // Every page gets the same bounds: the full client width, from the bottom
                         // of the tab strip down. Pages stack over one another, and BringToFront in
                         // SelectedIndex decides which one shows.
@@ -1085,8 +1085,8 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
         {
             try
             {
-                int num = 0;
-                int num2 = 0;
+                int minTextX = 0;
+                int yOffset = 0;
                 // The selected tab is one pixel taller than the client area, so its bottom edge
                 // falls outside the control and the tab appears open toward its page. An
                 // unselected tab starts at y = 2, and a white strip fills the gap above it. With
@@ -1094,19 +1094,19 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 Rectangle rect = new Rectangle(0, 0, this.ClientRectangle.Width - 1, this.ClientRectangle.Height - 1);
                 if (this._selected)
                 {
-                    // num2 shifts the image and text up one pixel on the selected tab and down one
-                    // pixel on the others, matching the raised or lowered frame.
-                    num2 = -1;
+                    // yOffset shifts the image and text up one pixel on the selected tab and down
+                    // one pixel on the others, matching the raised or lowered frame.
+                    yOffset = -1;
                     rect.Height++;
                 }
                 else
                 {
-                    num2 = 1;
+                    yOffset = 1;
                     rect.Y = 2;
                     rect.Height -= 2;
-                    Rectangle rectangle2 = new Rectangle(0, 0, rect.Width, rect.Y);
+                    Rectangle gapRect = new Rectangle(0, 0, rect.Width, rect.Y);
                     this._blackBrush.Color = Color.White;
-                    e.Graphics.FillRectangle(this._blackBrush, rectangle2);
+                    e.Graphics.FillRectangle(this._blackBrush, gapRect);
                     this._blackBrush.Color = Color.Black;
                 }
                 e.Graphics.DrawRectangle(this._blackPen, rect);
@@ -1132,7 +1132,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                     }
                     destRect.X = 6;
                     destRect.Y = (this.Height - destRect.Height) / 2;
-                    destRect.Y += num2;
+                    destRect.Y += yOffset;
                     e.Graphics.DrawImage(image, destRect, 0, 0, image.Width, image.Height, GraphicsUnit.Pixel, this._imageAttributes);
                     if (image != null)
                     {
@@ -1141,21 +1141,21 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                     }
                     // Text may not start left of the image's right edge plus a 4-pixel gap: 6 + 32
                     // + 4 = 42 for a full-size image.
-                    num += (destRect.X + destRect.Width) + 4;
+                    minTextX += (destRect.X + destRect.Width) + 4;
                 }
                 if (this.Text.Length != 0)
                 {
                     SizeF tf = e.Graphics.MeasureString(this.Text, this.Font);
                     int x = ((int)(this.Width - tf.Width)) / 2;
                     int y = ((int)(this.Height - tf.Height)) / 2;
-                    y += num2;
+                    y += yOffset;
                     // The text is centred in the tab but pushed right when centring would overlap
                     // the image.
-                    if (x < num)
+                    if (x < minTextX)
                     {
-                        x = num;
+                        x = minTextX;
                     }
-                    e.Graphics.DrawString(this.Text, this.Font, this._blackBrush, (float)x, (float)y);
+                    e.Graphics.DrawString(this.Text, this.Font, this._blackBrush, x, y);
                 }
             }
             catch (Exception exception)
