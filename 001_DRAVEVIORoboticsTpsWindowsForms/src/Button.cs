@@ -310,7 +310,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 							finally
 							{
 								if(tempGraphics != null)
-									((IDisposable)tempGraphics).Dispose();
+									tempGraphics.Dispose();
 							}
 
 							// Risk this will slow down the execution time.
@@ -721,7 +721,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 					finally
 					{
 						if(tempGraphics != null)
-							((IDisposable)tempGraphics).Dispose();
+							tempGraphics.Dispose();
 					}
 				}
 

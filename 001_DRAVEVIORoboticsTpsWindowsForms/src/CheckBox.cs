@@ -438,7 +438,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 				finally
 				{
 					if(g != null)
-						((IDisposable)g).Dispose();
+						g.Dispose();
 				}
 			}
 
