@@ -429,11 +429,11 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 						// GDI+ stores 32bpp pixels as blue, green, red, alpha in memory. The 0.299
 						// weight therefore lands on the third byte, which is red. A pure red pixel
 						// becomes 76 in all three bytes.
-						red = *scan0;
+						blue = *scan0;
 						green = *(scan0+1);
-						blue = *(scan0+2);
+						red = *(scan0+2);
 
-						*scan0 = *(scan0+1) = *(scan0+2) = (byte)((0.299 * blue) + (0.587 * green) + (0.114 * red));
+						*scan0 = *(scan0+1) = *(scan0+2) = (byte)((0.299 * red) + (0.587 * green) + (0.114 * blue));
 
 						scan0+=4;
 					}
