@@ -221,12 +221,12 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 
 			_ptArray[0].X=0;
 			_ptArray[0].Y=titleHei;	
-			_ptArray[1].X=(int)this.Width-1;
+			_ptArray[1].X=this.Width-1;
 			_ptArray[1].Y=titleHei;	
-			_ptArray[2].X=(int)this.Width-1;
-			_ptArray[2].Y=(int)this.Height-1;
+			_ptArray[2].X=this.Width-1;
+			_ptArray[2].Y=this.Height-1;
 			_ptArray[3].X=0;
-			_ptArray[3].Y=(int)this.Height-1;
+			_ptArray[3].Y=this.Height-1;
             
 			// The inner frame sits 2 px inside for DoubleLine and 1 px inside for every other
 			// style.

@@ -36,7 +36,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms {
       if (itemValue is bool) {
         try {
           bool newValue = bool.Parse(newValueStr);
-          boolChange = ((bool)newValue == (bool)itemValue);
+          boolChange = (newValue == (bool)itemValue);
         } catch {
           boolChange = false;
         }

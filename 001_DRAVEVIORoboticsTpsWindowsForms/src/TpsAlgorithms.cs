@@ -347,7 +347,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 				if(g.MeasureString(s, f).Width <= width) return s;
 
 				// Calculate an aproximate character pos that _should_ fit
-				int charnum = (int)((Single)width / ((Single)f.Size * 0.82));
+				int charnum = (int)((Single)width / (f.Size * 0.82));
 				if(charnum > s.Length) charnum = s.Length;
 				if(g.MeasureString(s.Substring(0, charnum) + endString, f).Width < width)
 				{
