@@ -107,9 +107,9 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			// single removal, then releases the copy.
 			if (_oldItems != null)
 			{
-				foreach (StateObject setting in _oldItems)
+				foreach (StateObject state in _oldItems)
 				{
-					setting._control = null;
+					state._control = null;
 				}
 			}
 			_oldItems = null;
