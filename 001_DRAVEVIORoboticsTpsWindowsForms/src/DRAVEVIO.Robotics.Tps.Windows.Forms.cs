@@ -950,9 +950,9 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                             catch (ObjectDisposedException)
                             {
                             }
-                            catch (Exception exception2)
+                            catch (Exception exception)
                             {
-                                ExceptionHandler.HandleException(this, "Dispose", exception2);
+                                ExceptionHandler.HandleException(this, "Dispose", exception);
                             }
                         }
                     }
@@ -970,9 +970,9 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                     }
                 }
             }
-            catch (Exception exception3)
+            catch (Exception exception)
             {
-                ExceptionHandler.GenerateException(this, "Dispose", exception3);
+                ExceptionHandler.GenerateException(this, "Dispose", exception);
             }
         }
 
