@@ -1450,13 +1450,13 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                     }
                     float yScale;
                     // draw the line plots
-                    int iPlot = 0;
+                    int iPoint = 0;
                     int markerWidth = 0;
                     int markerHeight = 0;
                     Image c_SymbolBitmap = null;
                     double[] yStart = { m_yLeftAxis.MinValue, m_yRightAxis.MinValue };
                     bool notNan = true;
-                    int ptCount = 0;
+                    int xRow = 0;
                     for (int plot = 0; plot < m_plotCount; plot++)
                     {
                         if (_noOfPoints != null)
@@ -1482,7 +1482,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                                 }
                             }
 
-                            x_start = plotRectangle.X + xScaleFactor * (m_xVals[ptCount, 0] - m_xAxis.MinValue);
+                            x_start = plotRectangle.X + xScaleFactor * (m_xVals[xRow, 0] - m_xAxis.MinValue);
                             yScale = yScaleFactor[m_Plots[plot].YAxisIndex];
                             // y grows downward, so values are measured up from Bottom, relative to
                             // the minimum of the plot's axis (index 0 is the left axis, 1 the
@@ -1505,20 +1505,20 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 
                                 _sharedPen.Color = m_Plots[plot].Color;
                                 _sharedPen.Width = m_Plots[plot].LineWidth;
-                                for (iPlot = 1; iPlot < noOfPts; iPlot++)
+                                for (iPoint = 1; iPoint < noOfPts; iPoint++)
                                 {
                                     Point p1 = new Point((int)x0, (int)y0);
-                                    x0 = xOffset + plotRectangle.X + xScaleFactor * (m_xVals[ptCount, iPlot] - m_xAxis.MinValue);
+                                    x0 = xOffset + plotRectangle.X + xScaleFactor * (m_xVals[xRow, iPoint] - m_xAxis.MinValue);
                                     // A NaN breaks the line. Nothing is drawn for it, y0 keeps the
                                     // last valid row, and the next valid point gets its symbol but
                                     // no segment leading into it.
-                                    if (double.IsNaN(m_yValues[plot, iPlot]))
+                                    if (double.IsNaN(m_yValues[plot, iPoint]))
                                     {
                                         notNan = false;
                                     }
                                     else
                                     {
-                                        y0 = plotRectangle.Bottom - yScale * (m_yValues[plot, iPlot] - yStart[m_Plots[plot].YAxisIndex]);
+                                        y0 = plotRectangle.Bottom - yScale * (m_yValues[plot, iPoint] - yStart[m_Plots[plot].YAxisIndex]);
                                         p0 = new Point((int)x0, (int)y0);
                                         if (notNan)
                                         {
@@ -1578,17 +1578,17 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                                 PenInfo lowPen = new PenInfo(m_Plots[plot].LowAlarmColor, m_Plots[plot].LineWidth);
                                 PenInfo highPen = new PenInfo(m_Plots[plot].HighAlarmColor, m_Plots[plot].LineWidth);
 
-                                for (iPlot = 1; iPlot < noOfPts; iPlot++)
+                                for (iPoint = 1; iPoint < noOfPts; iPoint++)
                                 {
                                     Point p1 = new Point((int)x0, (int)y0);
-                                    x0 = xOffset + plotRectangle.X + xScaleFactor * (m_xVals[ptCount, iPlot] - m_xAxis.MinValue);
-                                    if (double.IsNaN(m_yValues[plot, iPlot]))
+                                    x0 = xOffset + plotRectangle.X + xScaleFactor * (m_xVals[xRow, iPoint] - m_xAxis.MinValue);
+                                    if (double.IsNaN(m_yValues[plot, iPoint]))
                                     {
                                         notNan = false;
                                     }
                                     else
                                     {
-                                        y0 = plotRectangle.Bottom - yScale * (m_yValues[plot, iPlot] - yStart[m_Plots[plot].YAxisIndex]);
+                                        y0 = plotRectangle.Bottom - yScale * (m_yValues[plot, iPoint] - yStart[m_Plots[plot].YAxisIndex]);
                                         p0 = new Point((int)x0, (int)y0);
                                         if (notNan)
                                         {
@@ -1616,12 +1616,12 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                                 }
                             }
                         }
-                        // ptCount selects the x row. Series i uses row i, and every series beyond
+                        // xRow selects the x row. Series i uses row i, and every series beyond
                         // the last row reuses that last row. With one row (generated, or from
                         // AddPoint with a single x) all series share row 0. With 3 rows and 5
                         // series the rows are 0, 1, 2, 2, 2. It also advances for hidden, bar and
                         // area series.
-                        ptCount = Math.Min(ptCount + 1, (m_xVals.GetLength(0) - 1));
+                        xRow = Math.Min(xRow + 1, (m_xVals.GetLength(0) - 1));
                     }
                 }
             }
@@ -1660,14 +1660,14 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 }
                 float yScale;
                 // draw the line plots
-                int iPlot = 0;
+                int iPoint = 0;
                 int markerWidth = 0;
                 int markerHeight = 0;
                 Image c_SymbolBitmap = null;
                 bool notNan = true;
                 double[] yStart = { m_yLeftAxis.MinValue, m_yRightAxis.MinValue };
                 AxisType[] axisTypes = { m_yLeftAxis.AxisType, m_yRightAxis.AxisType };
-                int ptCount = 0;
+                int xRow = 0;
                 for (int plot = 0; plot < m_plotCount; plot++)
                 {
 
@@ -1694,15 +1694,15 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                         switch (m_xAxis.AxisType)
                         {
                             case AxisType.Normal:
-                                x_start = plotRectangle.X + xScaleFactor * (m_xVals[ptCount, 0] - m_xAxis.MinValue);
+                                x_start = plotRectangle.X + xScaleFactor * (m_xVals[xRow, 0] - m_xAxis.MinValue);
                                 break;
                             case AxisType.Inverted:
-                                x_start = plotRectangle.Right - xScaleFactor * (m_xVals[ptCount, 0] - m_xAxis.MinValue);
+                                x_start = plotRectangle.Right - xScaleFactor * (m_xVals[xRow, 0] - m_xAxis.MinValue);
                                 break;
                             case AxisType.Log:
-                                if (m_xVals[ptCount, 0] > 0)
+                                if (m_xVals[xRow, 0] > 0)
                                 {
-                                    x_start = plotRectangle.X + (float)(xScaleFactor * (Math.Log10(m_xVals[ptCount, 0]) - Math.Log10(m_xAxis.MinValue)));
+                                    x_start = plotRectangle.X + (float)(xScaleFactor * (Math.Log10(m_xVals[xRow, 0]) - Math.Log10(m_xAxis.MinValue)));
                                 }
                                 break;
                             default: break;
@@ -1742,28 +1742,28 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 
                             _sharedPen.Color = m_Plots[plot].Color;
                             _sharedPen.Width = m_Plots[plot].LineWidth;
-                            for (iPlot = 1; iPlot < noOfPts; iPlot++)
+                            for (iPoint = 1; iPoint < noOfPts; iPoint++)
                             {
                                 Point p1 = new Point((int)x0, (int)y0);
                                 switch (m_xAxis.AxisType)
                                 {
                                     case AxisType.Normal:
-                                        x0 = xOffset + plotRectangle.X + xScaleFactor * (m_xVals[ptCount, iPlot] - m_xAxis.MinValue);
+                                        x0 = xOffset + plotRectangle.X + xScaleFactor * (m_xVals[xRow, iPoint] - m_xAxis.MinValue);
                                         break;
                                     case AxisType.Inverted:
-                                        x0 = xOffset + plotRectangle.Right - xScaleFactor * (m_xVals[ptCount, iPlot] - m_xAxis.MinValue);
+                                        x0 = xOffset + plotRectangle.Right - xScaleFactor * (m_xVals[xRow, iPoint] - m_xAxis.MinValue);
                                         break;
                                     // Non-positive values have no logarithm. In the loop they are
                                     // pinned to the left edge for x and to the bottom edge for y.
                                     case AxisType.Log:
-                                        if (m_xVals[ptCount, iPlot] > 0)
-                                            x0 = plotRectangle.X + xScaleFactor * (Math.Log10(m_xVals[ptCount, iPlot]) - Math.Log10(m_xAxis.MinValue));
+                                        if (m_xVals[xRow, iPoint] > 0)
+                                            x0 = plotRectangle.X + xScaleFactor * (Math.Log10(m_xVals[xRow, iPoint]) - Math.Log10(m_xAxis.MinValue));
                                         else x0 = plotRectangle.X;
                                         break;
                                     default: break;
                                 }
 
-                                if (double.IsNaN(m_yValues[plot, iPlot]))
+                                if (double.IsNaN(m_yValues[plot, iPoint]))
                                 {
                                     notNan = false;
                                 }
@@ -1772,15 +1772,15 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                                     switch (axisTypes[m_Plots[plot].YAxisIndex])
                                     {
                                         case AxisType.Normal:
-                                            y0 = plotRectangle.Bottom - yScale * (m_yValues[plot, iPlot] - yStart[m_Plots[plot].YAxisIndex]);
+                                            y0 = plotRectangle.Bottom - yScale * (m_yValues[plot, iPoint] - yStart[m_Plots[plot].YAxisIndex]);
                                             break;
                                         case AxisType.Inverted:
-                                            y0 = plotRectangle.Top + yScale * (m_yValues[plot, iPlot] - yStart[m_Plots[plot].YAxisIndex]);
+                                            y0 = plotRectangle.Top + yScale * (m_yValues[plot, iPoint] - yStart[m_Plots[plot].YAxisIndex]);
                                             break;
                                         case AxisType.Log:
-                                            if (m_yValues[plot, iPlot] > 0)
+                                            if (m_yValues[plot, iPoint] > 0)
                                             {
-                                                y0 = plotRectangle.Bottom - yScale * (Math.Log10(m_yValues[plot, iPlot]) - Math.Log10(yStart[m_Plots[plot].YAxisIndex]));
+                                                y0 = plotRectangle.Bottom - yScale * (Math.Log10(m_yValues[plot, iPoint]) - Math.Log10(yStart[m_Plots[plot].YAxisIndex]));
                                             }
                                             else
                                             {
@@ -1871,26 +1871,26 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                             PenInfo lowPen = new PenInfo(m_Plots[plot].LowAlarmColor, m_Plots[plot].LineWidth);
                             PenInfo highPen = new PenInfo(m_Plots[plot].HighAlarmColor, m_Plots[plot].LineWidth);
 
-                            for (iPlot = 1; iPlot < noOfPts; iPlot++)
+                            for (iPoint = 1; iPoint < noOfPts; iPoint++)
                             {
                                 Point p1 = new Point((int)x0, (int)y0);
                                 switch (m_xAxis.AxisType)
                                 {
                                     case AxisType.Normal:
-                                        x0 = xOffset + plotRectangle.X + xScaleFactor * (m_xVals[ptCount, iPlot] - m_xAxis.MinValue);
+                                        x0 = xOffset + plotRectangle.X + xScaleFactor * (m_xVals[xRow, iPoint] - m_xAxis.MinValue);
                                         break;
                                     case AxisType.Inverted:
-                                        x0 = xOffset + plotRectangle.Right - xScaleFactor * (m_xVals[ptCount, iPlot] - m_xAxis.MinValue);
+                                        x0 = xOffset + plotRectangle.Right - xScaleFactor * (m_xVals[xRow, iPoint] - m_xAxis.MinValue);
                                         break;
                                     case AxisType.Log:
-                                        if (m_xVals[ptCount, iPlot] > 0)
-                                            x0 = plotRectangle.X + xScaleFactor * (Math.Log10(m_xVals[ptCount, iPlot]) - Math.Log10(m_xAxis.MinValue));
+                                        if (m_xVals[xRow, iPoint] > 0)
+                                            x0 = plotRectangle.X + xScaleFactor * (Math.Log10(m_xVals[xRow, iPoint]) - Math.Log10(m_xAxis.MinValue));
                                         else x0 = plotRectangle.X;
                                         break;
                                     default: break;
                                 }
 
-                                if (double.IsNaN(m_yValues[plot, iPlot]))
+                                if (double.IsNaN(m_yValues[plot, iPoint]))
                                 {
                                     notNan = false;
                                 }
@@ -1899,15 +1899,15 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                                     switch (axisTypes[m_Plots[plot].YAxisIndex])
                                     {
                                         case AxisType.Normal:
-                                            y0 = plotRectangle.Bottom - yScale * (m_yValues[plot, iPlot] - yStart[m_Plots[plot].YAxisIndex]);
+                                            y0 = plotRectangle.Bottom - yScale * (m_yValues[plot, iPoint] - yStart[m_Plots[plot].YAxisIndex]);
                                             break;
                                         case AxisType.Inverted:
-                                            y0 = plotRectangle.Top + yScale * (m_yValues[plot, iPlot] - yStart[m_Plots[plot].YAxisIndex]);
+                                            y0 = plotRectangle.Top + yScale * (m_yValues[plot, iPoint] - yStart[m_Plots[plot].YAxisIndex]);
                                             break;
                                         case AxisType.Log:
-                                            if (m_yValues[plot, iPlot] > 0)
+                                            if (m_yValues[plot, iPoint] > 0)
                                             {
-                                                y0 = plotRectangle.Bottom - yScale * (Math.Log10(m_yValues[plot, iPlot]) - Math.Log10(yStart[m_Plots[plot].YAxisIndex]));
+                                                y0 = plotRectangle.Bottom - yScale * (Math.Log10(m_yValues[plot, iPoint]) - Math.Log10(yStart[m_Plots[plot].YAxisIndex]));
                                             }
                                             else
                                             {
@@ -1945,7 +1945,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                             }
                         }
                     }
-                    ptCount = Math.Min(ptCount + 1, (m_xVals.GetLength(0) - 1));
+                    xRow = Math.Min(xRow + 1, (m_xVals.GetLength(0) - 1));
                 }
             }
         }
@@ -1984,7 +1984,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 for (int plot = m_plotCount - 1; plot >= 0; plot--)
                 {
                     // Series i uses x row i, or the last row, as in DrawLinePlots.
-                    int ptCount = Math.Min(plot, m_xVals.GetLength(0) - 1);
+                    int xRow = Math.Min(plot, m_xVals.GetLength(0) - 1);
                     if (_noOfPoints != null)
                     {
                         noOfPts = _noOfPoints[plot];
@@ -1995,7 +1995,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 
                     if (m_Plots[plot].Visible && m_Plots[plot].PlotType == PlotType.Area)
                     {
-                        x_start = plotRectangle.X + 1 + xScaleFactor * (m_xVals[ptCount, 0] - m_xAxis.MinValue);
+                        x_start = plotRectangle.X + 1 + xScaleFactor * (m_xVals[xRow, 0] - m_xAxis.MinValue);
                         yScale = yScaleFactor[m_Plots[plot].YAxisIndex];
                         y_start = plotRectangle.Bottom - yScale * (m_yValues[plot, 0] - yStart[m_Plots[plot].YAxisIndex]);
 
@@ -2006,19 +2006,19 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 
                         pt[2] = new Point((int)x0, (int)y0);
 
-                        for (int iPlot = 1; iPlot < noOfPts; iPlot++)
+                        for (int iPoint = 1; iPoint < noOfPts; iPoint++)
                         {
-                            x0 = xOffset + plotRectangle.X + xScaleFactor * (m_xVals[ptCount, iPlot] - m_xAxis.MinValue);
+                            x0 = xOffset + plotRectangle.X + xScaleFactor * (m_xVals[xRow, iPoint] - m_xAxis.MinValue);
                             // A NaN repeats the previous vertex, so the outline runs straight from
                             // the last valid point to the next one.
-                            if (double.IsNaN(m_yValues[plot, iPlot]))
+                            if (double.IsNaN(m_yValues[plot, iPoint]))
                             {
-                                pt[iPlot + 2] = pt[iPlot + 1];
+                                pt[iPoint + 2] = pt[iPoint + 1];
                             }
                             else
                             {
-                                y0 = plotRectangle.Bottom - yScale * (m_yValues[plot, iPlot] - yStart[m_Plots[plot].YAxisIndex]);
-                                pt[iPlot + 2] = new Point((int)x0, (int)y0);
+                                y0 = plotRectangle.Bottom - yScale * (m_yValues[plot, iPoint] - yStart[m_Plots[plot].YAxisIndex]);
+                                pt[iPoint + 2] = new Point((int)x0, (int)y0);
                             }
                         }
                         // The first two vertices lie on the bottom edge below the series' own
@@ -2061,7 +2061,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 AxisType[] axisTypes = { m_yLeftAxis.AxisType, m_yRightAxis.AxisType };
                 for (int plot = (m_plotCount - 1); plot >= 0; plot--)
                 {
-                    int ptCount = Math.Min(plot, m_xVals.GetLength(0) - 1);
+                    int xRow = Math.Min(plot, m_xVals.GetLength(0) - 1);
                     if (_noOfPoints != null)
                     {
                         noOfPts = _noOfPoints[plot];
@@ -2075,14 +2075,14 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                         switch (m_xAxis.AxisType)
                         {
                             case AxisType.Normal:
-                                x_start = plotRectangle.X + xScaleFactor * (m_xVals[ptCount, 0] - m_xAxis.MinValue);
+                                x_start = plotRectangle.X + xScaleFactor * (m_xVals[xRow, 0] - m_xAxis.MinValue);
                                 break;
                             case AxisType.Inverted:
-                                x_start = plotRectangle.Right - xScaleFactor * (m_xVals[ptCount, 0] - m_xAxis.MinValue);
+                                x_start = plotRectangle.Right - xScaleFactor * (m_xVals[xRow, 0] - m_xAxis.MinValue);
                                 break;
                             case AxisType.Log:
-                                if (m_xVals[ptCount, 0] > 0)
-                                    x_start = plotRectangle.X + (float)(xScaleFactor * (Math.Log10(m_xVals[ptCount, 0]) - Math.Log10(m_xAxis.MinValue)));
+                                if (m_xVals[xRow, 0] > 0)
+                                    x_start = plotRectangle.X + (float)(xScaleFactor * (Math.Log10(m_xVals[xRow, 0]) - Math.Log10(m_xAxis.MinValue)));
                                 break;
                             default: break;
                         }
@@ -2112,42 +2112,42 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 
                         pt[2] = new Point((int)x0, (int)y0);
 
-                        for (int iPlot = 1; iPlot < noOfPts; iPlot++)
+                        for (int iPoint = 1; iPoint < noOfPts; iPoint++)
                         {
                             switch (m_xAxis.AxisType)
                             {
                                 case AxisType.Normal:
-                                    x0 = xOffset + plotRectangle.X + xScaleFactor * (m_xVals[ptCount, iPlot] - m_xAxis.MinValue);
+                                    x0 = xOffset + plotRectangle.X + xScaleFactor * (m_xVals[xRow, iPoint] - m_xAxis.MinValue);
                                     break;
                                 case AxisType.Inverted:
-                                    x0 = xOffset + plotRectangle.Right - xScaleFactor * (m_xVals[ptCount, iPlot] - m_xAxis.MinValue);
+                                    x0 = xOffset + plotRectangle.Right - xScaleFactor * (m_xVals[xRow, iPoint] - m_xAxis.MinValue);
                                     break;
                                 case AxisType.Log:
-                                    if (m_xVals[ptCount, iPlot] > 0)
-                                        x0 = plotRectangle.X + xScaleFactor * (Math.Log10(m_xVals[ptCount, iPlot]) - Math.Log10(m_xAxis.MinValue));
+                                    if (m_xVals[xRow, iPoint] > 0)
+                                        x0 = plotRectangle.X + xScaleFactor * (Math.Log10(m_xVals[xRow, iPoint]) - Math.Log10(m_xAxis.MinValue));
                                     else x0 = plotRectangle.X;
                                     break;
                                 default: break;
                             }
 
-                            if (double.IsNaN(m_yValues[plot, iPlot]))
+                            if (double.IsNaN(m_yValues[plot, iPoint]))
                             {
-                                pt[iPlot + 2] = pt[iPlot + 1];
+                                pt[iPoint + 2] = pt[iPoint + 1];
                             }
                             else
                             {
                                 switch (axisTypes[m_Plots[plot].YAxisIndex])
                                 {
                                     case AxisType.Normal:
-                                        y0 = plotRectangle.Bottom - yScale * (m_yValues[plot, iPlot] - yStart[m_Plots[plot].YAxisIndex]);
+                                        y0 = plotRectangle.Bottom - yScale * (m_yValues[plot, iPoint] - yStart[m_Plots[plot].YAxisIndex]);
                                         break;
                                     case AxisType.Inverted:
-                                        y0 = plotRectangle.Top + yScale * (m_yValues[plot, iPlot] - yStart[m_Plots[plot].YAxisIndex]);
+                                        y0 = plotRectangle.Top + yScale * (m_yValues[plot, iPoint] - yStart[m_Plots[plot].YAxisIndex]);
                                         break;
                                     case AxisType.Log:
-                                        if (m_yValues[plot, iPlot] > 0)
+                                        if (m_yValues[plot, iPoint] > 0)
                                         {
-                                            y0 = plotRectangle.Bottom - yScale * (Math.Log10(m_yValues[plot, iPlot]) - Math.Log10(yStart[m_Plots[plot].YAxisIndex]));
+                                            y0 = plotRectangle.Bottom - yScale * (Math.Log10(m_yValues[plot, iPoint]) - Math.Log10(yStart[m_Plots[plot].YAxisIndex]));
                                         }
                                         else
                                         {
@@ -2156,7 +2156,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                                         break;
                                     default: break;
                                 }
-                                pt[iPlot + 2] = new Point((int)x0, (int)y0);
+                                pt[iPoint + 2] = new Point((int)x0, (int)y0);
                             }
                         }
                         // The first two vertices lie on the bottom edge below the series' own
@@ -2850,9 +2850,9 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                                     throw new NotSupportedException("Arrays of X and Y must have the same length");
                                 }
 
-                                int xValues = data.XValues.Length;
-                                _noOfPoints[i] = xValues;
-                                maxXValues = Math.Max(maxXValues, xValues);
+                                int noOfXValues = data.XValues.Length;
+                                _noOfPoints[i] = noOfXValues;
+                                maxXValues = Math.Max(maxXValues, noOfXValues);
                             }
 
                             Plot[] plots = new Plot[noOfData];
