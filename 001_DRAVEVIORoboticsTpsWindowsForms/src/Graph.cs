@@ -649,14 +649,12 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
             if (m_yLeftAxis.m_bRedraw)
             {
                 m_yLeftAxis.m_bRedraw = false;
-                Rectangle r2 = m_yLeftAxisRectangle;
-                r = Rectangle.Union(r, r2);
+                r = Rectangle.Union(r, m_yLeftAxisRectangle);
             }
             if (m_yRightAxis.m_bRedraw)
             {
                 m_yRightAxis.m_bRedraw = false;
-                Rectangle r2 = m_yRightAxisRectangle;
-                r = Rectangle.Union(r, r2);
+                r = Rectangle.Union(r, m_yRightAxisRectangle);
             }
 
             Invalidate(r);
@@ -874,8 +872,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
             // x is stored as DateTime.Ticks (100 ns units) in a double. Present-day tick counts
             // lie between 2^59 and 2^60, where adjacent doubles are 128 ticks (12.8 µs) apart, so
             // finer times are rounded.
-            double val = xValue.Ticks;
-            AddPoint(val, yValues);
+            AddPoint(xValue.Ticks, yValues);
         }
 
         /// <summary>
@@ -1232,7 +1229,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 {
                     foreach (float val in m_yLeftAxis.MinorTickYValues)
                     {
-                        float y = (float)val;
+                        float y = val;
                         g.DrawLine(_sharedPen, m_plotRectangle.Left, (int)y, m_plotRectangle.Right, (int)y);
                     }
                 }
@@ -1241,7 +1238,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 {
                     foreach (float val in m_yRightAxis.MinorTickYValues)
                     {
-                        float y = (float)val;
+                        float y = val;
                         g.DrawLine(_sharedPen, m_plotRectangle.Left, (int)y, m_plotRectangle.Right, (int)y);
                     }
                 }
@@ -1251,7 +1248,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
             {
                 foreach (float val in m_xAxis.MinorTickXValues)
                 {
-                    float x = (float)val;
+                    float x = val;
                     g.DrawLine(_sharedPen, (int)x, m_plotRectangle.Top, (int)x, m_plotRectangle.Bottom);
                 }
             }
@@ -1264,7 +1261,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 {
                     foreach (float val in m_yLeftAxis.MajorTickYValues)
                     {
-                        float y = (float)val;
+                        float y = val;
                         g.DrawLine(_sharedPen, m_plotRectangle.Left, (int)y, m_plotRectangle.Right, (int)y);
                     }
                 }
@@ -1273,7 +1270,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 {
                     foreach (float val in m_yRightAxis.MajorTickYValues)
                     {
-                        float y = (float)val;
+                        float y = val;
                         g.DrawLine(_sharedPen, m_plotRectangle.Left, (int)y, m_plotRectangle.Right, (int)y);
                     }
                 }
@@ -1282,7 +1279,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
             {
                 foreach (float val in m_xAxis.MajorTickXValues)
                 {
-                    float x = (float)val;
+                    float x = val;
                     g.DrawLine(_sharedPen, (int)x, m_plotRectangle.Top, (int)x, m_plotRectangle.Bottom);
                 }
             }
@@ -2213,7 +2210,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                     // The slot width is shared by all bar series and rounded up: 400 px, 6 slots
                     // and 2 bar series give 34 px. Hidden bar series are counted here too, so they
                     // keep their share of each slot.
-                    int barWidth = (int)(Math.Ceiling((float)((plotRectangle.Right - plotRectangle.Left) / ((float)(nBars * plots)))));
+                    int barWidth = (int)(Math.Ceiling((plotRectangle.Right - plotRectangle.Left) / ((float)(nBars * plots))));
                     int x, y, yPlot;
 
                     // Pixel row of the value 0 on each axis, computed as Bottom + scale × min.
@@ -2317,7 +2314,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 
                 if (plots > 0)
                 {
-                    int barWidth = (int)(Math.Ceiling((float)((plotRectangle.Right - plotRectangle.Left) / ((float)(nBars * plots)))));
+                    int barWidth = (int)(Math.Ceiling((plotRectangle.Right - plotRectangle.Left) / ((float)(nBars * plots))));
                     int[] yAxis = { plotRectangle.Bottom, plotRectangle.Bottom };
 
                     int yPlot = yAxis[0];
@@ -2583,8 +2580,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
         {
             // The product is formed in int arithmetic, the division in double, and the result is
             // truncated toward zero.
-            int retVal = point1.X + (int)((double)((y - point1.Y) * (point2.X - point1.X)) / (point2.Y - point1.Y));
-            return retVal;
+            return point1.X + (int)((double)((y - point1.Y) * (point2.X - point1.X)) / (point2.Y - point1.Y));
         }
 
         /// <summary>
