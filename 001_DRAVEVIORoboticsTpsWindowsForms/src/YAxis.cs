@@ -132,13 +132,13 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			float yPos = rc.Top;
 
 			// Calc the separation of the ticks
-			float deltaY = (float)((float)(rc.Bottom-rc.Top) / (float)(numTotal));
+			float deltaY = (float)(rc.Bottom-rc.Top) / (float)(numTotal);
 
 			// Calc the start and end points of each tick
 			float xLeft = rc.X+labelWidth+2;
 			// Minor ticks are half the label height long, while major ticks are about a full label
 			// height. heightLabel/2 is integer division, so a height of 15 gives 7.
-			float xRight = (float)xLeft+(float)(heightLabel/2);
+			float xRight = xLeft+(float)(heightLabel/2);
 
 			// Set the colour
 			InternalPen.Color = m_minorTickColor;
@@ -172,8 +172,8 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			else
 			{
 				// Only draw one log cycle
-				float deltaMajor = (float)((float)(rc.Bottom-rc.Top) / 
-					(float)numMajor);
+				float deltaMajor = (float)(rc.Bottom-rc.Top) / 
+					(float)numMajor;
 				// Log ticks are measured upward from the bottom edge, while linear ticks run
 				// downward from the top.
 				float yPosMajor = rc.Bottom;
@@ -203,13 +203,13 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			}
 
 			// Re-calculate the separation of the ticks
-			deltaY = (float)((float)(rc.Bottom-rc.Top) / (float)(numMajor));
+			deltaY = (float)(rc.Bottom-rc.Top) / (float)(numMajor);
 
 			// Re-initialise the position of the first tick
 			yPos = rc.Top;
 
 			// Re-calc the end point of each tick
-			xRight = xLeft+(int)heightLabel-(int)1;
+			xRight = xLeft+heightLabel-1;
 
 			// Set the colour
 			InternalPen.Color = m_majorTickColor;
@@ -260,7 +260,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                     string strLabel = tickLabel.Label;
                     // Labels fill the labelWidth column to the left of xLeft + labelWidth + 2,
                     // where the ticks begin, and are right-aligned toward the axis.
-                    Rectangle r = new Rectangle((int)xLeft, (int)yPos, (int)labelWidth, (int)heightLabel);
+                    Rectangle r = new Rectangle((int)xLeft, (int)yPos, (int)labelWidth, heightLabel);
                     r.Offset(-1,0);
                     GraphicsHelper.DrawStringRight(g, InternalBrush, r, strLabel, m_tickLabelFont);
                     yPos -= deltaY;
@@ -273,7 +273,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 {
                     TickLabel tickLabel = (TickLabel)m_labels[i];
                     string strLabel = tickLabel.Label;
-                    Rectangle r = new Rectangle((int)xLeft, (int)yPos, (int)labelWidth, (int)heightLabel);
+                    Rectangle r = new Rectangle((int)xLeft, (int)yPos, (int)labelWidth, heightLabel);
                     r.Offset(-1,0);
                     GraphicsHelper.DrawStringRight(g, InternalBrush, r, strLabel, m_tickLabelFont);
                     yPos -= deltaY;
@@ -308,7 +308,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 				int totalHeight = heightLabel * m_label.Length;
 
 				// Calculate the padding from the top
-				int padding = (int)(rc.Height-totalHeight)/2;
+				int padding = (rc.Height-totalHeight)/2;
 				int maxCharSize = (int)GetMaxCharSize(g, m_label, m_labelFont);
 				// The title column is 1.4 times the widest character, with a 0.1 margin on the
 				// left.
@@ -358,11 +358,11 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			float yPos = rc.Top;
 
 			// Calc the separation of the ticks
-			float deltaY = (float)((float)(rc.Bottom-rc.Top) / (float)(numTotal));
+			float deltaY = (float)(rc.Bottom-rc.Top) / (float)(numTotal);
 
 			// Calc the start and end points of each tick
 			float xLeft = (float)rc.X + (float)(heightLabel/2) + 1;
-			float xRight = (float)xLeft+(float)(heightLabel/2);
+			float xRight = xLeft+(float)(heightLabel/2);
 
 			// Set the colour
 			InternalPen.Color = m_minorTickColor;
@@ -392,8 +392,8 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			else
 			{
 				// Only draw one log cycle
-				float deltaMajor = (float)((float)(rc.Bottom-rc.Top) / 
-					(float)numMajor);
+				float deltaMajor = (float)(rc.Bottom-rc.Top) / 
+					(float)numMajor;
 				float yPosMajor = rc.Bottom;
 				float yPosBackup = yPosMajor;
 				for (i=0; i<numTotal; i++)
@@ -414,7 +414,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			}
 
 			// Re-calculate the separation of the ticks
-			deltaY = (float)((float)(rc.Bottom-rc.Top) / (float)(numMajor));
+			deltaY = (float)(rc.Bottom-rc.Top) / (float)(numMajor);
 
 			// Re-initialise the position of the first tick
 			yPos = rc.Top;
@@ -423,7 +423,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			xLeft = rc.X + 2;
 
 			// Re-calc the end point of each tick
-			xRight = xLeft+(int)heightLabel-(int)1;
+			xRight = xLeft+heightLabel-1;
 
 			// Set the colour
 			InternalPen.Color = m_majorTickColor;
@@ -470,7 +470,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 {
                     TickLabel tickLabel = (TickLabel)m_labels[i];
                     string strLabel = tickLabel.Label;
-                    Rectangle r = new Rectangle((int)xLeft, (int)yPos, (int)labelWidth, (int)heightLabel);
+                    Rectangle r = new Rectangle((int)xLeft, (int)yPos, (int)labelWidth, heightLabel);
                     r.Offset(-1,0);
                     GraphicsHelper.DrawString(g, strLabel, m_tickLabelFont, InternalBrush, r);
                     yPos -= deltaY;
@@ -482,7 +482,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 {
                     TickLabel tickLabel = (TickLabel)m_labels[i];
                     string strLabel = tickLabel.Label;
-                    Rectangle r = new Rectangle((int)xLeft, (int)yPos, (int)labelWidth, (int)heightLabel);
+                    Rectangle r = new Rectangle((int)xLeft, (int)yPos, (int)labelWidth, heightLabel);
                     r.Offset(-1,0);
                     GraphicsHelper.DrawString(g, strLabel, m_tickLabelFont, InternalBrush, r);
                     yPos -= deltaY;
@@ -514,7 +514,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 				int totalHeight = heightLabel * m_label.Length;
 
 				// Calculate the padding from the top
-				int padding = (int)(rc.Height-totalHeight)/2;
+				int padding = (rc.Height-totalHeight)/2;
 				int maxCharSize = (int)GetMaxCharSize(g, m_label, m_labelFont);
 				// The title is placed so that it begins one widest-character width in from
 				// rc.Right. DrawLabelRight gets rc by value, so the tick area is not narrowed

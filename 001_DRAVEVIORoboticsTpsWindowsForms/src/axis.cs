@@ -147,8 +147,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 				{
 					// Stored ticks outside the DateTime range throw, and the getter then reports
 					// the current time.
-					DateTime d = new DateTime((long)m_minDateValue);
-					return d;
+					return new DateTime((long)m_minDateValue);
 				}catch
 				{
 					return System.DateTime.Now;
@@ -211,8 +210,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 				try
 				{
 					// The double can round past the last tick of DateTime.MaxValue.
-					DateTime d = new DateTime(Math.Min((long)m_maxDateValue, DateTime.MaxValue.Ticks));
-					return d;
+					return new DateTime(Math.Min((long)m_maxDateValue, DateTime.MaxValue.Ticks));
 				}catch
 				{
 					return System.DateTime.Now;
@@ -572,8 +570,8 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 				// Reserves 1.2× the axis label height, then two tick-label heights for the tick
 				// strip and the label row, plus 3 px.
 				if(m_label != "")
-					retVal = (int)((double)(1.2*GraphicsHelper.GetLabelSize(g, m_label, m_labelFont).Height));
-				retVal +=2*(int)((double)(GraphicsHelper.GetLabelSize(g,GetFirstLabel().ToString(),m_tickLabelFont).Height));
+					retVal = (int)(1.2*GraphicsHelper.GetLabelSize(g, m_label, m_labelFont).Height);
+				retVal +=2*(int)(GraphicsHelper.GetLabelSize(g,GetFirstLabel().ToString(),m_tickLabelFont).Height);
 				retVal += 3;
 			}
 			else
@@ -583,7 +581,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 				if(m_label != "")//Allow for label height + padding on the top and bottom
 					retVal = (int)(1.4*GetMaxCharSize(g,m_label,m_labelFont));
 				labelHeight = (int)(1.0*GraphicsHelper.GetLabelSize(g,GetFirstLabel().ToString(),m_tickLabelFont).Height);
-				labelWidth = (float)GetMaxLabelSize(g);
+				labelWidth = GetMaxLabelSize(g);
 				retVal += (int)labelWidth + labelHeight;
 				retVal += 3;
 			}
@@ -691,9 +689,9 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			float curVal = 0;
 			string label = string.Empty;
 
-			foreach(TickLabel var in this.m_labels)
+			foreach(TickLabel tickLabel in this.m_labels)
 			{
-				label = var.Label;
+				label = tickLabel.Label;
 				curVal = GraphicsHelper.GetLabelSize(g,label,m_tickLabelFont).Width;
 				if(curVal>retVal)
 					retVal = curVal;

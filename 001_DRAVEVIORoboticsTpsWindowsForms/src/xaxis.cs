@@ -129,7 +129,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 					}
 					else
 					{
-						x = decadeStartX+(int)(majDist*Math.Log10((double)((i%9)+1)));
+						x = decadeStartX+(int)(majDist*Math.Log10((i%9)+1));
 						// Decade-start entries of this array are left at 0 on a log axis.
 						m_minorTickXValues[i] = x;
 						g.DrawLine(InternalPen,(int)x,(int)y,(int)x,(int)tickTop);
@@ -257,11 +257,11 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 		/// <param name="g"></param>
 		/// <param name="rc"></param>
 		/// <param name="majTics"></param>
-		/// <param name="minTics"></param>
+		/// <param name="fullTics"></param>
 		/// <param name="fontHeight"></param>
 		/// <param name="labelWidth"></param>
 		private void DrawCustomLabels(System.Drawing.Graphics g, System.Drawing.Rectangle rc, 
-			int majTics, int minTics, int fontHeight, float labelWidth)
+			int majTics, int fullTics, int fontHeight, float labelWidth)
 		{
 			int i;
 			float dist = (float)(rc.Right-rc.Left)/(float)majTics;
