@@ -72,13 +72,13 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 					{
 						throw new ArgumentException("Values of Maximum and Minimum properties can not be the same.");
 					}
-					bool maxDecrement = false;
+					bool maxChanged = false;
 					// A Minimum above Maximum pulls Maximum up to the same value, so Minimum <=
 					// Maximum holds after the set.
 					if (m_minValue > m_maxValue)
 					{
 						m_maxValue = value;
-						maxDecrement = true;
+						maxChanged = true;
 					}
 					// A Value below the new Minimum is raised to it.
 					if (m_value < m_minValue)
@@ -88,7 +88,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 					m_dirty = true;
 					Invalidate();
 					this.OnPropertyChanged(new PropertyChangedEventArgs("Minimum"));
-					if (maxDecrement)
+					if (maxChanged)
 					{
 						this.OnPropertyChanged(new PropertyChangedEventArgs("Maximum"));
 					}
@@ -110,13 +110,13 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 					{
 						throw new ArgumentException("Values of Maximum and Minimum properties can not be the same.");
 					}
-					bool minIncrement = false;
+					bool minChanged = false;
 					// A Maximum below Minimum pulls Minimum down to the same value, so Minimum <=
 					// Maximum holds after the set.
 					if (m_minValue > m_maxValue)
 					{
 						m_minValue = value;
-						minIncrement = true;
+						minChanged = true;
 					}
 					// A Value above the new Maximum is lowered to it.
 					if (m_value > m_maxValue)
@@ -126,7 +126,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 					m_dirty = true;
 					Invalidate();
 					this.OnPropertyChanged(new PropertyChangedEventArgs("Maximum"));
-					if (minIncrement)
+					if (minChanged)
 					{
 						this.OnPropertyChanged(new PropertyChangedEventArgs("Minimum"));
 					}
@@ -447,7 +447,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 							rcBarFill.Width = (int)((rcBar.Width - 2 * barBorderMargin.Width) * (m_value - m_minValue) / (m_maxValue - m_minValue));
 						}
 						rcValue.X = rcBarFill.Right;
-						rcValue.Y = (int)(rcBar.Y + (rcBar.Height - valueHeight) / 2);
+						rcValue.Y = (rcBar.Y + (rcBar.Height - valueHeight) / 2);
 						rcValue.Width = valueWidth;
 						rcValue.Height = valueHeight;
 						if(rcValue.Right > rcBar.Right)
@@ -482,7 +482,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 							rcBarFill.Height = (int)((rcBar.Height - 2 * barBorderMargin.Height) * (m_value - m_minValue) / (m_maxValue - m_minValue));
 						}
 						rcBarFill.Y = (rcBar.Bottom - barBorderMargin.Height - rcBarFill.Height);
-						rcValue.X = (int)(rcBar.X + (rcBar.Width - valueWidth) / 2);
+						rcValue.X = (rcBar.X + (rcBar.Width - valueWidth) / 2);
 						rcValue.Y = (rcBarFill.Y - valueHeight);
 						rcValue.Width = valueWidth;
 						rcValue.Height = valueHeight;

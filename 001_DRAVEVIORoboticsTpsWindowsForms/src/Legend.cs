@@ -226,7 +226,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			int flHeight = (int)GraphicsHelper.GetLabelSize(g, "0", m_Font).Height;
 			// A row is as tall as the text or the 8-unit symbol, whichever is larger, plus 4 units
 			// of spacing.
-			int rowHeight = (int)(4.0 * AutoScaleRatio + Math.Max(8.0 * AutoScaleRatio, (double)flHeight));
+			int rowHeight = (int)(4.0 * AutoScaleRatio + Math.Max(8.0 * AutoScaleRatio, flHeight));
 			switch (m_Location) {
 				case LegendPlacement.Bottom:
 					// The legend space is taken from rc, so later drawing uses the reduced plot
@@ -254,7 +254,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			int flineOffs = ((int)(8.0 * AutoScaleRatio - flHeight)) / 2;
 			InternalPen.Color = Color.Black;
 
-			int actColumn = 0;
+			int actRow = 0;
 			for (i = 0; i < m_Labels.Length; i++) {
 				if (m_LabelsVisible[i] && m_Labels[i] != "") {
 					InternalBrush.Color = m_SeriesColors[i];
@@ -268,13 +268,13 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 						g.DrawEllipse(InternalPen, x, y, size, size);
 					}
 					InternalBrush.Color = ForeColor;
-					GraphicsHelper.DrawString(g, m_Labels[i], m_Font, InternalBrush, (float)(x + ((int)(12.0 * AutoScaleRatio))), (float)(y + flineOffs));
+					GraphicsHelper.DrawString(g, m_Labels[i], m_Font, InternalBrush, x + ((int)(12.0 * AutoScaleRatio)), y + flineOffs);
 					y += rowHeight;
-					actColumn++;
+					actRow++;
 					// Labels fill top to bottom, then move to the next column after `rows`
 					// entries. Example: 7 labels in 3 rows use columns of 3, 3 and 1.
-					if (actColumn >= rows) {
-						actColumn = 0;
+					if (actRow >= rows) {
+						actRow = 0;
 						x += labelMaxWidth;
 						y = m_legendRectangle.Bottom - rowHeight * rows + (int)(4.0 * AutoScaleRatio);
 					}					

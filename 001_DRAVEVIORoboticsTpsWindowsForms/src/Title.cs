@@ -113,8 +113,8 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 SizeF sizef = GraphicsHelper.GetLabelSize(g, this.m_text, this.m_font);
                 // The title is centred horizontally using the scaled text width. Example: rc X 0,
                 // width 200, text width 80 gives x = 60.
-                float num = (float)rc.X + (float)(rc.Width - sizef.Width) / 2f;
-                GraphicsHelper.DrawString(g, this.m_text, this.m_font, brush, num, rc.Y);
+                float x = (float)rc.X + (rc.Width - sizef.Width) / 2f;
+                GraphicsHelper.DrawString(g, this.m_text, this.m_font, brush, x, rc.Y);
                 brush.Dispose();
                 // The plot area is moved down by the title height so later parts draw below the
                 // title. The height is truncated to int.
