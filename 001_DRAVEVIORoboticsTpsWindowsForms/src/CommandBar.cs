@@ -295,7 +295,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 				return;
 					
 			_needCalculateItems = false;
-			int leftover = -1;
+			int dockedIndex = -1;
 			int leftLength = 0;
 			int rightLength = 0;
 			bool dockedRight = false;
@@ -313,14 +313,14 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 				if (item.DockToRight && !dockedRight)
 				{
 					dockedRight = true;
-					leftover = i;
+					dockedIndex = i;
 				}
 			}	
 			
 			// There is leftover space dock to right is enabled
-			if (leftover != -1)
+			if (dockedIndex != -1)
 			{
-				_mainMenu.MenuItems[leftover]._offsetLeft = Width - leftLength - rightLength;
+				_mainMenu.MenuItems[dockedIndex]._offsetLeft = Width - leftLength - rightLength;
 			}
 		}
 		catch(Exception ex)
@@ -1012,26 +1012,26 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
     	{
 			// Structure of container that draws the triangular arrow
 			// starting from point starPoint.
-			Point[] myArray = new Point[3];
+			Point[] arrowPoints = new Point[3];
 			// With a as _arrowsize, the default shape points down, with base corners (x, y) and (x
 			// - 2a, y) and tip (x - a, y + a). With up, the base moves to y + a and the tip to y;
 			// for a = 8 the arrow is 16 wide and 8 high.
-			Point arrowLeft = new Point(startPoint.X, startPoint.Y);
-			Point arrowRight = new Point(startPoint.X - this._arrowsize * 2, startPoint.Y);
+			Point arrowRight = new Point(startPoint.X, startPoint.Y);
+			Point arrowLeft = new Point(startPoint.X - this._arrowsize * 2, startPoint.Y);
 			Point arrowMiddle = new Point(startPoint.X - this._arrowsize, startPoint.Y + this._arrowsize);
 			
 			//how the arrow shoud be aligned
 			if(up)
 			{
-				arrowLeft.Y = startPoint.Y + this._arrowsize;
 				arrowRight.Y = startPoint.Y + this._arrowsize;
+				arrowLeft.Y = startPoint.Y + this._arrowsize;
 				arrowMiddle.X = startPoint.X - this._arrowsize;
 				arrowMiddle.Y = startPoint.Y;
 			}
 			
-			myArray[0] = arrowLeft;
-			myArray[1] = arrowRight;
-			myArray[2] = arrowMiddle;
+			arrowPoints[0] = arrowRight;
+			arrowPoints[1] = arrowLeft;
+			arrowPoints[2] = arrowMiddle;
 			
 			//if the cmdBar, or the item is disabled, draw the arrow with special color
 			if (this.Enabled && itemEnabled)
@@ -1039,7 +1039,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 			else
 				this._solidBrush.Color = this._cmdBarDisabledColor;
 				
-			g.FillPolygon(this._solidBrush, myArray);
+			g.FillPolygon(this._solidBrush, arrowPoints);
 		}
     	catch(Exception ex)
     	{

@@ -48,10 +48,10 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
         {
             try
             {
-                MenuFrm _menuFrm = (MenuFrm)sender ;
-                _menuFrm.LostFocus -=new EventHandler(MenuLostFocus);
-                _menuFrm.Dispose();
-                _menuFrm.Close();
+                MenuFrm menuFrm = (MenuFrm)sender ;
+                menuFrm.LostFocus -=new EventHandler(MenuLostFocus);
+                menuFrm.Dispose();
+                menuFrm.Close();
                 if (LostFocus != null)
                 {
                     // Raised after the form is closed, so subscribers see the menu already gone.

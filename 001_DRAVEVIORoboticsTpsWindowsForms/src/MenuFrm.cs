@@ -241,21 +241,21 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms {
     /// <param name="e"> Mouse Event Arguments.</param>
     /// <returns> Index of mouse.</returns>
     private int GetClickIndex(MouseEventArgs e) {
-      int result;
-      int y;
+      int rowTop;
+      int rowHeight;
       try {
-        result = 0;
+        rowTop = 0;
         foreach (MenuItem i in _menu.MenuItems) {
           // Break rows take only _menuItemPadding pixels, matching how DrawMenuItems stacks them.
           // Row i shows the item at i + _currentScrollIndex; rows past the last item are full height.
-          y = _menuHeight;
+          rowHeight = _menuHeight;
           if (i.Index + _currentScrollIndex < _menu.MenuItems.Count && _menu.MenuItems[i.Index + _currentScrollIndex]._break) {
-            y = _menuItemPadding;
+            rowHeight = _menuItemPadding;
           }
-          if (e.Y <= result + y) {
+          if (e.Y <= rowTop + rowHeight) {
             return i.Index;
           }
-          result += y;
+          rowTop += rowHeight;
         }
       } catch (Exception ex) {
         ExceptionHandler.GenerateException(this, "GetClickIndex", ex);
@@ -480,18 +480,18 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms {
       Rectangle imgRect;
       Rectangle regionRect;
       Rectangle imgRectSelected;   // The rectangle for the image when it is selected
-      int totalBreak, currentIndex = 0;
+      int rowTop, currentIndex = 0;
       SizeF stringSize = new SizeF();
 
       try {
-        totalBreak = 0;
+        rowTop = 0;
         regionRect = new Rectangle(_menuXoffset, 0, ClientRectangle.Width - (2 * _menuXoffset), _menuHeight);
         // Drawing starts at the first scrolled item. _top and _height are stored so each item
         // knows its on-screen row.
         for (currentIndex = _currentScrollIndex; currentIndex < _menu.MenuItems.Count; currentIndex++) {
-          _menu.MenuItems[currentIndex]._top = totalBreak;
+          _menu.MenuItems[currentIndex]._top = rowTop;
           _menu.MenuItems[currentIndex]._height = _menuHeight;
-          regionRect.Y = totalBreak;
+          regionRect.Y = rowTop;
           // The selected row is filled with the highlight colour, and its text is then drawn in
           // _cmdBarPressedColor. Other rows get ForeColor, or gray when disabled.
           if (_menu.MenuItems[currentIndex].Index == _selectedIndex) {
@@ -513,7 +513,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms {
             // Separator line is drawn across the middle of a padding-high gap, and only that much
             // height is consumed.
             g.DrawLine(_pen, regionRect.X, regionRect.Y + _menuItemPadding / 2, regionRect.Width + _menuXoffset * 2, regionRect.Y + _menuItemPadding / 2);
-            totalBreak += _menuItemPadding;
+            rowTop += _menuItemPadding;
           } else {
             if (_menu.MenuItems[currentIndex].Checked) {
               // The check mark bitmap is loaded on first use, kept, and disposed with the form.
@@ -577,7 +577,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms {
               stringSize = g.MeasureString(_menu.MenuItems[currentIndex].Text, Font);
               g.DrawString(_menu.MenuItems[currentIndex].Text, Font, _solidBrush, txtRect.X + (txtRect.Width - stringSize.Width) / 2f, txtRect.Y + (txtRect.Height - stringSize.Height) / 2f);
             }
-            totalBreak += _menuHeight;
+            rowTop += _menuHeight;
           }
         }
       } catch (Exception e) {
