@@ -649,14 +649,12 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
             if (m_yLeftAxis.m_bRedraw)
             {
                 m_yLeftAxis.m_bRedraw = false;
-                Rectangle r2 = m_yLeftAxisRectangle;
-                r = Rectangle.Union(r, r2);
+                r = Rectangle.Union(r, m_yLeftAxisRectangle);
             }
             if (m_yRightAxis.m_bRedraw)
             {
                 m_yRightAxis.m_bRedraw = false;
-                Rectangle r2 = m_yRightAxisRectangle;
-                r = Rectangle.Union(r, r2);
+                r = Rectangle.Union(r, m_yRightAxisRectangle);
             }
 
             Invalidate(r);
@@ -874,8 +872,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
             // x is stored as DateTime.Ticks (100 ns units) in a double. Present-day tick counts
             // lie between 2^59 and 2^60, where adjacent doubles are 128 ticks (12.8 µs) apart, so
             // finer times are rounded.
-            double val = xValue.Ticks;
-            AddPoint(val, yValues);
+            AddPoint(xValue.Ticks, yValues);
         }
 
         /// <summary>
@@ -1232,7 +1229,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 {
                     foreach (float val in m_yLeftAxis.MinorTickYValues)
                     {
-                        float y = (float)val;
+                        float y = val;
                         g.DrawLine(_sharedPen, m_plotRectangle.Left, (int)y, m_plotRectangle.Right, (int)y);
                     }
                 }
@@ -1241,7 +1238,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 {
                     foreach (float val in m_yRightAxis.MinorTickYValues)
                     {
-                        float y = (float)val;
+                        float y = val;
                         g.DrawLine(_sharedPen, m_plotRectangle.Left, (int)y, m_plotRectangle.Right, (int)y);
                     }
                 }
@@ -1251,7 +1248,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
             {
                 foreach (float val in m_xAxis.MinorTickXValues)
                 {
-                    float x = (float)val;
+                    float x = val;
                     g.DrawLine(_sharedPen, (int)x, m_plotRectangle.Top, (int)x, m_plotRectangle.Bottom);
                 }
             }
@@ -1264,7 +1261,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 {
                     foreach (float val in m_yLeftAxis.MajorTickYValues)
                     {
-                        float y = (float)val;
+                        float y = val;
                         g.DrawLine(_sharedPen, m_plotRectangle.Left, (int)y, m_plotRectangle.Right, (int)y);
                     }
                 }
@@ -1273,7 +1270,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 {
                     foreach (float val in m_yRightAxis.MajorTickYValues)
                     {
-                        float y = (float)val;
+                        float y = val;
                         g.DrawLine(_sharedPen, m_plotRectangle.Left, (int)y, m_plotRectangle.Right, (int)y);
                     }
                 }
@@ -1282,7 +1279,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
             {
                 foreach (float val in m_xAxis.MajorTickXValues)
                 {
-                    float x = (float)val;
+                    float x = val;
                     g.DrawLine(_sharedPen, (int)x, m_plotRectangle.Top, (int)x, m_plotRectangle.Bottom);
                 }
             }
@@ -1450,13 +1447,13 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                     }
                     float yScale;
                     // draw the line plots
-                    int iPlot = 0;
+                    int iPoint = 0;
                     int markerWidth = 0;
                     int markerHeight = 0;
                     Image c_SymbolBitmap = null;
                     double[] yStart = { m_yLeftAxis.MinValue, m_yRightAxis.MinValue };
                     bool notNan = true;
-                    int ptCount = 0;
+                    int xRow = 0;
                     for (int plot = 0; plot < m_plotCount; plot++)
                     {
                         if (_noOfPoints != null)
@@ -1482,7 +1479,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                                 }
                             }
 
-                            x_start = plotRectangle.X + xScaleFactor * (m_xVals[ptCount, 0] - m_xAxis.MinValue);
+                            x_start = plotRectangle.X + xScaleFactor * (m_xVals[xRow, 0] - m_xAxis.MinValue);
                             yScale = yScaleFactor[m_Plots[plot].YAxisIndex];
                             // y grows downward, so values are measured up from Bottom, relative to
                             // the minimum of the plot's axis (index 0 is the left axis, 1 the
@@ -1505,20 +1502,20 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 
                                 _sharedPen.Color = m_Plots[plot].Color;
                                 _sharedPen.Width = m_Plots[plot].LineWidth;
-                                for (iPlot = 1; iPlot < noOfPts; iPlot++)
+                                for (iPoint = 1; iPoint < noOfPts; iPoint++)
                                 {
                                     Point p1 = new Point((int)x0, (int)y0);
-                                    x0 = xOffset + plotRectangle.X + xScaleFactor * (m_xVals[ptCount, iPlot] - m_xAxis.MinValue);
+                                    x0 = xOffset + plotRectangle.X + xScaleFactor * (m_xVals[xRow, iPoint] - m_xAxis.MinValue);
                                     // A NaN breaks the line. Nothing is drawn for it, y0 keeps the
                                     // last valid row, and the next valid point gets its symbol but
                                     // no segment leading into it.
-                                    if (double.IsNaN(m_yValues[plot, iPlot]))
+                                    if (double.IsNaN(m_yValues[plot, iPoint]))
                                     {
                                         notNan = false;
                                     }
                                     else
                                     {
-                                        y0 = plotRectangle.Bottom - yScale * (m_yValues[plot, iPlot] - yStart[m_Plots[plot].YAxisIndex]);
+                                        y0 = plotRectangle.Bottom - yScale * (m_yValues[plot, iPoint] - yStart[m_Plots[plot].YAxisIndex]);
                                         p0 = new Point((int)x0, (int)y0);
                                         if (notNan)
                                         {
@@ -1578,17 +1575,17 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                                 PenInfo lowPen = new PenInfo(m_Plots[plot].LowAlarmColor, m_Plots[plot].LineWidth);
                                 PenInfo highPen = new PenInfo(m_Plots[plot].HighAlarmColor, m_Plots[plot].LineWidth);
 
-                                for (iPlot = 1; iPlot < noOfPts; iPlot++)
+                                for (iPoint = 1; iPoint < noOfPts; iPoint++)
                                 {
                                     Point p1 = new Point((int)x0, (int)y0);
-                                    x0 = xOffset + plotRectangle.X + xScaleFactor * (m_xVals[ptCount, iPlot] - m_xAxis.MinValue);
-                                    if (double.IsNaN(m_yValues[plot, iPlot]))
+                                    x0 = xOffset + plotRectangle.X + xScaleFactor * (m_xVals[xRow, iPoint] - m_xAxis.MinValue);
+                                    if (double.IsNaN(m_yValues[plot, iPoint]))
                                     {
                                         notNan = false;
                                     }
                                     else
                                     {
-                                        y0 = plotRectangle.Bottom - yScale * (m_yValues[plot, iPlot] - yStart[m_Plots[plot].YAxisIndex]);
+                                        y0 = plotRectangle.Bottom - yScale * (m_yValues[plot, iPoint] - yStart[m_Plots[plot].YAxisIndex]);
                                         p0 = new Point((int)x0, (int)y0);
                                         if (notNan)
                                         {
@@ -1616,12 +1613,12 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                                 }
                             }
                         }
-                        // ptCount selects the x row. Series i uses row i, and every series beyond
+                        // xRow selects the x row. Series i uses row i, and every series beyond
                         // the last row reuses that last row. With one row (generated, or from
                         // AddPoint with a single x) all series share row 0. With 3 rows and 5
                         // series the rows are 0, 1, 2, 2, 2. It also advances for hidden, bar and
                         // area series.
-                        ptCount = Math.Min(ptCount + 1, (m_xVals.GetLength(0) - 1));
+                        xRow = Math.Min(xRow + 1, (m_xVals.GetLength(0) - 1));
                     }
                 }
             }
@@ -1660,14 +1657,14 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 }
                 float yScale;
                 // draw the line plots
-                int iPlot = 0;
+                int iPoint = 0;
                 int markerWidth = 0;
                 int markerHeight = 0;
                 Image c_SymbolBitmap = null;
                 bool notNan = true;
                 double[] yStart = { m_yLeftAxis.MinValue, m_yRightAxis.MinValue };
                 AxisType[] axisTypes = { m_yLeftAxis.AxisType, m_yRightAxis.AxisType };
-                int ptCount = 0;
+                int xRow = 0;
                 for (int plot = 0; plot < m_plotCount; plot++)
                 {
 
@@ -1694,15 +1691,15 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                         switch (m_xAxis.AxisType)
                         {
                             case AxisType.Normal:
-                                x_start = plotRectangle.X + xScaleFactor * (m_xVals[ptCount, 0] - m_xAxis.MinValue);
+                                x_start = plotRectangle.X + xScaleFactor * (m_xVals[xRow, 0] - m_xAxis.MinValue);
                                 break;
                             case AxisType.Inverted:
-                                x_start = plotRectangle.Right - xScaleFactor * (m_xVals[ptCount, 0] - m_xAxis.MinValue);
+                                x_start = plotRectangle.Right - xScaleFactor * (m_xVals[xRow, 0] - m_xAxis.MinValue);
                                 break;
                             case AxisType.Log:
-                                if (m_xVals[ptCount, 0] > 0)
+                                if (m_xVals[xRow, 0] > 0)
                                 {
-                                    x_start = plotRectangle.X + (float)(xScaleFactor * (Math.Log10(m_xVals[ptCount, 0]) - Math.Log10(m_xAxis.MinValue)));
+                                    x_start = plotRectangle.X + (float)(xScaleFactor * (Math.Log10(m_xVals[xRow, 0]) - Math.Log10(m_xAxis.MinValue)));
                                 }
                                 break;
                             default: break;
@@ -1742,28 +1739,28 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 
                             _sharedPen.Color = m_Plots[plot].Color;
                             _sharedPen.Width = m_Plots[plot].LineWidth;
-                            for (iPlot = 1; iPlot < noOfPts; iPlot++)
+                            for (iPoint = 1; iPoint < noOfPts; iPoint++)
                             {
                                 Point p1 = new Point((int)x0, (int)y0);
                                 switch (m_xAxis.AxisType)
                                 {
                                     case AxisType.Normal:
-                                        x0 = xOffset + plotRectangle.X + xScaleFactor * (m_xVals[ptCount, iPlot] - m_xAxis.MinValue);
+                                        x0 = xOffset + plotRectangle.X + xScaleFactor * (m_xVals[xRow, iPoint] - m_xAxis.MinValue);
                                         break;
                                     case AxisType.Inverted:
-                                        x0 = xOffset + plotRectangle.Right - xScaleFactor * (m_xVals[ptCount, iPlot] - m_xAxis.MinValue);
+                                        x0 = xOffset + plotRectangle.Right - xScaleFactor * (m_xVals[xRow, iPoint] - m_xAxis.MinValue);
                                         break;
                                     // Non-positive values have no logarithm. In the loop they are
                                     // pinned to the left edge for x and to the bottom edge for y.
                                     case AxisType.Log:
-                                        if (m_xVals[ptCount, iPlot] > 0)
-                                            x0 = plotRectangle.X + xScaleFactor * (Math.Log10(m_xVals[ptCount, iPlot]) - Math.Log10(m_xAxis.MinValue));
+                                        if (m_xVals[xRow, iPoint] > 0)
+                                            x0 = plotRectangle.X + xScaleFactor * (Math.Log10(m_xVals[xRow, iPoint]) - Math.Log10(m_xAxis.MinValue));
                                         else x0 = plotRectangle.X;
                                         break;
                                     default: break;
                                 }
 
-                                if (double.IsNaN(m_yValues[plot, iPlot]))
+                                if (double.IsNaN(m_yValues[plot, iPoint]))
                                 {
                                     notNan = false;
                                 }
@@ -1772,15 +1769,15 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                                     switch (axisTypes[m_Plots[plot].YAxisIndex])
                                     {
                                         case AxisType.Normal:
-                                            y0 = plotRectangle.Bottom - yScale * (m_yValues[plot, iPlot] - yStart[m_Plots[plot].YAxisIndex]);
+                                            y0 = plotRectangle.Bottom - yScale * (m_yValues[plot, iPoint] - yStart[m_Plots[plot].YAxisIndex]);
                                             break;
                                         case AxisType.Inverted:
-                                            y0 = plotRectangle.Top + yScale * (m_yValues[plot, iPlot] - yStart[m_Plots[plot].YAxisIndex]);
+                                            y0 = plotRectangle.Top + yScale * (m_yValues[plot, iPoint] - yStart[m_Plots[plot].YAxisIndex]);
                                             break;
                                         case AxisType.Log:
-                                            if (m_yValues[plot, iPlot] > 0)
+                                            if (m_yValues[plot, iPoint] > 0)
                                             {
-                                                y0 = plotRectangle.Bottom - yScale * (Math.Log10(m_yValues[plot, iPlot]) - Math.Log10(yStart[m_Plots[plot].YAxisIndex]));
+                                                y0 = plotRectangle.Bottom - yScale * (Math.Log10(m_yValues[plot, iPoint]) - Math.Log10(yStart[m_Plots[plot].YAxisIndex]));
                                             }
                                             else
                                             {
@@ -1871,26 +1868,26 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                             PenInfo lowPen = new PenInfo(m_Plots[plot].LowAlarmColor, m_Plots[plot].LineWidth);
                             PenInfo highPen = new PenInfo(m_Plots[plot].HighAlarmColor, m_Plots[plot].LineWidth);
 
-                            for (iPlot = 1; iPlot < noOfPts; iPlot++)
+                            for (iPoint = 1; iPoint < noOfPts; iPoint++)
                             {
                                 Point p1 = new Point((int)x0, (int)y0);
                                 switch (m_xAxis.AxisType)
                                 {
                                     case AxisType.Normal:
-                                        x0 = xOffset + plotRectangle.X + xScaleFactor * (m_xVals[ptCount, iPlot] - m_xAxis.MinValue);
+                                        x0 = xOffset + plotRectangle.X + xScaleFactor * (m_xVals[xRow, iPoint] - m_xAxis.MinValue);
                                         break;
                                     case AxisType.Inverted:
-                                        x0 = xOffset + plotRectangle.Right - xScaleFactor * (m_xVals[ptCount, iPlot] - m_xAxis.MinValue);
+                                        x0 = xOffset + plotRectangle.Right - xScaleFactor * (m_xVals[xRow, iPoint] - m_xAxis.MinValue);
                                         break;
                                     case AxisType.Log:
-                                        if (m_xVals[ptCount, iPlot] > 0)
-                                            x0 = plotRectangle.X + xScaleFactor * (Math.Log10(m_xVals[ptCount, iPlot]) - Math.Log10(m_xAxis.MinValue));
+                                        if (m_xVals[xRow, iPoint] > 0)
+                                            x0 = plotRectangle.X + xScaleFactor * (Math.Log10(m_xVals[xRow, iPoint]) - Math.Log10(m_xAxis.MinValue));
                                         else x0 = plotRectangle.X;
                                         break;
                                     default: break;
                                 }
 
-                                if (double.IsNaN(m_yValues[plot, iPlot]))
+                                if (double.IsNaN(m_yValues[plot, iPoint]))
                                 {
                                     notNan = false;
                                 }
@@ -1899,15 +1896,15 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                                     switch (axisTypes[m_Plots[plot].YAxisIndex])
                                     {
                                         case AxisType.Normal:
-                                            y0 = plotRectangle.Bottom - yScale * (m_yValues[plot, iPlot] - yStart[m_Plots[plot].YAxisIndex]);
+                                            y0 = plotRectangle.Bottom - yScale * (m_yValues[plot, iPoint] - yStart[m_Plots[plot].YAxisIndex]);
                                             break;
                                         case AxisType.Inverted:
-                                            y0 = plotRectangle.Top + yScale * (m_yValues[plot, iPlot] - yStart[m_Plots[plot].YAxisIndex]);
+                                            y0 = plotRectangle.Top + yScale * (m_yValues[plot, iPoint] - yStart[m_Plots[plot].YAxisIndex]);
                                             break;
                                         case AxisType.Log:
-                                            if (m_yValues[plot, iPlot] > 0)
+                                            if (m_yValues[plot, iPoint] > 0)
                                             {
-                                                y0 = plotRectangle.Bottom - yScale * (Math.Log10(m_yValues[plot, iPlot]) - Math.Log10(yStart[m_Plots[plot].YAxisIndex]));
+                                                y0 = plotRectangle.Bottom - yScale * (Math.Log10(m_yValues[plot, iPoint]) - Math.Log10(yStart[m_Plots[plot].YAxisIndex]));
                                             }
                                             else
                                             {
@@ -1945,7 +1942,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                             }
                         }
                     }
-                    ptCount = Math.Min(ptCount + 1, (m_xVals.GetLength(0) - 1));
+                    xRow = Math.Min(xRow + 1, (m_xVals.GetLength(0) - 1));
                 }
             }
         }
@@ -1984,7 +1981,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 for (int plot = m_plotCount - 1; plot >= 0; plot--)
                 {
                     // Series i uses x row i, or the last row, as in DrawLinePlots.
-                    int ptCount = Math.Min(plot, m_xVals.GetLength(0) - 1);
+                    int xRow = Math.Min(plot, m_xVals.GetLength(0) - 1);
                     if (_noOfPoints != null)
                     {
                         noOfPts = _noOfPoints[plot];
@@ -1995,7 +1992,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 
                     if (m_Plots[plot].Visible && m_Plots[plot].PlotType == PlotType.Area)
                     {
-                        x_start = plotRectangle.X + 1 + xScaleFactor * (m_xVals[ptCount, 0] - m_xAxis.MinValue);
+                        x_start = plotRectangle.X + 1 + xScaleFactor * (m_xVals[xRow, 0] - m_xAxis.MinValue);
                         yScale = yScaleFactor[m_Plots[plot].YAxisIndex];
                         y_start = plotRectangle.Bottom - yScale * (m_yValues[plot, 0] - yStart[m_Plots[plot].YAxisIndex]);
 
@@ -2006,19 +2003,19 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 
                         pt[2] = new Point((int)x0, (int)y0);
 
-                        for (int iPlot = 1; iPlot < noOfPts; iPlot++)
+                        for (int iPoint = 1; iPoint < noOfPts; iPoint++)
                         {
-                            x0 = xOffset + plotRectangle.X + xScaleFactor * (m_xVals[ptCount, iPlot] - m_xAxis.MinValue);
+                            x0 = xOffset + plotRectangle.X + xScaleFactor * (m_xVals[xRow, iPoint] - m_xAxis.MinValue);
                             // A NaN repeats the previous vertex, so the outline runs straight from
                             // the last valid point to the next one.
-                            if (double.IsNaN(m_yValues[plot, iPlot]))
+                            if (double.IsNaN(m_yValues[plot, iPoint]))
                             {
-                                pt[iPlot + 2] = pt[iPlot + 1];
+                                pt[iPoint + 2] = pt[iPoint + 1];
                             }
                             else
                             {
-                                y0 = plotRectangle.Bottom - yScale * (m_yValues[plot, iPlot] - yStart[m_Plots[plot].YAxisIndex]);
-                                pt[iPlot + 2] = new Point((int)x0, (int)y0);
+                                y0 = plotRectangle.Bottom - yScale * (m_yValues[plot, iPoint] - yStart[m_Plots[plot].YAxisIndex]);
+                                pt[iPoint + 2] = new Point((int)x0, (int)y0);
                             }
                         }
                         // The first two vertices lie on the bottom edge below the series' own
@@ -2061,7 +2058,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                 AxisType[] axisTypes = { m_yLeftAxis.AxisType, m_yRightAxis.AxisType };
                 for (int plot = (m_plotCount - 1); plot >= 0; plot--)
                 {
-                    int ptCount = Math.Min(plot, m_xVals.GetLength(0) - 1);
+                    int xRow = Math.Min(plot, m_xVals.GetLength(0) - 1);
                     if (_noOfPoints != null)
                     {
                         noOfPts = _noOfPoints[plot];
@@ -2075,14 +2072,14 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                         switch (m_xAxis.AxisType)
                         {
                             case AxisType.Normal:
-                                x_start = plotRectangle.X + xScaleFactor * (m_xVals[ptCount, 0] - m_xAxis.MinValue);
+                                x_start = plotRectangle.X + xScaleFactor * (m_xVals[xRow, 0] - m_xAxis.MinValue);
                                 break;
                             case AxisType.Inverted:
-                                x_start = plotRectangle.Right - xScaleFactor * (m_xVals[ptCount, 0] - m_xAxis.MinValue);
+                                x_start = plotRectangle.Right - xScaleFactor * (m_xVals[xRow, 0] - m_xAxis.MinValue);
                                 break;
                             case AxisType.Log:
-                                if (m_xVals[ptCount, 0] > 0)
-                                    x_start = plotRectangle.X + (float)(xScaleFactor * (Math.Log10(m_xVals[ptCount, 0]) - Math.Log10(m_xAxis.MinValue)));
+                                if (m_xVals[xRow, 0] > 0)
+                                    x_start = plotRectangle.X + (float)(xScaleFactor * (Math.Log10(m_xVals[xRow, 0]) - Math.Log10(m_xAxis.MinValue)));
                                 break;
                             default: break;
                         }
@@ -2112,42 +2109,42 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 
                         pt[2] = new Point((int)x0, (int)y0);
 
-                        for (int iPlot = 1; iPlot < noOfPts; iPlot++)
+                        for (int iPoint = 1; iPoint < noOfPts; iPoint++)
                         {
                             switch (m_xAxis.AxisType)
                             {
                                 case AxisType.Normal:
-                                    x0 = xOffset + plotRectangle.X + xScaleFactor * (m_xVals[ptCount, iPlot] - m_xAxis.MinValue);
+                                    x0 = xOffset + plotRectangle.X + xScaleFactor * (m_xVals[xRow, iPoint] - m_xAxis.MinValue);
                                     break;
                                 case AxisType.Inverted:
-                                    x0 = xOffset + plotRectangle.Right - xScaleFactor * (m_xVals[ptCount, iPlot] - m_xAxis.MinValue);
+                                    x0 = xOffset + plotRectangle.Right - xScaleFactor * (m_xVals[xRow, iPoint] - m_xAxis.MinValue);
                                     break;
                                 case AxisType.Log:
-                                    if (m_xVals[ptCount, iPlot] > 0)
-                                        x0 = plotRectangle.X + xScaleFactor * (Math.Log10(m_xVals[ptCount, iPlot]) - Math.Log10(m_xAxis.MinValue));
+                                    if (m_xVals[xRow, iPoint] > 0)
+                                        x0 = plotRectangle.X + xScaleFactor * (Math.Log10(m_xVals[xRow, iPoint]) - Math.Log10(m_xAxis.MinValue));
                                     else x0 = plotRectangle.X;
                                     break;
                                 default: break;
                             }
 
-                            if (double.IsNaN(m_yValues[plot, iPlot]))
+                            if (double.IsNaN(m_yValues[plot, iPoint]))
                             {
-                                pt[iPlot + 2] = pt[iPlot + 1];
+                                pt[iPoint + 2] = pt[iPoint + 1];
                             }
                             else
                             {
                                 switch (axisTypes[m_Plots[plot].YAxisIndex])
                                 {
                                     case AxisType.Normal:
-                                        y0 = plotRectangle.Bottom - yScale * (m_yValues[plot, iPlot] - yStart[m_Plots[plot].YAxisIndex]);
+                                        y0 = plotRectangle.Bottom - yScale * (m_yValues[plot, iPoint] - yStart[m_Plots[plot].YAxisIndex]);
                                         break;
                                     case AxisType.Inverted:
-                                        y0 = plotRectangle.Top + yScale * (m_yValues[plot, iPlot] - yStart[m_Plots[plot].YAxisIndex]);
+                                        y0 = plotRectangle.Top + yScale * (m_yValues[plot, iPoint] - yStart[m_Plots[plot].YAxisIndex]);
                                         break;
                                     case AxisType.Log:
-                                        if (m_yValues[plot, iPlot] > 0)
+                                        if (m_yValues[plot, iPoint] > 0)
                                         {
-                                            y0 = plotRectangle.Bottom - yScale * (Math.Log10(m_yValues[plot, iPlot]) - Math.Log10(yStart[m_Plots[plot].YAxisIndex]));
+                                            y0 = plotRectangle.Bottom - yScale * (Math.Log10(m_yValues[plot, iPoint]) - Math.Log10(yStart[m_Plots[plot].YAxisIndex]));
                                         }
                                         else
                                         {
@@ -2156,7 +2153,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                                         break;
                                     default: break;
                                 }
-                                pt[iPlot + 2] = new Point((int)x0, (int)y0);
+                                pt[iPoint + 2] = new Point((int)x0, (int)y0);
                             }
                         }
                         // The first two vertices lie on the bottom edge below the series' own
@@ -2213,7 +2210,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                     // The slot width is shared by all bar series and rounded up: 400 px, 6 slots
                     // and 2 bar series give 34 px. Hidden bar series are counted here too, so they
                     // keep their share of each slot.
-                    int barWidth = (int)(Math.Ceiling((float)((plotRectangle.Right - plotRectangle.Left) / ((float)(nBars * plots)))));
+                    int barWidth = (int)(Math.Ceiling((plotRectangle.Right - plotRectangle.Left) / ((float)(nBars * plots))));
                     int x, y, yPlot;
 
                     // Pixel row of the value 0 on each axis, computed as Bottom + scale × min.
@@ -2317,7 +2314,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 
                 if (plots > 0)
                 {
-                    int barWidth = (int)(Math.Ceiling((float)((plotRectangle.Right - plotRectangle.Left) / ((float)(nBars * plots)))));
+                    int barWidth = (int)(Math.Ceiling((plotRectangle.Right - plotRectangle.Left) / ((float)(nBars * plots))));
                     int[] yAxis = { plotRectangle.Bottom, plotRectangle.Bottom };
 
                     int yPlot = yAxis[0];
@@ -2583,8 +2580,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
         {
             // The product is formed in int arithmetic, the division in double, and the result is
             // truncated toward zero.
-            int retVal = point1.X + (int)((double)((y - point1.Y) * (point2.X - point1.X)) / (point2.Y - point1.Y));
-            return retVal;
+            return point1.X + (int)((double)((y - point1.Y) * (point2.X - point1.X)) / (point2.Y - point1.Y));
         }
 
         /// <summary>
@@ -2850,9 +2846,9 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                                     throw new NotSupportedException("Arrays of X and Y must have the same length");
                                 }
 
-                                int xValues = data.XValues.Length;
-                                _noOfPoints[i] = xValues;
-                                maxXValues = Math.Max(maxXValues, xValues);
+                                int noOfXValues = data.XValues.Length;
+                                _noOfPoints[i] = noOfXValues;
+                                maxXValues = Math.Max(maxXValues, noOfXValues);
                             }
 
                             Plot[] plots = new Plot[noOfData];
