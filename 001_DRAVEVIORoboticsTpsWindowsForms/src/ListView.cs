@@ -645,25 +645,25 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                                     // slot in column 0. In the other views it runs to the right
                                     // border, less one row height when an image list is set,
                                     // because images are drawn in a square the height of one row.
-                                    int temp_IntCellWidth;
+                                    int cellWidth;
                                     if ((_view == System.Windows.Forms.View.SmallIcon) || (_view == System.Windows.Forms.View.Details))
                                     {
-                                        temp_IntCellWidth = _columnHeaders[i].Width;
+                                        cellWidth = _columnHeaders[i].Width;
                                         if (i == 0)
                                         {
-                                            temp_IntCellWidth -= imagesize;
+                                            cellWidth -= imagesize;
                                         }
                                     }
                                     else
                                     {
-                                        temp_IntCellWidth = this.Width - xpos - _borderSize;
+                                        cellWidth = this.Width - xpos - _borderSize;
                                         if ((_view == System.Windows.Forms.View.LargeIcon) && (_largeImageList != null))
                                         {
-                                            temp_IntCellWidth -= _rowHeight;
+                                            cellWidth -= _rowHeight;
                                         }
                                         else if ((_view == System.Windows.Forms.View.List) && (_smallImageList != null))
                                         {
-                                            temp_IntCellWidth -= _rowHeight;
+                                            cellWidth -= _rowHeight;
                                         }
                                     }
 
@@ -687,7 +687,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                                         {
                                             // In Details a sub-item image takes a square the
                                             // height of one row out of the text width.
-                                            temp_IntCellWidth -= _rowHeight; /* width of image in detail view mode */
+                                            cellWidth -= _rowHeight; /* width of image in detail view mode */
                                         }
                                         rectImage.Y = ypos + ((_rowHeight - rectImage.Height) / 2);
                                         if (subImage != null)
@@ -700,7 +700,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 
                                     }
 
-                                    string sText = FitTextIntoColumn(itemText, temp_IntCellWidth, g, out textSize);
+                                    string sText = FitTextIntoColumn(itemText, cellWidth, g, out textSize);
                                     if (sText != itemText)
                                     {
                                         // Set as soon as any drawn text is shortened. It gates the
@@ -715,15 +715,15 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                                 }
 
                                 // for position of text 
-                                rectText.X = (float)xpos;
+                                rectText.X = xpos;
                                 if (item.SubItems[i].ImageIndex > -1)
                                 {
                                     rectText.X += imagesize;
                                     textSize.Width = textSize.Width - imagesize;
                                 }
 
-                                rectText.Y = (float)(ypos + ((_rowHeight - (int)textSize.Height) / 2));
-                                rectText.Height = (float)_rowHeight;
+                                rectText.Y = ypos + ((_rowHeight - (int)textSize.Height) / 2);
+                                rectText.Height = _rowHeight;
                                 
                                 float columnXPos = rectText.X;
                                 if (i == 0)
@@ -1081,7 +1081,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                                    imageSort.Width, imageSort.Height, GraphicsUnit.Pixel, _imageAttributeTransparent);
                 }
 
-                g.DrawString(text, _fontColumnHeader, _solidBrush, (float)x, (float)y);
+                g.DrawString(text, _fontColumnHeader, _solidBrush, x, y);
             }
             catch (Exception ex)
             {
@@ -1233,8 +1233,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
         {
             try
             {
-                ScrollType ut = type;
-                switch (ut)
+                switch (type)
                 {
                     case ScrollType.ScrollUp:
                         // In SmallIcon, scrolling up clamps at 0, so a top inside the first row
@@ -1979,7 +1978,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
         /// </summary>
         private void ZoomIn()
         {
-            if (_zoomStep > -3)
+            if (_zoomStep > -ZOOM_MAXSTEPS)
             {
                 _zoomStep--;
                 increaseFont();
@@ -1990,8 +1989,8 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
         {
             try
             {
-                _font += _nFontStep;
-                Font = new Font("TpsFont.Font10b", _font, FontStyle.Bold);
+                _fontSize += _nFontStep;
+                Font = new Font("TpsFont.Font10b", _fontSize, FontStyle.Bold);
             }
             catch (Exception ex)
             {
@@ -2002,7 +2001,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 
         private void ZoomOut()
         {
-            if (_zoomStep < 3)
+            if (_zoomStep < ZOOM_MAXSTEPS)
             {
                 _zoomStep++;
                 decreaseFont();
@@ -2013,8 +2012,8 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
         {
             try
             {
-                _font -= _nFontStep;
-                Font = new Font("TpsFont.Font10b", _font, FontStyle.Bold);
+                _fontSize -= _nFontStep;
+                Font = new Font("TpsFont.Font10b", _fontSize, FontStyle.Bold);
             }
             catch (Exception ex)
             {
@@ -2234,8 +2233,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 
                     bool multiLine = false;
                     bool toBig = false;
-                    string text = item.Text;
-                    txt = text.TrimStart(' ');
+                    txt = item.Text.TrimStart(' ');
                     int topItemWidth = 0;
 
                     // The column under x is found by adding up header widths. If x lies right of
@@ -2776,7 +2774,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                         (this._owner._columnHeaders.Count > 0) &&
                         (this._owner._sortColumn != this._owner._columnHeaders[0]))
                     {
-                        IComparer comparer2 = new ColumnHeaderComparer(0, _owner._columnHeaders[0].HeaderSorter, SortOrder.Ascending);
+                        IComparer firstColumnComparer = new ColumnHeaderComparer(0, _owner._columnHeaders[0].HeaderSorter, SortOrder.Ascending);
                         // Finds each run of items that are equal under the main comparer and
                         // orders it by column 0, ascending. Example: sorted by column 2, three
                         // rows with the same value there end up in column-0 order. This is skipped
@@ -2789,7 +2787,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
                             // the first element of previous group
                             if (start + 1 != end)
                             {
-                                InnerList.Sort(start, end - start, comparer2);
+                                InnerList.Sort(start, end - start, firstColumnComparer);
                             }
                         }
                     }
@@ -3577,11 +3575,11 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
         {
             set
             {
-                _font = value;
+                _fontSize = value;
             }
             get
             {
-                return _font;
+                return _fontSize;
             }
         }
         public ScrollImageSize ScrollButtonSize
@@ -3833,11 +3831,11 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 
                         if (_view == System.Windows.Forms.View.SmallIcon && _columnHeaders.Count > 1)
                         {
-                            int checkForZero = _currentScrollIndex % _columnHeaders.Count;
+                            int offsetInRow = _currentScrollIndex % _columnHeaders.Count;
 
-                            if (_currentScrollIndex >= checkForZero)
+                            if (_currentScrollIndex >= offsetInRow)
                             {
-                                _currentScrollIndex -= checkForZero;
+                                _currentScrollIndex -= offsetInRow;
                             }
                         }
                         this.Invalidate();
@@ -3961,7 +3959,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 
         private bool _isTruncated;
 
-        private float _font;
+        private float _fontSize;
 
         private Int32 _touchLocationY = 0;
         private Boolean _touchScrollingEnabled;
