@@ -294,9 +294,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
         {
             try
             {
-                ScrollButtonState state = scrollButtonState;
-
-                switch (state)
+                switch (scrollButtonState)
                 {
                     case ScrollButtonState.None:
                         break;

@@ -534,8 +534,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms {
 
     private void DrawWatermarks(ScrollButtonState scrollButtonState) {
       try {
-        ScrollButtonState state = scrollButtonState;
-        switch(state) {
+        switch(scrollButtonState) {
           case ScrollButtonState.ScrollUp:
 // A 125x50 source region is scaled into the 80x50 button rectangle.
 _gxOffScreen.DrawImage(this._imgWaterMarkPageUp, this._destRectPageUp, 0, 0, 125, 50, GraphicsUnit.Pixel, this._imageAttribute);
@@ -651,7 +650,7 @@ _gxOffScreen.DrawImage(this._imgWaterMarkScrollDown, this._destRectScrollDown, 0
                 ArrayList temp = new ArrayList();
                 SizeF itemSize = tpsAlgorithmLib.TpsMeasureString(arr[i], this.Font, this.GetTextRect(), gx, ref temp);                
                 if (itemSize.Height <= 0) {
-                  tempHeight += (float)gx.MeasureString("A", this.Font).Height;
+                  tempHeight += gx.MeasureString("A", this.Font).Height;
                 }
                 else {
                   tempHeight += itemSize.Height;
@@ -775,8 +774,7 @@ _gxOffScreen.DrawImage(this._imgWaterMarkScrollDown, this._destRectScrollDown, 0
 
     private void Scroll(ScrollType type) {
       try {        
-        ScrollType st = type;
-        switch(st) {
+        switch(type) {
           case ScrollType.Up: 
           if (this._currentScrollIndex > 0) {
             this._currentScrollIndex--;
@@ -1206,7 +1204,7 @@ _gxOffScreen.DrawImage(this._imgWaterMarkScrollDown, this._destRectScrollDown, 0
         }
         
         //set total result
-        float result = (float)bitmapWidth - this._widthOfBar;
+        float result = bitmapWidth - this._widthOfBar;
         //Draw text on temp Graphics object/Bitmap
         if (bgx != null) {
           bgx.Clear(Color.White);
@@ -1216,7 +1214,7 @@ _gxOffScreen.DrawImage(this._imgWaterMarkScrollDown, this._destRectScrollDown, 0
           // real glyphs end, because _widthOfBar is taken off for it.
           bgx.DrawString(text + "U", font, this._solidBrush, rctF);
           //Walk backwards along x until pixelcolor has non-white color, then break...
-          for (int xx = (int)bitmapWidth - 1; xx >= 00; xx--) {
+          for (int xx = bitmapWidth - 1; xx >= 00; xx--) {
             result -= 1;
             if (bmp.GetPixel(xx, ((int)sizeOfMeasuredText.Height) / 2).R != 255) {
               break;
