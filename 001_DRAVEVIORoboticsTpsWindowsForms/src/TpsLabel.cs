@@ -518,7 +518,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 					
 					int indx;
 					int lastIndx;
-					int strWidth;								
+					int startY;								
 					
 					tmpString = Text;
 					
@@ -548,7 +548,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 						}
 					}
 				
-					strWidth = 0;
+					startY = 0;
 					desiredX = 0;
 					for(int i = 0; i < testArrLen; i++)
 					{
@@ -564,15 +564,15 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 									desiredX = (Width - g.MeasureString(strArr[i], Font).Width) / 2;
 									// Lines are spaced at 91 % of the line height, starting at the
 									// top. A height of 20 puts the lines at y 0, 18.2 and 36.4.
-									// strWidth stays 0.
-									g.DrawString(strArr[i], Font, _brush, desiredX, strWidth + i * (strSize.Height - (strSize.Height * 0.09f) ) );
+									// startY stays 0.
+									g.DrawString(strArr[i], Font, _brush, desiredX, startY + i * (strSize.Height - (strSize.Height * 0.09f) ) );
 							
 									break;
 							
 								case ContentAlignment.TopLeft:
 
 									desiredX = 0;
-									g.DrawString(strArr[i], Font, _brush, desiredX, strWidth + i * (strSize.Height - (strSize.Height * 0.09f)));
+									g.DrawString(strArr[i], Font, _brush, desiredX, startY + i * (strSize.Height - (strSize.Height * 0.09f)));
 							
 									break;
 							
@@ -581,7 +581,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
 									// Unlike single-line mode, the wrapped right alignment is
 									// flush with the edge, with no 2 px margin.
 									desiredX = Width - g.MeasureString(strArr[i], Font).Width;
-									g.DrawString(strArr[i], Font, _brush, desiredX, strWidth + i * (strSize.Height - (strSize.Height * 0.09f)));
+									g.DrawString(strArr[i], Font, _brush, desiredX, startY + i * (strSize.Height - (strSize.Height * 0.09f)));
 							
 									break;
 								default:
