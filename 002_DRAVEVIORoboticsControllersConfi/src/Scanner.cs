@@ -348,7 +348,7 @@ namespace DRAVEVIO.Robotics.Controllers.Configuration
 
         // Plain text ends at a separator, whitespace or end of stream. '#' does not end it, and a
         // quote inside raises an error.
-        if (IsSeparator(peek) || IsWhitespace(peek) || IsEndOfStream(peek) || IsSeparator(peek))
+        if (IsSeparator(peek) || IsWhitespace(peek) || IsEndOfStream(peek))
         {
           break;
         }
