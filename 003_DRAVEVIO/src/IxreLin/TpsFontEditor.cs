@@ -18,14 +18,14 @@ namespace IxreLin
 
 		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
 		{
-			IWindowsFormsEditorService webFormsEditorService = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
+			IWindowsFormsEditorService editorService = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
 
 			// Without an editor service, or when the dialog leaves EditValue null, the incoming
 			// value is returned unchanged.
-			if (webFormsEditorService != null)
+			if (editorService != null)
 			{
 				TpsFontEditorForm tpsFontEditorForm = new TpsFontEditorForm(_type);
-				webFormsEditorService.ShowDialog(tpsFontEditorForm);
+				editorService.ShowDialog(tpsFontEditorForm);
 
 				if (tpsFontEditorForm.EditValue != null)
 				{

@@ -85,10 +85,10 @@ namespace DRAVEVIO.Robotics.Tps.IxreLin
             // Under a host whose entry assembly name starts with the given prefix, the version
             // check is skipped when the designer in use comes from the given designer assembly.
             // GetEntryAssembly can be null, and then the check always runs.
-            Assembly thisAsm = Assembly.GetEntryAssembly();
-            if (thisAsm != null)
+            Assembly entryAsm = Assembly.GetEntryAssembly();
+            if (entryAsm != null)
             {
-                if (thisAsm.FullName.StartsWith("RobotStudio,"))
+                if (entryAsm.FullName.StartsWith("RobotStudio,"))
                 {
                     System.ComponentModel.Design.IDesigner parentDesigner = null;
                     // The parent's designer is preferred. The component's own designer is used
