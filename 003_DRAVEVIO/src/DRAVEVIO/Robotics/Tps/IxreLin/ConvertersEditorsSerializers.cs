@@ -491,44 +491,44 @@ namespace DRAVEVIO.Robotics.Tps.IxreLin
 
                     // "UndefinedState" is created through its parameterless constructor on first
                     // enable, and set to null on disable.
-                    PropertyInfo undefinedStateInfo = context.Instance.GetType().GetProperty("UndefinedState");
+                    PropertyInfo statePropertyInfo = context.Instance.GetType().GetProperty("UndefinedState");
 
-                    if (undefinedStateInfo != null)
+                    if (statePropertyInfo != null)
                     {
                         if (frm.AllowMultipleStates)
                         {
-                            object state = undefinedStateInfo.GetValue(context.Instance, null);
+                            object state = statePropertyInfo.GetValue(context.Instance, null);
                             if (state == null)
                             {
-                                state = Activator.CreateInstance(undefinedStateInfo.PropertyType);
-                                undefinedStateInfo.SetValue(context.Instance, state, null);
+                                state = Activator.CreateInstance(statePropertyInfo.PropertyType);
+                                statePropertyInfo.SetValue(context.Instance, state, null);
                             }
                             SetStateBag(context.Instance, state, selectedProperties);
                         }
                         else
                         {
-                            undefinedStateInfo.SetValue(context.Instance, null, null);
+                            statePropertyInfo.SetValue(context.Instance, null, null);
                         }
                     }
 
                     // "States" is expected to be a CollectionBase; each item is reconciled with
                     // the selection, or the whole collection is cleared when states are turned
                     // off.
-                    undefinedStateInfo = context.Instance.GetType().GetProperty("States");
+                    statePropertyInfo = context.Instance.GetType().GetProperty("States");
 
-                    if (undefinedStateInfo != null)
+                    if (statePropertyInfo != null)
                     {
-                        CollectionBase state = undefinedStateInfo.GetValue(context.Instance, null) as CollectionBase;
+                        CollectionBase states = statePropertyInfo.GetValue(context.Instance, null) as CollectionBase;
                         if (frm.AllowMultipleStates)
                         {
-                            foreach (object itemState in state)
+                            foreach (object itemState in states)
                             {
                                 SetStateBag(context.Instance, itemState, selectedProperties);
                             }
                         }
                         else
                         {
-                            state.Clear();
+                            states.Clear();
                         }
                     }
 
