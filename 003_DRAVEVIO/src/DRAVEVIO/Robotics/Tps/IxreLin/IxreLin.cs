@@ -868,8 +868,7 @@ namespace DRAVEVIO.Robotics.Tps.IxreLin
         public override PropertyDescriptorCollection GetProperties(ITypeDescriptorContext context, object value, Attribute[] attributes)
         {
             // Sub-properties are taken from the value itself, so the grid can expand it.
-            PropertyDescriptorCollection pdc = System.ComponentModel.TypeDescriptor.GetProperties(value, attributes);
-            return pdc;
+            return System.ComponentModel.TypeDescriptor.GetProperties(value, attributes);
         }
         public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
         {

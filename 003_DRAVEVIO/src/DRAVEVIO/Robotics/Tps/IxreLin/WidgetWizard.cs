@@ -85,9 +85,8 @@ namespace DRAVEVIO.Robotics.Tps.IxreLin
 
       // We need the SDK version in the "SOFTWARE\DRAVEVIO..." path below
       string versionNo = GetSDKAssemblyVersion();
-      string fpSDKVersionRegKey = versionNo;
 
-      string[] versionStrings = fpSDKVersionRegKey.Split('.');
+      string[] versionStrings = versionNo.Split('.');
       // The minor part is parsed to an int because D2 padding applies only to numbers. An empty
       // version has no second part and throws here.
       Int32 versionFromAssemblyMinor = Convert.ToInt32(versionStrings[1]);
