@@ -106,7 +106,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms {
         {
           m_oUndefinedState.Listener.SERef.RemoveChangeHandler( this.DataChangedDelegate );
         }
-        StateObject oStateObject = value as StateObject;
+        StateObject oStateObject = value;
         m_oUndefinedState = oStateObject;
 
         // The new state is added to States and becomes the selected index, even when it is null. A
