@@ -299,8 +299,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms {
 
       ControlCollection coll = Parent != null ? Parent.Controls : null;
       if( coll != null ) {
-        int idx = coll.GetChildIndex( this );
-        coll.RemoveAt( idx );
+        coll.RemoveAt( coll.GetChildIndex( this ) );
       }
 
       SetVisibleCore( false );
