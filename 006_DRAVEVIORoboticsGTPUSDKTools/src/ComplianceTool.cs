@@ -160,12 +160,12 @@ namespace DRAVEVIO.Robotics.GTPU.SDK.Tools
 				
 				if (asmName == string.Empty)
 				{
-					throw new Exception(string.Format("Can't find assembly.", new object[] {}));
+					throw new Exception("Can't find assembly.");
 				}
 
                 if (!CheckAsmName(asmName))
                 {
-                    throw new Exception(string.Format("Invalid assembly name. Make sure it starts with 'TpsView'.", new object[] {}));
+                    throw new Exception("Invalid assembly name. Make sure it starts with 'TpsView'.");
                 }
 
               _inprocessCompile = CheckIfInprocessCompile(args);
@@ -266,13 +266,13 @@ namespace DRAVEVIO.Robotics.GTPU.SDK.Tools
 		private static string[] getFiles(string[] args)
 		{
 			string[] files = null;
-			int num = -1;
+			int idx = -1;
 
 			for(int n = 0; n < args.Length; n++)
 			{
 				if(files != null && args[n] != string.Empty)
 				{
-					files[++num] = args[n];
+					files[++idx] = args[n];
 				}
 
 				if(args[n].ToLower().StartsWith("/deploy"))
@@ -324,30 +324,30 @@ namespace DRAVEVIO.Robotics.GTPU.SDK.Tools
 
 		private static string getHelpText() 
 		{
-			StringBuilder numIndent = new StringBuilder("Compliance Tool command-line options:\r\n\r\n");
-      numIndent.Append("\t/build\t\tBuild a SDKView proxy assembly.\r\n");
-			numIndent.Append("\r\n");
-			numIndent.Append("\t/deploy=Adr\tIn combination with /build, deploys the\r\n");
-			numIndent.Append("\t\t\tassemblies to the system directory of the robot\r\n");
-			numIndent.Append("\t\t\tcontroller with provided IP-address.\r\n");
-			numIndent.Append("\r\n");
-			numIndent.Append("\t\t\tNOTE: It's NOT allowed to have a space between\r\n");
-			numIndent.Append("\t\t\tthe equal sign (=) and the IP-address.\r\n");
-            numIndent.Append("\r\n");
-            numIndent.Append("\t\t\tTo execute as a GUI pass NO command-line options.\r\n");
-			numIndent.Append("\r\n");
-			numIndent.Append("\t/help or /?\tDisplay Help\r\n");
-			numIndent.Append("\r\n");
-			numIndent.Append("\tEx.1)\tlanderel.exe .\\TpsViewMy.dll\r\n");
-			numIndent.Append("\r\n");
-			numIndent.Append("\tEx.2)\tlanderel.exe /build .\\TpsViewMy.dll\r\n");
-			numIndent.Append("\r\n");
-			numIndent.Append("\tEx.3)\tlanderel.exe /build .\\TpsViewMy.dll /deploy=192.168.8.141\r\n");
-			numIndent.Append("\r\n");
-            numIndent.Append("\tEx.4)\tlanderel.exe\r\n");
-            numIndent.Append("\r\n");
+			StringBuilder helpText = new StringBuilder("Compliance Tool command-line options:\r\n\r\n");
+      helpText.Append("\t/build\t\tBuild a SDKView proxy assembly.\r\n");
+			helpText.Append("\r\n");
+			helpText.Append("\t/deploy=Adr\tIn combination with /build, deploys the\r\n");
+			helpText.Append("\t\t\tassemblies to the system directory of the robot\r\n");
+			helpText.Append("\t\t\tcontroller with provided IP-address.\r\n");
+			helpText.Append("\r\n");
+			helpText.Append("\t\t\tNOTE: It's NOT allowed to have a space between\r\n");
+			helpText.Append("\t\t\tthe equal sign (=) and the IP-address.\r\n");
+            helpText.Append("\r\n");
+            helpText.Append("\t\t\tTo execute as a GUI pass NO command-line options.\r\n");
+			helpText.Append("\r\n");
+			helpText.Append("\t/help or /?\tDisplay Help\r\n");
+			helpText.Append("\r\n");
+			helpText.Append("\tEx.1)\tlanderel.exe .\\TpsViewMy.dll\r\n");
+			helpText.Append("\r\n");
+			helpText.Append("\tEx.2)\tlanderel.exe /build .\\TpsViewMy.dll\r\n");
+			helpText.Append("\r\n");
+			helpText.Append("\tEx.3)\tlanderel.exe /build .\\TpsViewMy.dll /deploy=192.168.8.141\r\n");
+			helpText.Append("\r\n");
+            helpText.Append("\tEx.4)\tlanderel.exe\r\n");
+            helpText.Append("\r\n");
 
-			return numIndent.ToString();
+			return helpText.ToString();
 		}
 
 		private static string getArgument(string arg, string[] args)
