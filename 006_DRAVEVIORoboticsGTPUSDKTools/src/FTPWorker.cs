@@ -205,9 +205,7 @@ namespace DRAVEVIO.Robotics.GTPU.SDK.Tools
 			// Lines and commas both become separators, so "a\r\nb,c" gives ["a","b","c"].
 			data = data.Replace("\r\n",",");
 
-			string[] elems = data.Split(new char[] {','});
-
-			return elems;
+			return data.Split(new char[] {','});
 		}
 
 		private void writeToSocket(Socket s, Stream strm)
@@ -271,9 +269,7 @@ namespace DRAVEVIO.Robotics.GTPU.SDK.Tools
 				intResp = int.Parse(respCode);
 			}
 
-			FtpMessage message = new FtpMessage(intResp, resp);
-
-			return message;
+			return new FtpMessage(intResp, resp);
 		}
 
 		private Socket createDataSocket()
