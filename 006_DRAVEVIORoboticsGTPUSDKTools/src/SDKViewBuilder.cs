@@ -206,8 +206,7 @@ namespace DRAVEVIO.Robotics.GTPU.SDK.Tools
             // A file that is not in the view's folder gives null, so resolution goes on elsewhere.
             if (!File.Exists(fileToLoad))
                 return null;
-            Assembly asm = Assembly.LoadFrom(fileToLoad);
-            return asm;
+            return Assembly.LoadFrom(fileToLoad);
         }
         #endregion
 
@@ -492,12 +491,12 @@ namespace DRAVEVIO.Robotics.GTPU.SDK.Tools
                     throw new Exception(_ASSEMBLY_LOAD_ERR.ToString());
 
                 
-                object[] arr = asm.GetCustomAttributes(typeof(TpsViewAttribute), false);
+                object[] attrs = asm.GetCustomAttributes(typeof(TpsViewAttribute), false);
                 // Exactly one TpsViewAttribute is required; none or several both give the TPSVIEW
                 // error.
-                if (arr.Length != 1)
+                if (attrs.Length != 1)
                     throw new Exception(_TPSVIEW_ATTRIBUTE_NOT_FOUND_ERR.ToString());
-                TpsViewAttribute tpsViewAttr = (TpsViewAttribute)arr[0];
+                TpsViewAttribute tpsViewAttr = (TpsViewAttribute)attrs[0];
 
                 //Tac Button info
                 tacViewInfo.ButtonText = tpsViewAttr.Text;
